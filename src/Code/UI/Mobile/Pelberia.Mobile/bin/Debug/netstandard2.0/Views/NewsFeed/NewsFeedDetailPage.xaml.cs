@@ -1,0 +1,22 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Pelberia.Mobile.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class NewsFeedDetailPage : ContentPage
+    {
+        private DataTemplate CreateImageItemTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var image = new Image
+                {
+                    Aspect = Aspect.AspectFit
+                };
+                image.SetBinding(Image.SourceProperty, ".");
+                return image;
+            });
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Syncfusion.ListView.XForms;
+using Pelberia.Mobile.Services;
+using Pelberia.Mobile.ViewModels.Profile.Timesheet;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Pelberia.Mobile.Controls.Profile.Timesheet
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TimesheetView : ContentView
+    {
+    }
+}

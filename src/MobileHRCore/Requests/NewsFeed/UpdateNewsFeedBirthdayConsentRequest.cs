@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile.Requests
+{
+    public class UpdateNewsFeedBirthdayConsentRequest
+    {
+        public bool Consent { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace Pelberia.Mobile
+{
+    public partial class BlackboardTheme : ResourceDictionary
+    {
+        public BlackboardTheme()
+        {
+            InitializeComponent();
+        }
+    }
+}

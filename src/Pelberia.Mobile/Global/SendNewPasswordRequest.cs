@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile {
+	public class SendNewPasswordRequest {
+		public SendNewPasswordEnum SendingBy {
+			get; set;
+		}
+	}
+}

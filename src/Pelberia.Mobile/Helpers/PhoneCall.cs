@@ -1,0 +1,20 @@
+using System;
+using System.Linq;
+using Xamarin.Essentials;
+
+namespace Pelberia.Mobile.Helpers
+{
+    public class PhoneCall
+    {
+        public static async void PhoneCallClicked(object obj)
+        {
+            var number = obj as string;
+
+            if (!string.IsNullOrEmpty(number))
+            {
+                number = new string(number.Where(char.IsDigit).ToArray());
+                await Launcher.OpenAsync(new Uri("tel:" + number));
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Pelberia.Mobile.Models
+{
+    public class ContactGroupModel
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+    }
+}

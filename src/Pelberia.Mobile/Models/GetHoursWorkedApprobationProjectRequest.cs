@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile.Models
+{
+    public class GetHoursWorkedApprobationProjectRequest
+    {
+        public string Username { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile.Models
+{
+    public class LikeModel
+    {
+        public int LikeCount { get; set; }
+    }
+}

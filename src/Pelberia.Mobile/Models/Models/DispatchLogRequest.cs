@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile
+{
+    public class DispatchLogRequest
+    {
+        public int DispatchId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile
+{
+    public class EmergencyContactMessageModel
+    {
+        public string Message { get; set; }
+    }
+}

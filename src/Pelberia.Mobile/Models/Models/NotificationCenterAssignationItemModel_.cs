@@ -1,0 +1,8 @@
+namespace Pelberia.Mobile
+{
+    public class NotificationCenterAssignationItemModel : NotificationCenterBaseItemModel
+    {
+        public string DispatchNumber { get; set; }
+        public int DateKey { get; set; }
+    }
+}

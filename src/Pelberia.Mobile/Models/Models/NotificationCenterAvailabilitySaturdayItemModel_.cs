@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile
+{
+    public class NotificationCenterAvailabilitySaturdayItemModel : NotificationCenterBaseItemModel
+    {
+        public int DateKey { get; set; }
+    }
+}

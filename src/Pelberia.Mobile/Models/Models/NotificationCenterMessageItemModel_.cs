@@ -1,0 +1,8 @@
+namespace Pelberia.Mobile
+{
+    public class NotificationCenterMessageItemModel : NotificationCenterBaseItemModel
+    {
+        public string Message { get; set; }
+        public string Subject { get; set; }
+    }
+}

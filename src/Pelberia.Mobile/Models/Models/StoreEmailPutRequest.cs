@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile
+{
+    public class StoreEmailPutRequest
+    {
+        public string StoreEmail { get; set; }
+    }
+}

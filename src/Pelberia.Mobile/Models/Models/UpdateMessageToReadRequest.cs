@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile
+{
+    public class UpdateMessageToReadRequest
+    {
+        public int Id { get; set; }
+    }
+}

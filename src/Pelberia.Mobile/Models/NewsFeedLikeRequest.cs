@@ -1,0 +1,8 @@
+namespace Pelberia.Mobile.Models
+{
+    public class NewsFeedLikeRequest
+    {
+        public bool Liked { get; set; }
+        public string Username { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile.Models.Request
+{
+    public class ChangePasswordRequest
+    {
+        public string Password { get; set; }
+    }
+}

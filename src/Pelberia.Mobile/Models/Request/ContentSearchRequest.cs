@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile.Models.Request
+{
+    public class ContentSearchRequest
+    {
+        public string SearchQuery { get; set; }
+    }
+}

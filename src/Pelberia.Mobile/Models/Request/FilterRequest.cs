@@ -1,0 +1,9 @@
+using System;
+
+namespace Pelberia.Mobile.Models.Request
+{
+    public class FilterRequest
+    {
+        public DateTime DateChoose { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Pelberia.Mobile.Models.Request
+{
+    public class GetEventsRequest
+    {
+        public bool DataWithPreview { get; set; }
+    }
+
+
+}

@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile.Models.Request
+{
+    public class GetNewsFeedRequest
+    {
+        public bool DataWithPreview { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile.Models.Request
+{
+    public class NewsFeedSearchRequest
+    {
+        public string SearchQuery { get; set; }
+    }
+}

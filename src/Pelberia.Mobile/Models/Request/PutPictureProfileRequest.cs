@@ -1,0 +1,10 @@
+namespace Pelberia.Mobile.Models.Request
+{
+    public class PutPictureProfileRequest
+    {
+        public byte[] Picture { get; set; }
+    }
+
+
+
+}

@@ -1,0 +1,8 @@
+namespace Pelberia.Mobile.Models.Request
+{
+    public class SavePayrollNotesRequest
+    {
+        
+        public string PayrollNotes { get; set; }
+    }
+}

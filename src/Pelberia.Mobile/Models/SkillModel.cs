@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile.Models
+{
+    public class SkillModel
+    {
+        public string SkillName { get; set; }
+    }
+}

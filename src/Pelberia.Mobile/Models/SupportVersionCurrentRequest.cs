@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile.Models
+{
+    public class SupportVersionCurrentRequest
+    {
+        public bool IncludeBeta { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Pelberia.Mobile.Models.Training
+{
+    public class TrainingItemModel
+    {
+        public TrainingModel Training { get; set; }
+        public int Percent { get; set; }
+    }
+
+
+}

@@ -1,0 +1,8 @@
+namespace Pelberia.Mobile.Models
+{
+    public class TrainingSubCategoryModel
+    {
+        public CategoryModel Category { get; set; }
+        public int Percent { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile.Models
+{
+    public class TransactionPointTypesFilteredRequest
+    {
+        public RegionEnum Region { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using Syncfusion.XForms.TabView;
+
+using Xamarin.Forms;
+
+namespace Pelberia.Mobile.Controls.Training
+{
+    public partial class TrainingContentView : ContentView
+    {
+        public TrainingContentView()
+        {
+            InitializeComponent();
+        }
+    }
+}

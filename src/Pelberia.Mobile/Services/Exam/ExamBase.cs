@@ -1,0 +1,9 @@
+using System;
+
+namespace Pelberia.Mobile
+{
+    public class ExamBase
+    {
+        public int Version { get; set; }
+    }
+}

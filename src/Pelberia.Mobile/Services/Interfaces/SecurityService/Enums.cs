@@ -1,0 +1,13 @@
+namespace Pelberia.Mobile
+{
+    public class Enums
+    {
+        public enum TokenType
+        {
+            Bearer,
+            Key
+        }
+
+
+    }
+}

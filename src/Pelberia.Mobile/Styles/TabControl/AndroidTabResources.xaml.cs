@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using UXDivers.Grial;
+
+namespace Pelberia.Mobile
+{
+    public partial class AndroidTabResources : ResourceDictionary
+    {
+        public AndroidTabResources()
+        {
+            InitializeComponent();
+        }
+    }
+}

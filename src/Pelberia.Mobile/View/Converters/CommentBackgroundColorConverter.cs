@@ -1,0 +1,24 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace Pelberia.Mobile
+{
+    public class CommentBackgroundColorConverter : IValueConverter
+    {
+        public object Convert(object? value, Type targetType, object? parameter, CultureInfo culture)
+        {
+            bool isMine = false;
+            if (value is bool)
+            {
+                isMine = (bool)value;
+            }
+            return isMine ? "#007BFF" : Color.LightGray.ToHex();
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Pelberia.Mobile.Models;
+
+namespace Pelberia.Mobile.ViewModels
+{
+    public class UITestViewModel : BaseViewModel
+    {
+        public UITestViewModel()
+        {
+
+        }
+    }
+}

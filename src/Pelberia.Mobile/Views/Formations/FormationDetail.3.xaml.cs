@@ -1,0 +1,16 @@
+using Pelberia.Mobile.Interfaces;
+using Pelberia.Mobile.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Pelberia.Mobile.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class FormationDetail : ContentPage
+    {
+        public FormationDetail()
+        {
+            InitializeComponent();
+        }
+    }
+}

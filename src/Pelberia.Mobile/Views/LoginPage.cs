@@ -1,0 +1,141 @@
+using System;
+using System.Windows.Input;
+using Rg.Plugins.Popup.Services;
+using Pelberia.Mobile.Model.Pelberia.ClientServerData;
+using Pelberia.Mobile.Properties;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Pelberia.Mobile.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LoginPage : ContentPage
+    {
+        private bool isTapped;
+
+        public LoginPage()
+        {
+            InitializeComponent();
+            Init();
+            NavigationPage.SetHasNavigationBar(this, false);
+            CreateAccountCommand = new Command(CreateAccount_OnClicked);
+            SendNewPasswordCommand = new Command(SendNewPassword_OnClicked);
+
+            BindingContext = this;
+        }
+
+        public ICommand CreateAccountCommand { get; set; }
+
+        public ICommand SendNewPasswordCommand { get; set; }
+
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            if (!Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
+            {
+                await DisplayAlert("Connexion test", "Error you are not connected", "Ok");
+            }
+        }
+
+        private async void CreateAccount_OnClicked()
+        {
+            if (isTapped)
+            {
+                return;
+            }
+
+            isTapped = true;
+
+            await Navigation.PushModalAsync(new RegisterPage());
+
+            isTapped = false;
+        }
+
+        private async void SendNewPassword_OnClicked()
+        {
+            if (isTapped)
+            {
+                return;
+            }
+
+            isTapped = true;
+
+            await Navigation.PushModalAsync(new ForgotPasswordPage());
+
+            isTapped = false;
+        }
+
+        private async System.Threading.Tasks.Task DoLoginButtonClick()
+        {
+            if (isTapped)
+            {
+                return;
+            }
+
+            isTapped = true;
+
+            ActivitySpinner.IsRunning = true;
+            ActivitySpinner.IsVisible = true;
+
+            string errMsg = App.DranoLixApiClient.Login(new Model.Pelberia.ClientServerData.User()
+            {
+                Username = (txtUserName.Text ?? string.Empty).Trim().ToLower(),
+                Password = txtPassword.Text
+            }
+            ).ErrorMessage;
+
+            ActivitySpinner.IsVisible = false;
+            ActivitySpinner.IsRunning = false;
+
+            if (errMsg == null || errMsg == string.Empty)
+            {
+                App.IsUserLoggedIn = true;
+
+                if (App.GlobalOptions.RememberLastUser)
+                {
+                    App.GlobalOptions.LastEmployeeCode = txtUserName.Text;
+                    App.GlobalOptions.LastUsername = txtUserName.Text;
+                    App.GlobalOptions.LastPassword = txtPassword.Text;
+
+                    App.SaveGlobalOptions();
+                }
+
+                //****BackGroundService****
+                Matcha.BackgroundService.BackgroundAggregatorService.StartBackgroundService();
+                if (!App.CurrentUser.T4Read.HasValue)
+                {
+                    await Navigation.PushModalAsync(new T4Page());
+                }
+                else
+                {
+                    await Navigation.PushModalAsync(new FramePage(true));
+                }
+            }
+            else
+            {
+                string exMessage = Environment.NewLine + errMsg;
+                await DisplayAlert(Resources.Sorry, Resources.TheCredentialsSuppliedIncorrect + exMessage, Resources.Ok);
+            }
+
+            txtPassword.Text = string.Empty;
+            isTapped = false;
+        }
+
+
+        private void Init()
+        {
+            ActivitySpinner.IsVisible = false;
+            txtUserName.Completed += (s, e) => txtPassword.Focus();
+            txtPassword.Completed += OnLoginButtonClicked;
+            if (App.GlobalOptions.RememberLastUser)
+            {
+                txtUserName.Text = App.GlobalOptions.LastEmployeeCode;
+            }
+        }
+
+        private async void OnLoginButtonClicked(object sender, EventArgs e)
+        {
+            await DoLoginButtonClick();
+        }
+    }
+}

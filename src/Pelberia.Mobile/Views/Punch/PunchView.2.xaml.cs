@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+using Xamarin.Forms.PancakeView;
+
+namespace Pelberia.Mobile.Views.Punch
+{
+
+    public partial class PunchView : PancakeView
+    {
+    }
+
+}

@@ -1,0 +1,12 @@
+using Xamarin.CommunityToolkit.Helpers;
+
+namespace Xamarin.CommunityToolkit.Initializer
+{
+    sealed class XCTInitCaller
+    {
+        public void CallInit()
+        {
+            XCT.Init();
+        }
+    }
+}

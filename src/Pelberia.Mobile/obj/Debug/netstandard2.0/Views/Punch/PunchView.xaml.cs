@@ -1,0 +1,18 @@
+using Xamarin.Forms;
+using Xamarin.Forms.PancakeView;
+
+namespace Pelberia.Mobile.Views.Punch
+{
+    public partial class PunchView : PancakeView
+	{
+        private sealed partial class hw
+        {
+            internal object[] parentValues;
+            internal PunchView root;
+
+            public hw()
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,125 @@
+using Pelberia.Mobile.ViewModels.Drawer.Base;
+using Pelberia.Mobile.ViewModels.Drawer.TabBased;
+using Newtonsoft.Json;
+using Pelberia.Mobile.Helpers;
+using Pelberia.Mobile.Interface;
+using Pelberia.Mobile.Models;
+using Pelberia.Mobile.Services;
+using Pelberia.Mobile.Services.Helix;
+using Pelberia.Mobile.Services.Messages;
+using Pelberia.Mobile.ViewModels;
+using Pelberia.Mobile.ViewModels.Profile.Schedule;
+using System;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.PancakeView;
+using Xamarin.Forms.Xaml;
+
+namespace Pelberia.Mobile.Controls.Profile.Schedule
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class ScheduleView : ContentView
+	{
+
+		public ScheduleView()
+		{
+			InitializeComponent();
+
+			Initialize();
+
+		}
+
+		private void MessagingCenterSubscriptions()
+		{
+            MessagingCenter.Send<object, string>(this, MessageConstants.MessageUiBusyStartConstant, "Loading Work Orders");
+            MessagingCenter.Subscribe<object, GetWorkOrdersResponse>(this, MessageConstants.UpdateWorkOrdersConstant, (s, m) =>
+			{
+
+			});
+            MessagingCenter.Subscribe<object, string>(this, MessageConstants.MessageUiBusyAlternateStartConstant, (s, message) =>
+            {
+                ShowBusyIndicator(message);
+            });
+            MessagingCenter.Subscribe<object>(this, MessageConstants.MessageUiBusyEndConstant, (s) =>
+            {
+                HideBusyIndicator();
+            });
+        }
+
+        #region UI_VALUES
+
+        private DataTemplate CreateEmailActionsTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var container = new StackLayout
+                {
+                    VerticalOptions = LayoutOptions.EndAndExpand,
+                    HorizontalOptions = LayoutOptions.FillAndExpand
+                };
+
+                container.Children.Add(CreateMenuItem("SendEmailToTeam", WriteMessageClicked));
+                container.Children.Add(CreateMenuItem("SendWorkOrderByEmail", SendWorkOrderByEmail));
+
+                return container;
+            });
+        }
+
+        private View CreateMenuItem(string textKey, EventHandler tapped)
+        {
+            var menu = new StackLayout
+            {
+                Style = FindStyle("RectangleMenuStyle"),
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.EndAndExpand,
+                Padding = new Thickness(0)
+            };
+
+            var pancake = new PancakeView
+            {
+                Style = FindStyle("RectangleMenuPancakeStyle"),
+                CornerRadius = new CornerRadius(10)
+            };
+
+            var tapGesture = new TapGestureRecognizer();
+            tapGesture.Tapped += tapped;
+            pancake.GestureRecognizers.Add(tapGesture);
+
+            var label = new Label
+            {
+                Style = FindStyle("SettingsLabelStyle"),
+                HorizontalTextAlignment = TextAlignment.Center,
+                VerticalTextAlignment = TextAlignment.Center,
+                Text = (string)((IMarkupExtension)new TranslateExtension { Text = textKey }).ProvideValue(null)
+            };
+
+            pancake.Content = label;
+            menu.Children.Add(pancake);
+
+            return menu;
+        }
+
+        private Style FindStyle(string key)
+        {
+            if (Resources != null && Resources.TryGetValue(key, out var value))
+            {
+                return (Style)value;
+            }
+
+            return (Style)Application.Current.Resources[key];
+        }
+
+        #endregion
+
+        #region PRIVATE_PROPERTIES
+
+
+
+        #endregion
+
+
+        #region UI_HANDLERS
+
+        #endregion
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Pelberia.Mobile {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DarkTheme : ResourceDictionary {
+        public DarkTheme() {
+            InitializeComponent();
+        }
+    }
+}

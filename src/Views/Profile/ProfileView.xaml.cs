@@ -1,0 +1,16 @@
+using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
+using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Xamarin.Forms.Xaml;
+
+namespace Pelberia.Mobile.Views.Profile
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ProfileView : ContentView
+    {
+        public ProfileView()
+        {
+            InitializeComponent();
+        }
+    }
+}
