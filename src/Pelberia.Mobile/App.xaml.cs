@@ -9,6 +9,7 @@ using Plugin.Connectivity;
 using Plugin.SimpleLogger;
 using Pelberia.Mobile.Helpers;
 using Pelberia.Mobile.Interfaces;
+using Pelberia.Mobile.Models;
 using Pelberia.Mobile.Properties;
 using Pelberia.Mobile.Resx;
 using Pelberia.Mobile.Services;
@@ -82,6 +83,24 @@ namespace Pelberia.Mobile
             get => DranoLixApiClient.User;
         }
 
+        private static DranoLixApiClient dranoLixApiClient;
+        private static string apiBaseAddress;
+
+        /// <summary>
+        /// Adresse de base de l'API: posée par le projet de la plateforme (ou les tests) avant de créer l'App.
+        /// </summary>
+        public static string ApiBaseAddress
+        {
+            get => apiBaseAddress;
+            set
+            {
+                apiBaseAddress = value;
+                dranoLixApiClient = null;
+            }
+        }
+
+        public static DranoLixApiClient DranoLixApiClient => dranoLixApiClient ?? (dranoLixApiClient = new DranoLixApiClient(ApiBaseAddress ?? string.Empty));
+
         public static GlobalOptions GlobalOptions
         {
             get
@@ -142,6 +161,7 @@ namespace Pelberia.Mobile
                 }
 
                 SaveGlobalOptions();
+                cultureInfo = new System.Globalization.CultureInfo(GlobalOptions.UserLanguage);
             }
             else
             {
@@ -248,7 +268,7 @@ namespace Pelberia.Mobile
 
         public static bool HasMandatoryContents()
         {
-            MandatoryContentTrainingViewModel[] mandatoryContents = DranoLixApiClient.GetMandatoryContents().Data;
+            var mandatoryContents = DranoLixApiClient.GetMandatoryContents().Data;
 
             return mandatoryContents.Any();
         }
@@ -421,7 +441,7 @@ namespace Pelberia.Mobile
 
         private static async Task ShowMessageDetail(Dictionary<string, object> additionalData)
         {
-            string dispatchNumber = additionalData[NOTIF_MESSAGE_USER_ID_KEY].ToJavaString();
+            string dispatchNumber = additionalData[NOTIF_MESSAGE_USER_ID_KEY].ToString();
 
             ResultData<ReadMessageModel> messageResult = DranoLixApiClient.GetMessage(int.Parse(dispatchNumber));
 

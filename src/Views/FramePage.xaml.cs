@@ -7,6 +7,19 @@ namespace Pelberia.Mobile.Views
 {
     public partial class FramePage : ContentPage
     {
+        private StackLayout mainLayout;
+        private Grid gridFrame;
+        private StackLayout dataLayout;
+        private NewsFeed.NewsFeedListView newsFeedListView;
+        private Profile.ProfileView profileView;
+        private Formations.TrainingView trainingView;
+        private Event.EventList2View eventListView;
+        private Menu.MenuView menuView;
+        private Punch.PunchView punchView;
+        private FlexLayout tabMenuLayout;
+        private StackLayout punchTabMenu;
+        private StackLayout aiLayout;
+
         private void InitializeComponent()
         {
             var styles = new ResourceDictionary();

@@ -5,8 +5,6 @@ using Pelberia.Mobile.ViewModels;
 
 using Syncfusion.SfPdfViewer.XForms;
 using Xamarin.CommunityToolkit.UI.Views;
-using SkiaSharp;
-using SkiaSharp.Views.Forms;
 using CarouselView.FormsPlugin.Abstractions;
 using Pelberia.Mobile.Models;
 using Xamarin.Forms.PancakeView;

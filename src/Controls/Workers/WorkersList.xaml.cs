@@ -8,13 +8,11 @@ using Syncfusion.XForms.TextInputLayout;
 using Pelberia.Mobile.Models;
 using Pelberia.Mobile.Services;
 using Pelberia.Mobile.ViewModels;
-using Pelberia.Mobile.Views.MasterDetails.Group;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace Pelberia.Mobile.Controls.Workers
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class WorkersList : ContentView
 	{
 		#region Binding properties
@@ -32,30 +30,6 @@ namespace Pelberia.Mobile.Controls.Workers
 		{
 			get => (Command<dynamic>)GetValue(LightWorkCommandProperty);
 			set => SetValue(LightWorkCommandProperty, value);
-		}
-
-		public static readonly BindableProperty AbsenceCommandProperty =
-			BindableProperty.Create("AbsenceCommand", typeof(Command<dynamic>), typeof(WorkersList));
-		public Command<dynamic> AbsenceCommand
-		{
-			get => (Command<dynamic>)GetValue(AbsenceCommandProperty);
-			set => SetValue(AbsenceCommandProperty, value);
-		}
-
-		public static readonly BindableProperty SectorsProperty =
-			BindableProperty.Create("Sectors", typeof(List<Sector.Flat>), typeof(WorkersList));
-		public List<Sector.Flat> Sectors
-		{
-			get => (List<Sector.Flat>)GetValue(SectorsProperty);
-			set => SetValue(SectorsProperty, value);
-		}
-
-		public static readonly BindableProperty GroupProperty =
-			BindableProperty.Create(nameof(Group), typeof(Group), typeof(WorkersList));
-		public Group Group
-		{
-			get => (Group)GetValue(GroupProperty);
-			set => SetValue(GroupProperty, value);
 		}
 
 		public static readonly BindableProperty CheckedInSectorIdProperty =
@@ -90,11 +64,6 @@ namespace Pelberia.Mobile.Controls.Workers
 		private SfPopupLayout callPopup;
 		private SfPopupLayout absencePopup;
 		
-		public WorkersList()
-		{
-			InitializeComponent();
-		}
-
 		private void InitializeComponent()
 		{
 			workersContentView = this;
@@ -205,7 +174,7 @@ namespace Pelberia.Mobile.Controls.Workers
 				AutoSizeMode = AutoSizeMode.Height,
 				ShowFooter = false,
 				PopupStyle = absencePopupStyle,
-				ContentTemplate = new DataTemplate(LoadAbsencePopupTemplate)
+				ContentTemplate = LoadAbsencePopupTemplate()
 			};
 			absencePopup.PopupView = absencePopupView;
 
@@ -229,47 +198,6 @@ namespace Pelberia.Mobile.Controls.Workers
 			if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
 				return value;
 			return null;
-		}
-
-		private void TxtSearchEditor_OnTextChanged(object sender, TextChangedEventArgs e)
-		{
-			Group.Members.SearchText = e.NewTextValue;
-		}
-
-		private void ClearSearch_OnTapped(object sender, EventArgs e)
-		{
-			searchEntry.Text = "";
-		}
-
-		private void AbsencePopup_OnOpening(object sender, Syncfusion.XForms.Core.CancelEventArgs e)
-		{
-			if (Group.Members.Count > 0)
-				e.Cancel = false;
-		}
-
-		private void AbsencePopupClick(object sender, EventArgs e)
-		{
-			var member = ((Member.Flat)(((Button)sender).BindingContext));
-			member.ViewModel = Group.Members.ViewModel;
-			var tmp = Group.Members.FirstOrDefault(m => m.Id == member.Id);
-			tmp.Absence.ViewModel = member.Absence.ViewModel;
-			AbsenceCommand.Execute(member);
-			absencePopup.IsOpen = false;
-		}
-
-		private void WorkerCallPopupClick(object sender, EventArgs e)
-		{
-			if (Group == null)
-				return;
-			
-			var member = ((Member.Flat)(((Image)sender).BindingContext));
-			member.WorkerCallPopup.ViewModel = Group.Members.ViewModel;
-
-			var tmp = Group.Members.FirstOrDefault(m => m.Id == member.Id);
-			tmp.WorkerCallPopup.ViewModel = member.WorkerCallPopup.ViewModel;
-
-			Command.Execute(member);
-			callPopup.IsOpen = false;
 		}
 
 	}

@@ -60,7 +60,7 @@ namespace Pelberia.Mobile.Controls
 
 				if (Device.RuntimePlatform == Device.iOS)
 				{
-					openStore = await App.Current.MainPage.DisplayAlert(Resources.Warning, Resources.UpdateDoYouWantToContinue, Resources.Yes, Resources.No);
+					openStore = await App.Current.MainPage.DisplayAlert(Properties.Resources.Warning, Properties.Resources.UpdateDoYouWantToContinue, Properties.Resources.Yes, Properties.Resources.No);
 				}
 
 				if (openStore)
@@ -74,7 +74,7 @@ namespace Pelberia.Mobile.Controls
 			}
 			else
 			{
-				await App.Current.MainPage.DisplayAlert(Resources.Error, Resources.ImpossibleToSeeVersion, Resources.Ok);
+				await App.Current.MainPage.DisplayAlert(Properties.Resources.Error, Properties.Resources.ImpossibleToSeeVersion, Properties.Resources.Ok);
 			}
 
 			isTapped = false;

@@ -10,7 +10,7 @@ namespace Pelberia.Mobile
         /// <param name="activity">Activity type</param>
         /// <param name="relatedId">Optional related id</param>
         /// <param name="value">Optional Value concerning activity</param>
-        public static void Log(ActivityEnum activity, int? relatedId, string value)
+        public static void Log(ActivityEnum activity, int? relatedId = null, string value = null)
         {
             var currentDate = DateTime.UtcNow;
 

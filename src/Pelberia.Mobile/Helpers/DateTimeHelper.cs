@@ -4,7 +4,7 @@ using System.Globalization;
 
 namespace Pelberia.Mobile.Helpers
 {
-    public class DateTimeHelper
+    public static class DateTimeHelper
     {
         public static int? ConvertDateTimeToSeconds(DateTime? dateTime)
         {
@@ -16,12 +16,12 @@ namespace Pelberia.Mobile.Helpers
             return null;
         }
 
-        public static string ConvertDecimalToString(decimal time)
+        public static string ConvertDecimalToString(this decimal time)
         {
             return ConvertDoubleToString((double)time);
         }
 
-        public static string ConvertDoubleToString(double time)
+        public static string ConvertDoubleToString(this double time)
         {
             return
                 (time < 0 ? "-" : "") +
@@ -29,7 +29,7 @@ namespace Pelberia.Mobile.Helpers
                 (Math.Abs(time % 1) * 60).ToString(CultureInfo.InvariantCulture).PadLeft(2, '0');
         }
 
-        public static DateTime ConvertFromDateKey(int dateKey)
+        public static DateTime ConvertFromDateKey(this int dateKey)
         {
             return DateTime.ParseExact(dateKey.ToString(), "yyyyMMdd", null);
         }
@@ -46,7 +46,7 @@ namespace Pelberia.Mobile.Helpers
             return (withHourPadding ? hours.ToString().PadLeft(2, '0') : hours.ToString()) + ":" + minutes.ToString().PadLeft(2, '0') + (withSeconds ? ":" + seconds.ToString().PadLeft(2, '0') : string.Empty);
         }
 
-        public static int ConvertStringToMinutes(string time)
+        public static int ConvertStringToMinutes(this string time)
         {
             var timeSplitted = time.Split(':');
             return int.Parse(timeSplitted[0]) * 60 + int.Parse(timeSplitted[1]);
@@ -73,7 +73,7 @@ namespace Pelberia.Mobile.Helpers
             return time;
         }
 
-        public static TimeSpan ConvertTimeAltKeyToTimeSpan(int timeAltKey)
+        public static TimeSpan ConvertTimeAltKeyToTimeSpan(this int timeAltKey)
         {
             return ConvertStringToTimeSpan(ConvertTimeAltKeyToString(timeAltKey));
         }
@@ -89,12 +89,12 @@ namespace Pelberia.Mobile.Helpers
             return int.Parse(timeSplitted[0]) + decimal.Zero + ((int.Parse(timeSplitted[1]) + decimal.Zero) / 60);
         }
 
-        public static int ConvertTimeStringToTimeAltKey(string time)
+        public static int ConvertTimeStringToTimeAltKey(this string time)
         {
             return int.Parse(time.Replace(":", "").PadRight(6, '0'));
         }
 
-        public static int ConvertToDateKey(DateTime date)
+        public static int ConvertToDateKey(this DateTime date)
         {
             return int.Parse(date.ToString("yyyyMMdd"));
         }
@@ -123,7 +123,7 @@ namespace Pelberia.Mobile.Helpers
             }
         }
 
-        public static DateTime GetFirstDateOfWeekFromDate(DateTime date)
+        public static DateTime GetFirstDateOfWeekFromDate(this DateTime date)
         {
             var firstDayOfWeek = date.AddDays(-(int)date.DayOfWeek);
 
@@ -142,7 +142,7 @@ namespace Pelberia.Mobile.Helpers
             return start.AddDays(daysToAdd);
         }
 
-        public static double RoundTimeTo15minutes(double time)
+        public static double RoundTimeTo15minutes(this double time)
         {
             double hours = Math.Floor(time);
 

@@ -291,7 +291,7 @@ namespace Pelberia.Mobile.ViewModels
         public void GetLikes()
         {
             var newsFeedItemToRefreshIndex = -1;
-            if (request.CommentType == CommentTypeEnum.AnniversaryDate)
+            if (request.CommentType == CommentTypeEnum.Anniversary)
             {
                 Likes = App.DranoLixApiClient.GetLikeFromNewsFeedBirthdayDate(request.RelatedId).Data.ToArray()
                     .OrderByDescending(x => x.ChangedOn).ToArray();
@@ -349,7 +349,7 @@ namespace Pelberia.Mobile.ViewModels
                 Comments.Add(lastComment);
             }
 
-            if (request.CommentType == CommentTypeEnum.AnniversaryDate)
+            if (request.CommentType == CommentTypeEnum.Anniversary)
             {
                 newsFeedItemToRefreshIndex = newsFeedItems.FindIndex(x =>
                     x.Type == NewsFeedType.Anniversary && x.ReleaseDate.ConvertToDateKey() == request.RelatedId);

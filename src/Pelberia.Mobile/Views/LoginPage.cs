@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using Rg.Plugins.Popup.Services;
-using Pelberia.Mobile.Model.Pelberia.ClientServerData;
 using Pelberia.Mobile.Properties;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -77,7 +76,7 @@ namespace Pelberia.Mobile.Views
             ActivitySpinner.IsRunning = true;
             ActivitySpinner.IsVisible = true;
 
-            string errMsg = App.DranoLixApiClient.Login(new Model.Pelberia.ClientServerData.User()
+            string errMsg = App.DranoLixApiClient.Login(new User()
             {
                 Username = (txtUserName.Text ?? string.Empty).Trim().ToLower(),
                 Password = txtPassword.Text
@@ -114,7 +113,7 @@ namespace Pelberia.Mobile.Views
             else
             {
                 string exMessage = Environment.NewLine + errMsg;
-                await DisplayAlert(Resources.Sorry, Resources.TheCredentialsSuppliedIncorrect + exMessage, Resources.Ok);
+                await DisplayAlert(Properties.Resources.Sorry, Properties.Resources.TheCredentialsSuppliedIncorrect + exMessage, Properties.Resources.Ok);
             }
 
             txtPassword.Text = string.Empty;

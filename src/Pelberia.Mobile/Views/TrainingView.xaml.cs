@@ -29,6 +29,9 @@ namespace Pelberia.Mobile.Views.Formations
         public TrainingView()
         {
             InitializeComponent();
+            TrainingListView.ItemTemplate = CreateTrainingItemTemplate();
+            ContentListView.ItemTemplate = CreateCategoryHeaderTemplate();
+            SearchListView.ItemTemplate = CreateTrainingTemplate();
 
             viewModel.RankingCommand = new Command(RankingTapped);
             viewModel.PointsCommand = new Command(PointsTapped);

@@ -1,13 +1,11 @@
 using Syncfusion.SfBusyIndicator.XForms;
 using Pelberia.Mobile.Interfaces;
-using Pelberia.Mobile.Layouts;
 using Pelberia.Mobile.Models;
 using Plugin.SimpleLogger;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Linq;
 using System;
-using Pelberia.Mobile.Interfaces.Payment;
 
 namespace Pelberia.Mobile.Views
 {

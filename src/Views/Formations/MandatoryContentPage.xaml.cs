@@ -1,5 +1,4 @@
 using Pelberia.Mobile.ViewModels;
-using Pelberia.Mobile.Views.Master;
 using System;
 using Xamarin.Forms;
 using Syncfusion.ListView.XForms;

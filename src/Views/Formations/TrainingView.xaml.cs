@@ -1,15 +1,10 @@
 using Pelberia.Mobile.Controls.Training;
-using Pelberia.Mobile.Logic;
-using Pelberia.Mobile.Managers;
-using Pelberia.Mobile.Resources;
-using Pelberia.Mobile.Managers.Models;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Formations
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TrainingView : ContentView
     {
         private bool firstLoading = true;

@@ -1,5 +1,4 @@
 using System;
-using Pelberia.Mobile.Mobile.Models;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

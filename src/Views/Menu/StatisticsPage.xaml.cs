@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 
 using Pelberia.Mobile.Controls;
-using Pelberia.Mobile.Models.UserProfile;
 using Pelberia.Mobile.ViewModels.Statistics;
 using Syncfusion.ListView.XForms;
 using Syncfusion.SfPullToRefresh.XForms;
@@ -16,11 +15,6 @@ namespace Pelberia.Mobile.Views.Statistics
 {
     public partial class StatisticsPage : ContentPage
     {
-        public StatisticsPage()
-        {
-            InitializeComponent();
-        }
-
         private void InitializeComponent()
         {
             var styles = new ResourceDictionary();

@@ -15,6 +15,10 @@ namespace Pelberia.Mobile.Views.NewsFeed
         public SurveyDetailPage(int surveyId)
         {
             InitializeComponent();
+            Resources["EmployeeTopItemTemplate"] = CreateEmployeeTopItemTemplate();
+            Resources["CheckBoxItemTemplate"] = new DataTemplate(new SurveyTemplates.AnswerCheckBoxTemplate { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
+            Resources["UserTemplate"] = CreateUserTemplate();
+            Resources["SaveButtonTemplate"] = new DataTemplate(CreateSaveButton);
 
             viewModel = new SurveyDetailViewModel(surveyId);
             BindingContext = viewModel;
@@ -40,7 +44,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
         {
             if (viewModel.HasMandatoryNoFill())
             {
-                await DisplayAlert(Resources.Error, Resources.DynamicFormMissingMandatory, Resources.Ok);
+                await DisplayAlert(Properties.Resources.Error, Properties.Resources.DynamicFormMissingMandatory, Properties.Resources.Ok);
                 return;
             }
 
@@ -52,13 +56,13 @@ namespace Pelberia.Mobile.Views.NewsFeed
                 if (viewModel.Model.Points > 0)
                 {
                     App.DranoLixApiClient.CreateBonusPointsFromSurvey(viewModel.SurveyId, viewModel.Model.Points.Value);
-                    lblBonusPoints.Text = string.Format(Resources.SurveyBonusPoints, viewModel.Model.Points.Value);
+                    lblBonusPoints.Text = string.Format(Properties.Resources.SurveyBonusPoints, viewModel.Model.Points.Value);
                     lblBonusPoints.IsVisible = true;
                 }
             }
             else
             {
-                await DisplayAlert(Resources.Error, Resources.AnErrorHasOccurred, Resources.Ok);
+                await DisplayAlert(Properties.Resources.Error, Properties.Resources.AnErrorHasOccurred, Properties.Resources.Ok);
             }
         }
 

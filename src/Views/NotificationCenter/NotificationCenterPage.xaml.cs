@@ -1,4 +1,3 @@
-using Pelberia.Mobile.Models.Profil;
 using Syncfusion.ListView.XForms;
 using System;
 using System.Linq;
@@ -199,7 +198,7 @@ namespace Pelberia.Mobile.Views.NotificationCenter
                     var eventModel = App.DranoLixApiClient.GetEvent(eventId).Data;
                     _ = System.Threading.Tasks.Task.Run(() => { ActivityLogHelper.Log(ActivityEnum.Notification, eventId, ((int)model.Type).ToString() + "|" + (string.IsNullOrEmpty(eventModel.VideoUrl) ? "0" : "1")); });
 
-                    await Navigation.PushModalAsync(new NewsFeed.EventDetail(eventModel));
+                    await Navigation.PushModalAsync(new EventDetail(eventModel));
                     break;
                 case NotificationCenterEnum.Survey:
                     var surveyId = Newtonsoft.Json.JsonConvert.DeserializeObject<NotificationCenterBaseItemModel>(model.NotificationRaw).Id;

@@ -1,6 +1,5 @@
 using System;
 using Syncfusion.ListView.XForms;
-using Pelberia.Logs;
 using Pelberia.Mobile.Properties;
 using Pelberia.Mobile.ViewModels.Profile;
 using Xamarin.Forms;
@@ -93,7 +92,7 @@ namespace Pelberia.Mobile.Views.Profile
 
             isTapped = true;
 
-            if (await DisplayAlert(Resources.Warning, Resources.ConfirmDeleteMessage, Resources.Yes, Resources.No)
+            if (await DisplayAlert(Properties.Resources.Warning, Properties.Resources.ConfirmDeleteMessage, Properties.Resources.Yes, Properties.Resources.No)
                 && itemIndex >= 0)
             {
                 if (App.DranoLixApiClient.DeleteMessage(viewModel.Messages[itemIndex].MessageUserId).Data)
@@ -102,7 +101,7 @@ namespace Pelberia.Mobile.Views.Profile
                 }
                 else
                 {
-                    await DisplayAlert(Resources.Error, Resources.CantDeleteMessage, Resources.Ok);
+                    await DisplayAlert(Properties.Resources.Error, Properties.Resources.CantDeleteMessage, Properties.Resources.Ok);
                 }
             }
 

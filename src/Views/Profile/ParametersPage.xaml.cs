@@ -12,6 +12,11 @@ namespace Pelberia.Mobile.Views.Profile
 {
 	public partial class ParametersPage : ContentPage
 	{
+		private SfPopupLayout popupNewsFeedBirthdayConsent;
+		private StackLayout newsFeedBirthdayConsent;
+		private SfSwitch switchNewsFeedBirthdayConsent;
+		private StackLayout LayoutDataWithPreview;
+
 		[GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
 		private void InitializeComponent()
 		{

@@ -23,6 +23,8 @@ namespace Pelberia.Mobile.Views.Profile
         public RankingPage()
         {
             this.InitializeComponent();
+            this.rankingListView.HeaderTemplate = this.CreateRankingHeaderTemplate();
+            this.rankingListView.ItemTemplate = new DataTemplate(this.LoadDataTemplate);
             this.viewModel = new RankingViewModel();
             this.BindingContext = this.viewModel;
             this.SetButtonsState();

@@ -1,10 +1,5 @@
 using System.Runtime.CompilerServices;
-using CarouselView.FormsPlugin.Abstractions;
 using Pelberia.Mobile.Helpers;
-using Pelberia.Mobile.Helpers.SourceFilter;
-using Pelberia.Mobile.Model;
-using Pelberia.Mobile.Services.API;
-using Pelberia.Mobile.Shared.Helpers;
 using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.PopupLayout;
 using Xamarin.Forms;
@@ -58,7 +53,7 @@ namespace Pelberia.Mobile.Views.Punch
             {
                 Margin = new Thickness(15, 10),
                 ItemSpacing = new Thickness(0, 0, 0, 15),
-                ItemTemplate = new DataTemplate(CreateProjectItemView)
+                ItemTemplate = CreateProjectItemTemplate()
             };
             projectsListView.SetBinding(SfListView.ItemsSourceProperty, new Binding("SolvafenProjects"));
 

@@ -1,10 +1,4 @@
-using Pelberia.Mobile.Model.Punch;
-using Pelberia.Mobile.Model.Shared;
-using Pelberia.Mobile.Servicees.Enums;
-using Pelberia.Mobile.Servicees.Network;
-using Pelberia.Mobile.Utilities;
 using Pelberia.Mobile.ViewModels.Profile;
-using Pelberia.Mobile.ViewModels.Punch;
 using Syncfusion.ListView.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -13,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Punch
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PunchView : PancakeView
     {
         private static DataTemplate CreateStartEndHeaderTemplate()

@@ -28,6 +28,11 @@ namespace Pelberia.Mobile.Views.Punch
         public PunchView()
         {
             InitializeComponent();
+            projectPopup.PopupView.ContentTemplate = ProjectPopupContentTemplate;
+            privacyPolicyPopup.PopupView.ContentTemplate = LocationPolicyTemplate;
+            timeSlotsListView.HeaderTemplate = CreateStartEndHeaderTemplate();
+            timeSlotsListView.ItemTemplate = new DataTemplate(new hx { root = this }.LoadDataTemplate);
+            BindableLayout.SetItemTemplate(weekLayout, new DataTemplate(new DayTemplateLoader().LoadDataTemplate));
             BindingContext = viewModel;
 
             privacyPolicyPopup.PopupView.AcceptCommand = new Command(AcceptPolicy);
@@ -173,10 +178,10 @@ namespace Pelberia.Mobile.Views.Punch
             if (!viewModel.HasReadMediaImagesPermission)
             {
                 viewModel.ResetParking();
-                await Application.Current.MainPage.DisplayAlert(Resources.Error, Resources.MediaPermissionDenied, Resources.Ok);
+                await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error, Properties.Resources.MediaPermissionDenied, Properties.Resources.Ok);
                 if (DeviceInfo.Platform == DevicePlatform.Android)
                 {
-                    await Application.Current.MainPage.DisplayAlert(Resources.Error, Resources.MediaAndroidHowTo, Resources.Ok);
+                    await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error, Properties.Resources.MediaAndroidHowTo, Properties.Resources.Ok);
                 }
                 isTapped = false;
                 return;
@@ -236,7 +241,7 @@ namespace Pelberia.Mobile.Views.Punch
                 {
                     if (await CameraHelper.IsValidPhoto(photo) == ValidityPictureEnum.AdultGoreRacyContent)
                     {
-                        await Application.Current.MainPage.DisplayAlert(Resources.Error, Resources.RejectPictureMessage, Resources.Ok);
+                        await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error, Properties.Resources.RejectPictureMessage, Properties.Resources.Ok);
                         viewModel.IsManagingPhoto = false;
                         isTapped = false;
                     }
@@ -257,7 +262,7 @@ namespace Pelberia.Mobile.Views.Punch
                 {
                     if (await CameraHelper.IsValidPhoto(photo) == ValidityPictureEnum.AdultGoreRacyContent)
                     {
-                        await Application.Current.MainPage.DisplayAlert(Resources.Error, Resources.RejectPictureMessage, Resources.Ok);
+                        await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error, Properties.Resources.RejectPictureMessage, Properties.Resources.Ok);
                         isTapped = false;
                         viewModel.IsManagingPhoto = false;
                     }
@@ -376,9 +381,9 @@ namespace Pelberia.Mobile.Views.Punch
                 {
                     if (viewModel.SolvafenProjects != null && viewModel.SolvafenProjects.Count > 0 && viewModel.SelectedSolvafenId == null)
                     {
-                        Application.Current.MainPage.DisplayAlert(Resources.Warning,
-                              Resources.MissingProject,
-                              Resources.Ok);
+                        Application.Current.MainPage.DisplayAlert(Properties.Resources.Warning,
+                              Properties.Resources.MissingProject,
+                              Properties.Resources.Ok);
 
                         parentPage.SetBusy(false);
                         isTapped = false;
@@ -488,10 +493,10 @@ namespace Pelberia.Mobile.Views.Punch
             if (!viewModel.HasCameraPermission)
             {
                 viewModel.ResetParking();
-                await Application.Current.MainPage.DisplayAlert(Resources.Error, Resources.CameraPermissionDenied, Resources.Ok);
+                await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error, Properties.Resources.CameraPermissionDenied, Properties.Resources.Ok);
                 if (DeviceInfo.Platform == DevicePlatform.Android)
                 {
-                    await Application.Current.MainPage.DisplayAlert(Resources.Error, Resources.CameraAndroidHowTo, Resources.Ok);
+                    await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error, Properties.Resources.CameraAndroidHowTo, Properties.Resources.Ok);
                 }
 
                 isTapped = false;

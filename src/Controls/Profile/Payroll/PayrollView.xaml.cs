@@ -10,7 +10,7 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
     {
         #region Templates
 
-        internal object LoadDataTemplate()
+        internal object LoadWeekSummaryTemplate()
         {
             string Translate(string key) => (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
 
@@ -52,7 +52,7 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
                 VerticalOptions = LayoutOptions.Start,
                 SelectionMode = Syncfusion.ListView.XForms.SelectionMode.Multiple,
                 HeightRequest = 315,
-                ItemTemplate = new DataTemplate(LoadDayTemplate)
+                ItemTemplate = new DataTemplate(CreateDayTotalTemplate)
             };
             searchListView.SetValue(Layout.PaddingProperty, new Thickness(50, 0));
             searchListView.SetBinding(SfListView.ItemsSourceProperty, "GlobalWeek.Days");

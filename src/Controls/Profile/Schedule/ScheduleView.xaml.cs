@@ -8,6 +8,7 @@ using Pelberia.Mobile.Views.Profile.Schedule;
 using Syncfusion.ListView.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using ItemTappedEventArgs = Syncfusion.ListView.XForms.ItemTappedEventArgs;
 using Xamarin.Forms.Xaml;
 
 
@@ -23,6 +24,10 @@ namespace Pelberia.Mobile.Controls.Profile.Schedule
         public ScheduleView(DateTime selectedDate, CalendarPage calendarPage, bool displayingLastScheduleMode = false)
         {
             InitializeComponent();
+            dispatchListView.ItemTemplate = CreateScheduleItemTemplate();
+            notePopup.PopupView.ContentTemplate = CreateNoteTemplate();
+            absencePopup.PopupView.ContentTemplate = new DataTemplate(new AbsenceTemplate().LoadDataTemplate);
+            contextMenuPopup.PopupView.ContentTemplate = CreateEmailActionsTemplate();
 
             viewModel = new ScheduleContentViewModel(DateTimeHelper.ConvertToDateKey(selectedDate))
             {

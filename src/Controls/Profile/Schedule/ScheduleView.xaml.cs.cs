@@ -5,7 +5,6 @@ using Application = Xamarin.Forms.Application;
 
 namespace Pelberia.Mobile.Controls.Profile.Schedule
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ScheduleView : ContentView
     {
         private sealed partial class AbsenceTemplate

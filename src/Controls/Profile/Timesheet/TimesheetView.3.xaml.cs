@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Controls.Profile.Timesheet
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TimesheetView : ContentView
     {
         private DataTemplate CreateDetailTasksTemplate()

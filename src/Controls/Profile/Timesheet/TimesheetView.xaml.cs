@@ -1,13 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using Syncfusion;
-using Pelberia.Mobile.Controls.Common.Popup;
-using Pelberia.Mobile.Controls.Common.Popup.Content;
-using Pelberia.Mobile.Controls.Common.Popup.Content.DelReason;
 using Pelberia.Mobile.Models;
-using Pelberia.Mobile.Resources.Translates;
 using Pelberia.Mobile.ViewModels;
-using Pelberia.Mobile.ViewModels.Common;
 using Pelberia.Mobile.ViewModels.Profile.Timesheet;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;

@@ -1,5 +1,4 @@
 using Pelberia.Mobile.Services;
-using Pelberia.Mobile.Services.Comunication;
 using Pelberia.Mobile.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -8,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewsFeedDetailPage : ContentPage
     {
         private DataTemplate CreateAuthorTemplate()

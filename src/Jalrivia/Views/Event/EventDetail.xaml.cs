@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class EventDetail : ContentPage
 	{
 		object LoadDataTemplate()

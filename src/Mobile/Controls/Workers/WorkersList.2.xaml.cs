@@ -1,23 +1,19 @@
 using Pelberia.Mobile.Services;
-using Rg.Plugins.Popup.Services;
 using Pelberia.Mobile.Models;
-using Pelberia.Mobile.Resources.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using Syncfusion.ListView.XForms;
-using Pelberia.Mobile.Controls.Popups;
 
 namespace Pelberia.Mobile.Controls.Workers
 
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class WorkersList : ContentView
     {
-        void LoadDataTemplate()
+        DataTemplate LoadAbsencePopupTemplate()
         {
-            DataTemplate = new DataTemplate(() =>
+            return new DataTemplate(() =>
             {
                 StackLayout frame = new StackLayout { Padding = 10 };
 
@@ -62,11 +58,6 @@ namespace Pelberia.Mobile.Controls.Workers
 
                 return frame;
             });
-        }
-
-        static string Translate(string text)
-        {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = text }).ProvideValue(null);
         }
     }
 }

@@ -1,7 +1,6 @@
 using KellermanSoftware.CompareNetObjects;
 using Microsoft.Azure.CognitiveServices.Vision.ComputerVision.Models;
 using Microsoft.IdentityModel.Tokens;
-using Plugin.Settings;
 using Plugin.SimpleLogger.Abstractions;
 using SkiaSharp;
 using Pelberia.Mobile.Controls.Forms;

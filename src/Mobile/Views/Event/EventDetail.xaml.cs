@@ -8,7 +8,7 @@ using Syncfusion.XForms.Buttons;
 using UXDivers.Grial;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using MobileEmployeeModel = Pelberia.Mobile.ViewModels.MobileEmployeeModel;
+using MobileEmployeeModel = Pelberia.Mobile.MobileEmployeeModel;
 
 #endregion
 
@@ -59,7 +59,7 @@ namespace Pelberia.Mobile.Views
         {
             if (viewModel.HasMandatoryNoFill())
             {
-                await DisplayAlert(Resources.Error, Resources.DynamicFormMissingMandatory, Resources.Ok);
+                await DisplayAlert(Properties.Resources.Error, Properties.Resources.DynamicFormMissingMandatory, Properties.Resources.Ok);
                 return;
             }
 
@@ -71,11 +71,11 @@ namespace Pelberia.Mobile.Views
 
                 if (viewModel.EventModel.WithAttendanceConfirmation)
                     if (!viewModel.ConfirmAttendance())
-                        await DisplayAlert(Resources.Error, Resources.AnErrorHasOccurred, Resources.Ok);
+                        await DisplayAlert(Properties.Resources.Error, Properties.Resources.AnErrorHasOccurred, Properties.Resources.Ok);
             }
             else
             {
-                await DisplayAlert(Resources.Error, Resources.AnErrorHasOccurred, Resources.Ok);
+                await DisplayAlert(Properties.Resources.Error, Properties.Resources.AnErrorHasOccurred, Properties.Resources.Ok);
             }
         }
 
@@ -134,6 +134,10 @@ namespace Pelberia.Mobile.Views
 
         private void Init()
         {
+            Resources["ScaleItemTemplate"] = CreateScaleItemTemplate();
+            Resources["EmployeeTopItemTemplate"] = CreateEmployeeTopTemplate();
+            Resources["SaveButtonTemplate"] = CreateSaveButtonTemplate();
+            Resources["UserTemplate"] = new DataTemplate(LoadDataTemplate);
             BindingContext = viewModel;
 
             if (viewModel.NotFound)
@@ -184,7 +188,7 @@ namespace Pelberia.Mobile.Views
             isTapped = false;
         }
 
-        private void ListSuggest_OnItemTapped(object sender, ItemTappedEventArgs e)
+        private void ListSuggest_OnItemTapped(object sender, Syncfusion.ListView.XForms.ItemTappedEventArgs e)
         {
             if (isTapped)
                 return;

@@ -32,6 +32,8 @@ namespace Pelberia.Mobile.Views.Formations
         public ExamPage(ContentViewModel viewModel, UserContentModel userContentModel = null)
         {
             InitializeComponent();
+            questionListView.ItemTemplate = new DataTemplate(new qa { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
+            answerStatePopup.PopupView.ContentTemplate = CreateAnswerStateTemplate();
 
             this.viewModel = viewModel;
 
@@ -52,8 +54,8 @@ namespace Pelberia.Mobile.Views.Formations
 
             if (quizControlViewModel.Questions.Exists(x => x.HasRespond) && !testComplete)
             {
-                if (await DisplayAlert(Resources.Warning, Resources.AreYouSureToLeaveQuiz, Resources.Yes,
-                    Resources.No))
+                if (await DisplayAlert(Properties.Resources.Warning, Properties.Resources.AreYouSureToLeaveQuiz, Properties.Resources.Yes,
+                    Properties.Resources.No))
                 {
                     viewModel.LeaveBeforeFinishing();
 
@@ -140,7 +142,7 @@ namespace Pelberia.Mobile.Views.Formations
             int questionIndex = quizControlViewModel.Position - 1;
             if (quizControlViewModel.Questions[questionIndex].Responses.FindAll(x => x.UserChoice).Count == 0)
             {
-                DisplayAlert(Resources.Warning, Resources.NoResponseSelected, Resources.Ok);
+                DisplayAlert(Properties.Resources.Warning, Properties.Resources.NoResponseSelected, Properties.Resources.Ok);
             }
             else
             {
@@ -180,14 +182,14 @@ namespace Pelberia.Mobile.Views.Formations
                         });
                         break;
                     case Result.InvalidData:
-                        DisplayAlert(Resources.Error, Resources.CantContinueExam, Resources.Ok);
+                        DisplayAlert(Properties.Resources.Error, Properties.Resources.CantContinueExam, Properties.Resources.Ok);
 
                         Navigation.PopModalAsync();
 
                         isTapped = false;
                         break;
                     default:
-                        DisplayAlert(Resources.Error, Resources.AnErrorHasOccurred, Resources.Ok);
+                        DisplayAlert(Properties.Resources.Error, Properties.Resources.AnErrorHasOccurred, Properties.Resources.Ok);
                         break;
                 }
             }

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewsFeedDetailPage : ContentPage
     {
         /// <summary>

@@ -6,14 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.NewsFeed
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewsFeedListView : ContentView
     {
-        public NewsFeedListView()
-        {
-            InitializeComponent();
-        }
-
         private object FindResource(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))

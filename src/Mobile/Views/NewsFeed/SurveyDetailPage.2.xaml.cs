@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.NewsFeed
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SurveyDetailPage : ContentPage
     {
         private DataTemplate CreateEmployeeTopItemTemplate()

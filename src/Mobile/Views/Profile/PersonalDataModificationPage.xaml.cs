@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Net;
 using System.Net.Mail;
-using Pelberia.Mobile.Settings;
 using Syncfusion.SfPicker.XForms;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.MaskedEdit;

@@ -7,7 +7,6 @@ using System.Linq;
 using Syncfusion.DataSource.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Pelberia.Mobile.UserTools;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 

@@ -96,7 +96,7 @@ namespace Pelberia.Mobile.ViewModels
             TrainingQuestionModel questionModel;
             TrainingResponseModel responseModel;
 
-            if (questions == null)
+            if (this.questions == null)
             {
                 Questions = new List<TrainingQuestionModel>();
                 return;

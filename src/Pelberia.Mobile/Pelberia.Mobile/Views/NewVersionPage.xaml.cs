@@ -20,12 +20,12 @@ namespace Pelberia.Mobile.Views
 				version.Infos.Add(new VersionInfoChangedModel
 				{
 					Info = "-",
-					Type = Resources.News
+					Type = Properties.Resources.News
 				});
 			}
 			else
 			{
-				version.Infos.AddRange(version.News.Split(';').Select(x => new VersionInfoChangedModel { Info = $"- {x}", Type = Resources.News}));
+				version.Infos.AddRange(version.News.Split(';').Select(x => new VersionInfoChangedModel { Info = $"- {x}", Type = Properties.Resources.News}));
 			}
 
 			if (string.IsNullOrEmpty(version.Fixes))
@@ -33,12 +33,12 @@ namespace Pelberia.Mobile.Views
 				version.Infos.Add(new VersionInfoChangedModel
 				{
 					Info = "-",
-					Type = Resources.Fixes
+					Type = Properties.Resources.Fixes
 				});
 			}
 			else
 			{
-				version.Infos.AddRange(version.Fixes.Split(';').Select(x => new VersionInfoChangedModel { Info = $"- {x}", Type = Resources.Fixes }));
+				version.Infos.AddRange(version.Fixes.Split(';').Select(x => new VersionInfoChangedModel { Info = $"- {x}", Type = Properties.Resources.Fixes }));
 			}
 
 			Version = version;

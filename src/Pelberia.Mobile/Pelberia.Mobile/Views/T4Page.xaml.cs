@@ -33,7 +33,7 @@ namespace Pelberia.Mobile.Views
             if (App.DranoLixApiClient.ConfirmT4Read().Data)
             {
                 App.CurrentUser.T4Read = true;
-                Application.Current.MainPage = new NavigationPage(new FramePage(isFromT4page: true));
+                Application.Current.MainPage = new NavigationPage(new FramePage(true));
             }
 
             isTapped = false;

@@ -14,6 +14,12 @@ namespace Pelberia.Mobile.ViewModels.Profile
             }
         }
 
+        public DateTime MaxDate { get; } = DateTime.Today.AddYears(10);
+
+        public DateTime MinDate { get; } = DateTime.Today.AddYears(-10);
+
+        public bool ShowButton { get; } = true;
+
         private DateTime? expirationDate;
     }
 }

@@ -1,14 +1,10 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Pelberia.Mob.Core.Logic.Model;
 using Xamarin.Forms.Internals;
-using Pelberia.Mobile.Extensions;
-using Pelberia.Mob.Core.ViewModel.Items;
 using PancakeView = Xamarin.Forms.PancakeView;
 
 namespace Pelberia.Mobile.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class FormationDetail : ContentPage
 	{
         private sealed partial class fv

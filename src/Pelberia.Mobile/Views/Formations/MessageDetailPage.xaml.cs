@@ -51,7 +51,7 @@ namespace Pelberia.Mobile.Views.Profile
             }
             this.isTapped = true;
            
-            var result = await this.DisplayAlert(Resources.Warning, Resources.ConfirmDeleteMessage, Resources.Yes, Resources.No);
+            var result = await this.DisplayAlert(Properties.Resources.Warning, Properties.Resources.ConfirmDeleteMessage, Properties.Resources.Yes, Properties.Resources.No);
 
             if (result == true)
             {
@@ -64,7 +64,7 @@ namespace Pelberia.Mobile.Views.Profile
                 }
                 else
                 {
-                    await DisplayAlert(Resources.Error, Resources.CantDeleteMessage, Resources.Ok);
+                    await DisplayAlert(Properties.Resources.Error, Properties.Resources.CantDeleteMessage, Properties.Resources.Ok);
                 }
             }
             this.isTapped = false;

@@ -1,29 +1,12 @@
-using Pelberia.Mobile.DataBase;
 using Pelberia.Mobile.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using FilterMenu.DTO;
 using Pelberia.Mobile.Services;
-using Pelberia.Mobile.Controllers;
 
 namespace Pelberia.Mobile.Views.Profile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ParametersPage : ContentPage
     {
-        #region Constructor
-        public ParametersPage()
-        {
-            InitializeComponent();
-
-            #region News feed birthday consent
-            newsFeedBirthdayConsent.IsVisible = ParametersPageInteraction.EnableConsentNewsFeedBirthday.Value;
-            switchNewsFeedBirthdayConsent.IsOn = AppPresenter.CurrentSettings.AcceptMessageNewsFeedBirthday;
-            popupNewsFeedBirthdayConsent.PopupView.ContentTemplate = new DataTemplate(CreateNewsFeedBirthdayConsentContent);
-            #endregion
-        }
-        #endregion
-
         #region News feed birthday consent popup
         private object CreateNewsFeedBirthdayConsentContent()
         {

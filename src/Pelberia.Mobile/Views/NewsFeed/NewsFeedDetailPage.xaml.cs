@@ -32,6 +32,8 @@ namespace Pelberia.Mobile.Views
         public NewsFeedDetailPage(NewsFeedInformationModel model, int? commentId = null)
         {
             InitializeComponent();
+            socialTabs.Content = (View)LoadSocialTabTemplate();
+            carousel.ItemTemplate = CreateImageItemTemplate();
 
             this.commentId = commentId;
             viewModel = new NewsFeedViewDetailModel(model);

@@ -1,11 +1,9 @@
-using Pelberia.Mobile.ViewModel.NewsFeedVMs;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.NewsFeed
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SurveyDetailPage : ContentPage
     {
         public SurveyDetailPage()

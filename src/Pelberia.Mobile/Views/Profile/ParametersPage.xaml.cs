@@ -1,9 +1,6 @@
 using System;
 using Syncfusion.XForms.PopupLayout;
-using Pelberia.Mobile.Resources;
 using Pelberia.Mobile.ViewModels;
-using Pelberia.Parameters;
-using Pelberia.Services.ApiClient.Pelberia.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Pelberia.Mobile.Helpers;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Threading.Tasks;
 using FFImageLoading;
 using Plugin.Media.Abstractions;
-using Pelberia.Framework.ApiClient.Utils;
 using Syncfusion.SfImageEditor.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -58,7 +57,7 @@ namespace Pelberia.Mobile.Views.Profile
 
             var responseApi = App.DranoLixApiClient.UpdatePictureProfile(args.Stream.ToByteArray());
 
-            if (responseApi.Result == Framework.ApiClient.Enums.Result.Success && responseApi.Data)
+            if (responseApi.Result == Result.Success && responseApi.Data)
             {
                 App.CurrentUser.HasSaveProfilePicture = true;
                 await Navigation.PopModalAsync();

@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Profile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RankingPage : ContentPage
     {
-        public RankingPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateRankingHeaderTemplate()
         {
             return new DataTemplate(LoadRankingHeader);

@@ -12,7 +12,7 @@ namespace Pelberia.Mobile.Views.Profile
         private readonly WriteMessageViewModel viewModel;
         private bool isTapped;
 
-        public WriteMessagePage(int? dispatchId, ReadMessageModel message)
+        public WriteMessagePage(int? dispatchId, ReadMessageModel message = null)
         {
             InitializeComponent();
 
@@ -50,14 +50,14 @@ namespace Pelberia.Mobile.Views.Profile
 
             if (success)
             {
-                await DisplayAlert(Resources.MessageSent, Resources.YourMessageHasBeenSentSuccessfully, Resources.Ok);
+                await DisplayAlert(Properties.Resources.MessageSent, Properties.Resources.YourMessageHasBeenSentSuccessfully, Properties.Resources.Ok);
                 ActivitySpinner.IsRunning = false;
                 await Navigation.PopModalAsync();
                 isTapped = false;
             }
             else
             {
-                await DisplayAlert(Resources.Error, Resources.SorryUnableToSendYourMessage, Resources.Ok);
+                await DisplayAlert(Properties.Resources.Error, Properties.Resources.SorryUnableToSendYourMessage, Properties.Resources.Ok);
                 isTapped = false;
             }
         }
@@ -69,7 +69,7 @@ namespace Pelberia.Mobile.Views.Profile
 
         private void SetCaractersLeft()
         {
-            txtCharactersLeft.Text = (viewModel.MaxCharacters - txtEditor.Text.Length).ToString() + Resources.CharactersLeft;
+            txtCharactersLeft.Text = (viewModel.MaxCharacters - txtEditor.Text.Length).ToString() + Properties.Resources.CharactersLeft;
         }
 
         private void SfComboBox_OnSelectionChanged(object sender, Syncfusion.XForms.ComboBox.SelectionChangedEventArgs e)

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Punch
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PunchView : Xamarin.Forms.PancakeView.PancakeView
     {
         private DataTemplate CreateProjectItemTemplate()

@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Profile
 {
@@ -6,6 +7,8 @@ namespace Pelberia.Mobile.Views.Profile
     {
         private sealed partial class ContactItemTemplate
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var root = new StackLayout();

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
-using Pelberia.Mobile.Domain.Models;
 using Pelberia.Mobile.ViewModels;
 using Xamarin.Forms;
 

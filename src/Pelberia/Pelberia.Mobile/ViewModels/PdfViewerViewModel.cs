@@ -1,4 +1,3 @@
-using Pelberia.Mobile.Domain.Models;
 using Pelberia.Mobile.ViewModels;
 
 namespace Pelberia.Mobile

@@ -1,5 +1,4 @@
 using System;
-using Pelberia.Mobile.Domain.Models;
 
 namespace Pelberia.Mobile
 {

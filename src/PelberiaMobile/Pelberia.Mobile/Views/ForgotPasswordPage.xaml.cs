@@ -24,7 +24,7 @@ namespace Pelberia.Mobile.Views
 				return;
 			isTapped = true;
 			viewModel.SendNewPassword();
-			await DisplayAlert(viewModel.Title, viewModel.Message, Resources.Ok);
+			await DisplayAlert(viewModel.Title, viewModel.Message, Properties.Resources.Ok);
 			await Navigation.PushModalAsync(new LoginPage());
 			isTapped = false;
 		}

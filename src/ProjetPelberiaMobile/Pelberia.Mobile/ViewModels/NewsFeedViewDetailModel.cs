@@ -1,7 +1,5 @@
 using System;
-using Pelberia.Mobile.ApiHelpers.Implementations;
 using Pelberia.Mobile.Models;
-using SkiaSharp;
 using Pelberia.Mobile.Views;
 using System.ComponentModel.Design;
 using Xamarin.Essentials;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Pelberia.Mobile.ApiHelpers.Implementations;
 using Pelberia.Mobile.Helpers;
 using Pelberia.Mobile.Models;
 using Syncfusion.DataSource.Extensions;

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Pelberia.Mobile.Helpers;
 using Pelberia.Mobile.Models;
 using Pelberia.Mobile.Properties;
-using Pelberia.Mobile.Services.LoadAllServices;
 using Pelberia.Mobile.ViewModels;
 using Pelberia.Mobile.Views.Formations;
 using Syncfusion.ListView.XForms;
@@ -27,6 +26,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
         public NewsFeedListView()
         {
             InitializeComponent();
+            socialTabs.Content = (View)new SocialTabsTemplate { root = this }.LoadDataTemplate();
             App.ViewModel.NewsFeedViewModel = new NewsFeedViewModel();
             viewModel = App.ViewModel.NewsFeedViewModel;
             BindingContext = viewModel;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Pelberia.Mobile.Converters;
-using Pelberia.Mobile.Controls.Common;
 using Pelberia.Mobile.Controls.Profile.AvailabilitySaturday;
 using Pelberia.Mobile.Controls.Profile.HoursWorkedConfirmation;
 using Pelberia.Mobile.Controls.Profile.Paystub;
@@ -22,6 +21,7 @@ namespace Pelberia.Mobile.Views.Profile.Calendar
         public CalendarPage(CalendarTypeEnum type = CalendarTypeEnum.None, DateTime? date = null)
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(menuLayout, LoadDataTemplate());
 
             BindingContext = viewModel;
 

@@ -144,7 +144,7 @@ namespace Pelberia.Mobile.Views.Profile.CardsCertificates
             }
             else
             {
-                await DisplayAlert(Resources.Error, Resources.CantSaveInformation, Resources.Ok);
+                await DisplayAlert(Properties.Resources.Error, Properties.Resources.CantSaveInformation, Properties.Resources.Ok);
             }
 
             isTapped = false;
@@ -184,10 +184,10 @@ namespace Pelberia.Mobile.Views.Profile.CardsCertificates
             // on some device camera permission can be set before starting execution (some devices required permission per application not per action like google devices)
             if (!(await CameraHelper.CheckAndRequestCameraPermission()))
             {
-                await DisplayAlert(Resources.Error, Resources.CameraPermissionDenied, Resources.Ok);
+                await DisplayAlert(Properties.Resources.Error, Properties.Resources.CameraPermissionDenied, Properties.Resources.Ok);
                 if (DeviceInfo.Platform == DevicePlatform.Android)
                 {
-                    await DisplayAlert(Resources.Error, Resources.CameraAndroidHowTo, Resources.Ok);
+                    await DisplayAlert(Properties.Resources.Error, Properties.Resources.CameraAndroidHowTo, Properties.Resources.Ok);
                 }
 
                 isTapped = false;
@@ -202,40 +202,7 @@ namespace Pelberia.Mobile.Views.Profile.CardsCertificates
             }
 
             SetIsBusy(true);
-            Task.Run(async () =>
-            {
-                using (var memoryStream = new MemoryStream())
-                {
-                    photo.GetStream().CopyTo(memoryStream, 81920);
-
-                    byte[] content = memoryStream.ToArray();
-                    request.CardImageBytes = content;
-
-                    var result = App.DranoLixApiClient.UploadCardImage(request);
-                    if (result.Data)
-                    {
-                        var imageFilePath = photo.Path;
-                        Device.BeginInvokeOnMainThread(() =>
-                        {
-                            viewModel.SetPictureSource(currentCardFace, imageFilePath);
-                        });
-
-                        ItemSourceRefresh();
-
-                        Device.BeginInvokeOnMainThread(() =>
-                        {
-                            SetSaveButtonState();
-                        });
-                    }
-                    else
-                    {
-                        await this.DisplayAlert(Resources.Error, Resources.CantSaveInformation, Resources.Ok);
-                    }
-
-                    photo.Dispose();
-                    SetIsBusy(false);
-                }
-            });
+            Task.Run(ProcessSelectedPhoto(photo));
 
             isTapped = false;
         }

@@ -1,6 +1,5 @@
 using Pelberia.Mobile.Models;
 using Pelberia.Mobile.Services;
-using Pelberia.Mobile.Services.API;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;

@@ -10,6 +10,7 @@ using Pelberia.Mobile.Helpers;
 using Pelberia.Mobile.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using SelectionChangedEventArgs = Syncfusion.SfPicker.XForms.SelectionChangedEventArgs;
 using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;
 

@@ -1,5 +1,3 @@
-using Pelberia.Mobile.Models.Points;
-using Pelberia.Mobile.Repository;
 using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
@@ -7,17 +5,11 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Profile.Points
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProductItemsPage : ContentPage
     {
         #region Fields
         
         #endregion
-
-        public ProductItemsPage()
-        {
-            InitializeComponent();
-        }
 
         #region Methods
 
@@ -38,7 +30,7 @@ namespace Pelberia.Mobile.Views.Profile.Points
                     ItemSpacing = new Thickness(5, 0, 5, 5),
                     AutoFitMode = AutoFitMode.DynamicHeight,
                     ItemSize = 60,
-                    ItemTemplate = CreateCartItemTemplate()
+                    ItemTemplate = CreateProductItemTemplate()
                 };
                 cartListView.SetBinding(SfListView.ItemsSourceProperty, "CartItems");
                 layout.Children.Add(cartListView);

@@ -29,7 +29,7 @@ namespace Pelberia.Mobile.Views.Profile.Points
             {
                 if (viewModel.CartItems.Sum(x => x.Quantity * x.Points) + obj.Points > viewModel.RemainingPoints)
                 {
-                    await DisplayAlert(Resources.Error, Resources.InsufficientPoints, Resources.Ok);
+                    await DisplayAlert(Properties.Resources.Error, Properties.Resources.InsufficientPoints, Properties.Resources.Ok);
                 }
                 else
                 {
@@ -44,11 +44,11 @@ namespace Pelberia.Mobile.Views.Profile.Points
             if (isTapped) return;
             isTapped = true;
             viewModel.IsRunning = true;
-            if (await DisplayAlert(Resources.Warning, Resources.DoYouReallyWantTransferPoints, Resources.Yes, Resources.No))
+            if (await DisplayAlert(Properties.Resources.Warning, Properties.Resources.DoYouReallyWantTransferPoints, Properties.Resources.Yes, Properties.Resources.No))
             {
                 if (viewModel.Buy())
                 {
-                    await DisplayAlert(Resources.Success, Resources.PointsTransferSuccessfullyCompleted + Environment.NewLine + Environment.NewLine + Resources.MessageSentWhenTransactionCompleted, Resources.Ok);
+                    await DisplayAlert(Properties.Resources.Success, Properties.Resources.PointsTransferSuccessfullyCompleted + Environment.NewLine + Environment.NewLine + Properties.Resources.MessageSentWhenTransactionCompleted, Properties.Resources.Ok);
                     viewModel.RemainingPoints = App.DranoLixApiClient.GetRemainingPointsFromCurrentUser().Data;
                     viewModel.ItemProducts.ForEach(x => x.Quantity = 0);
                     isTapped = false;
@@ -56,7 +56,7 @@ namespace Pelberia.Mobile.Views.Profile.Points
                 }
                 else
                 {
-                    await DisplayAlert(Resources.Error, Resources.AnErrorHasOccurred, Resources.Ok);
+                    await DisplayAlert(Properties.Resources.Error, Properties.Resources.AnErrorHasOccurred, Properties.Resources.Ok);
                 }
             }
             viewModel.IsRunning = false;

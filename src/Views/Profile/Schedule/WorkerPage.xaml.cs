@@ -1,14 +1,9 @@
 using Matcha.BackgroundService;
-using Rg.Plugins.Popup.Extensions;
 using Syncfusion.ListView.XForms;
 using Pelberia.Mobile.Controls;
-using Pelberia.Mobile.Controls.Features;
 using Pelberia.Mobile.Controls.Workers;
-using Pelberia.Mobile.Controls.Styles;
 using Pelberia.Mobile.Models;
 using Pelberia.Mobile.Services;
-using Pelberia.Mobile.Utils;
-using Pelberia.Mobile.ViewModels.Profile.Schedule;
 using System;
 using UXDivers.Grial;
 using Xamarin.Forms;
@@ -16,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Profile.Schedule
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class WorkerPage : ContentPage
     {
         public WorkerPage()

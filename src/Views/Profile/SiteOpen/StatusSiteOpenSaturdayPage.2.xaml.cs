@@ -1,14 +1,12 @@
 using System;
 using System.Reflection;
 using Pelberia.Mobile.Controls;
-using Pelberia.Mobile.Views.Templates;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Profile.SiteOpen
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StatusSiteOpenSaturdayPage : ContentPage
     {
         public StatusSiteOpenSaturdayPage()

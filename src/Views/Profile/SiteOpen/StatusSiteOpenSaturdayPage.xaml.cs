@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Pelberia.Mobile.Models;
-using Pelberia.Mobile.Shared;
 
 namespace Pelberia.Mobile.Views.Profile.SiteOpen
 {

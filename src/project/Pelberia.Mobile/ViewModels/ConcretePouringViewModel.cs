@@ -104,7 +104,7 @@ namespace Pelberia.Mobile
         public void ItemSourceRefresh()
         {
             List<Pelberia.Mobile.ConcretePouringInfoModel> list = new List<Pelberia.Mobile.ConcretePouringInfoModel>();
-            List<Pelberia.Mobile.ConcretePouringModel> concretePouringsModel = App.DranoLixApiClient.GetConcretePouring(startDateKey: startDateKey, endDateKey: endDateKey, filteredRegion: FilteredRegion).Data.ToList();
+            List<Pelberia.Mobile.ConcretePouringModel> concretePouringsModel = App.DranoLixApiClient.GetConcretePouring(startDateKey: startDateKey, endDateKey: endDateKey, region: FilteredRegion).Data.ToList();
 
             for (DateTime date = startDateKey.ConvertFromDateKey(); date <= endDateKey.ConvertFromDateKey(); date = date.AddDays(1))
             {

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Pelberia.Mobile.Helpers;
-using Pelberia.Mobile.Extensions;
 using Pelberia.Mobile.Models;
 using Pelberia.Mobile.Properties;
 

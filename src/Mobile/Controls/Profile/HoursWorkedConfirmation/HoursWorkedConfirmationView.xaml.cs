@@ -16,6 +16,7 @@ namespace Pelberia.Mobile.Controls.Profile.HoursWorkedConfirmation
         public HoursWorkedConfirmationView(DateTime selectedDate,CalendarPage calendarPage)
         {
             InitializeComponent();
+            projectListView.ItemTemplate = CreateProjectItemTemplate();
             
                 viewModel = new HoursWorkedConfirmationViewModel(null,selectedDate);
                 viewModel.CalendarPage = calendarPage;

@@ -3,21 +3,11 @@ using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;
-using Pelberia.Core.Enums;
-using Pelberia.Core.ViewModels;
-using Pelberia.Mobile.Controls.BottomTabs;
 using Syncfusion.ListView.XForms;
-using Pelberia.Core;
-using Pelberia.Mobile.Extensions;
 namespace Pelberia.Mobile.Controls.Profile.Schedule
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ScheduleView : ContentView
     {
-        public ScheduleView ()
-        {
-        }
-
         private DataTemplate CreateScheduleItemTemplate()
         {
             return new DataTemplate(CreateScheduleItemView);

@@ -1424,5 +1424,35 @@ namespace Pelberia.Mobile.Properties {
                 return ResourceManager.GetString("MediaPermissionDenied", resourceCulture);
             }
         }
+
+        internal static string AvailabilitySaturday {
+            get {
+                return ResourceManager.GetString("AvailabilitySaturday", resourceCulture);
+            }
+        }
+
+        internal static string HoursWorkedConfirmation {
+            get {
+                return ResourceManager.GetString("HoursWorkedConfirmation", resourceCulture);
+            }
+        }
+
+        internal static string PayStub {
+            get {
+                return ResourceManager.GetString("PayStub", resourceCulture);
+            }
+        }
+
+        internal static string Schedule {
+            get {
+                return ResourceManager.GetString("Schedule", resourceCulture);
+            }
+        }
+
+        internal static string Timesheet {
+            get {
+                return ResourceManager.GetString("Timesheet", resourceCulture);
+            }
+        }
     }
 }

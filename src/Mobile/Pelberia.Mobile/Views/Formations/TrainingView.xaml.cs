@@ -1,4 +1,3 @@
-using Pelberia.DataModel;
 using Pelberia.Mobile.Controls;
 using Pelberia.Mobile.ViewModels;
 using Syncfusion.ListView.XForms;

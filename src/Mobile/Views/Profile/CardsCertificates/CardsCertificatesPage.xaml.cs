@@ -4,7 +4,7 @@ using Microsoft.IdentityModel.Tokens;
 using Syncfusion.Core.XForms;
 using Pelberia.Mobile.Models;
 using Pelberia.Mobile.Services;
-using Pelberia.Mobile.Utilities;
+using Pelberia.Mobile.ViewModels.Profile;
 using Pelberia.Mobile.ViewModels.Profile.HoursWorkedConfirmation;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -21,6 +21,9 @@ namespace Pelberia.Mobile.Views.Profile.CardsCertificates
         {
             InitializeComponent();
             BindingContext = viewModel;
+            cardPicker.ItemTemplate = CreateCardNameTemplate();
+            ProjectListView.ItemTemplate = new DataTemplate(() => new MenuItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate());
+            listView.ItemTemplate = new DataTemplate(() => new SkillTemplate { root = this }.LoadDataTemplate());
         }
 
         protected override void OnAppearing()

@@ -1,40 +1,13 @@
 using System;
 using Pelberia.Mobile.Enums;
-using Pelberia.Mobile.Models.Data;
-using Pelberia.Mobile.Models.Requests;
 using Pelberia.Mobile.ViewModels;
-using Pelberia.Mobile.LocalResources;
-using Pelberia.Mobile.Models.Enums;
 using Syncfusion.XForms.PopupLayout;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using AbsenceType = Pelberia.Mobile.Enums.AbsenceType;
-using static Pelberia.Mobile.GlobalSetting;
 using Pelberia.Mobile.CustomControl;
-using Pelberia.Mobile.Views.Login;
-using Pelberia.Mobile.Views.Profile.Admissibility;
-using Pelberia.Mobile.Views.Profile.ApprovalSolvafen;
 using Pelberia.Mobile.Views.Profile.Calendar;
 using Pelberia.Mobile.Views.Profile.CardsCertificates;
-using Pelberia.Mobile.Views.Profile.EquipmentPreventions;
-using Pelberia.Mobile.Views.Profile.LessonFollowUp;
-using Pelberia.Mobile.Views.Profile.PersonInCharge.StopWork;
-using Pelberia.Mobile.Views.Profile.SST;
-using GlobalSetting = Pelberia.Mobile.GlobalSetting;
-using Pelberia.Mobile.Views.Profile.Appointment;
-using Pelberia.Mobile.Views.Profile.BipInterview;
-using Pelberia.Mobile.Views.Profile.CodeViolation;
-using Pelberia.Mobile.Views.Profile.Meeting;
-using Pelberia.Mobile.Views.Profile.PreJobTalk;
-using Pelberia.Mobile.Views.Profile.ReportWork;
-using Pelberia.Mobile.Views.Profile.Solutions;
-using Pelberia.Mobile.Views.Profile.StaffRotation;
-using Pelberia.Mobile.Views.Profile.TaskCompliance;
-using Pelberia.Mobile.Views.Profile.TemporaryProtection;
-using Pelberia.Mobile.Views.Profile.WorkAssigned;
-using Pelberia.Mobile.Views.Profile.WorkSite;
-using MessageBoxPage = Pelberia.Mobile.Views.Profile.MessagesBox.MessageBoxPage;
 
 
 namespace Pelberia.Mobile.Views.Profile

@@ -1,7 +1,5 @@
 using System;
 using Pelberia.Mobile.Controls;
-using Pelberia.Mobile.Utils;
-using Pelberia.Mobile.Utils.Exceptions;
 using Pelberia.Mobile.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

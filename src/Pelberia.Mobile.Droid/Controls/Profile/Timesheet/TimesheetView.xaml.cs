@@ -4,14 +4,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using Syncfusion.XForms.Core;
 using Syncfusion.XForms.PopupLayout;
-using Pelberia.Mobile.Controls.Profile.Calendar;
-using Pelberia.Mobile.Controls.Profile.Education;
 using Pelberia.Mobile.Helpers;
 using Pelberia.Mobile.Models;
 using Pelberia.Mobile.Properties;
 using Pelberia.Mobile.ViewModels.Profile.Timesheet;
 using Pelberia.Mobile.Views.Profile.Calendar;
-using Pelberia.Mobile.Views.Profile.Timesheet;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.ListView.XForms;
@@ -31,6 +28,11 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
         public TimesheetView(DateTime selectedDate, CalendarPage calendarPage)
         {
             InitializeComponent();
+            detailsListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            payrollNotePopup.PopupView.ContentTemplate = new DataTemplate(CreatePayrollNoteTemplate);
+            helpPopup.PopupView.ContentTemplate = new DataTemplate(LoadHelpTemplate);
+            popupLayout.PopupView.ContentTemplate = new DataTemplate(LoadWeekSummaryTemplate);
+            taskPopup.PopupView.ContentTemplate = CreateDetailTasksTemplate();
 
             _viewModel = new TimesheetViewModel(selectedDate)
             {
@@ -47,10 +49,10 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
         private async void Add_Clicked(object sender, EventArgs e)
         {
             var confirmHolidayPayable = _viewModel.HolidayPayable == null ||
-                                        await Application.Current.MainPage.DisplayAlert(Resources.Warning,
-                                            string.Format(Resources.HolidayPayableMessage,
-                                                _viewModel.HolidayPayable.Name), Resources.Yes,
-                                            Resources.No);
+                                        await Application.Current.MainPage.DisplayAlert(Properties.Resources.Warning,
+                                            string.Format(Properties.Resources.HolidayPayableMessage,
+                                                _viewModel.HolidayPayable.Name), Properties.Resources.Yes,
+                                            Properties.Resources.No);
 
             if (confirmHolidayPayable)
             {
@@ -99,7 +101,7 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
                 return;
             _isTapped = true;
 
-            _viewModel.HelpText = Resources.BankedTimeHelp;
+            _viewModel.HelpText = Properties.Resources.BankedTimeHelp;
             helpPopup.IsOpen = true;
 
             _isTapped = false;
@@ -137,8 +139,8 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
 
             _isTapped = true;
 
-            if (await Application.Current.MainPage.DisplayAlert(Resources.Warning, Resources.ConfirmDeleteTimeSlots,
-                Resources.Yes, Resources.No))
+            if (await Application.Current.MainPage.DisplayAlert(Properties.Resources.Warning, Properties.Resources.ConfirmDeleteTimeSlots,
+                Properties.Resources.Yes, Properties.Resources.No))
             {
                 if (App.DranoLixApiClient.DeleteTimesheetDetail(_viewModel.EntryId).Data)
                 {
@@ -151,8 +153,8 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
                 }
                 else
                 {
-                    await Application.Current.MainPage.DisplayAlert(Resources.Error, Resources.CantDeleteTimeSlots,
-                        Resources.Ok);
+                    await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error, Properties.Resources.CantDeleteTimeSlots,
+                        Properties.Resources.Ok);
                 }
             }
 
@@ -206,8 +208,8 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
         {
             if (_viewModel.HasSaveBankedTime && !_viewModel.HasSentToPayroll)
             {
-                var response = await Application.Current.MainPage.DisplayAlert(Resources.Warning,
-                    Resources.LeavingTimesheetWithoutSending, Resources.Yes, Resources.No);
+                var response = await Application.Current.MainPage.DisplayAlert(Properties.Resources.Warning,
+                    Properties.Resources.LeavingTimesheetWithoutSending, Properties.Resources.Yes, Properties.Resources.No);
 
                 if (!response)
                     e.Cancel = false;
@@ -223,20 +225,20 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
 
             if (string.IsNullOrEmpty(_viewModel.EntryIn) || string.IsNullOrEmpty(_viewModel.EntryOut))
             {
-                await Application.Current.MainPage.DisplayAlert(Resources.Error, Resources.MissingEntries,
-                    Resources.Ok);
+                await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error, Properties.Resources.MissingEntries,
+                    Properties.Resources.Ok);
             }
             else if (HasOverlap())
             {
-                await Application.Current.MainPage.DisplayAlert(Resources.Error, Resources.OverlapTimesheet,
-                    Resources.Ok);
+                await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error, Properties.Resources.OverlapTimesheet,
+                    Properties.Resources.Ok);
             }
             else if (DateTimeHelper.ConvertTimeStringToTimeAltKey(_viewModel.EntryIn) >=
                      DateTimeHelper.ConvertTimeStringToTimeAltKey(_viewModel.EntryOut))
             {
-                await Application.Current.MainPage.DisplayAlert(Resources.Error,
-                    Resources.EntryInIsGreaterOrEqualToOutMessage,
-                    Resources.Ok);
+                await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error,
+                    Properties.Resources.EntryInIsGreaterOrEqualToOutMessage,
+                    Properties.Resources.Ok);
             }
             else if (App.DranoLixApiClient
                 .SaveTimesheet(_viewModel.GetTimesheetDetailModelToSave()).Result == Result.Success)
@@ -247,8 +249,8 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
             }
             else
             {
-                await Application.Current.MainPage.DisplayAlert(Resources.Error, Resources.CantSaveInformation,
-                    Resources.Ok);
+                await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error, Properties.Resources.CantSaveInformation,
+                    Properties.Resources.Ok);
             }
 
             _isTapped = false;
@@ -264,9 +266,9 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
             if (!_viewModel.IsBankedTimeValid)
             {
                 await Application.Current.MainPage.DisplayAlert(
-                    Resources.Error,
-                    Resources.BankedTimeError,
-                    Resources.Ok
+                    Properties.Resources.Error,
+                    Properties.Resources.BankedTimeError,
+                    Properties.Resources.Ok
                 );
                 popupLayout.IsOpen = false;
                 _viewModel.ResetHoursBankedTime();
@@ -289,14 +291,14 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
 
             if (_viewModel.SavePayrollNotes())
             {
-                await Application.Current.MainPage.DisplayAlert(Resources.Success, Resources.SavedSuccessfully,
-                    Resources.Ok);
+                await Application.Current.MainPage.DisplayAlert(Properties.Resources.Success, Properties.Resources.SavedSuccessfully,
+                    Properties.Resources.Ok);
                 payrollNotePopup.IsOpen = false;
             }
             else
             {
-                await Application.Current.MainPage.DisplayAlert(Resources.Error, Resources.CantSaveInformation,
-                    Resources.Ok);
+                await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error, Properties.Resources.CantSaveInformation,
+                    Properties.Resources.Ok);
             }
 
             _isTapped = false;
@@ -325,9 +327,9 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
             if (!_viewModel.IsBankedTimeValid)
             {
                 await Application.Current.MainPage.DisplayAlert(
-                    Resources.Error,
-                    Resources.BankedTimeError,
-                    Resources.Ok
+                    Properties.Resources.Error,
+                    Properties.Resources.BankedTimeError,
+                    Properties.Resources.Ok
                 );
                 popupLayout.IsOpen = false;
                 _viewModel.ResetHoursBankedTime();
@@ -345,11 +347,11 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
                           (DateTime.Now.DayOfWeek == DayOfWeek.Friday || DateTime.Now.DayOfWeek == DayOfWeek.Sunday)))
                     {
                         hasCurrentWeekMessage = true;
-                        response = await Application.Current.MainPage.DisplayAlert(Resources.Warning,
-                            string.Format(Resources.TimesheetSendMessage,
-                                dateViewModel.ToString("M", Resources.Culture),
-                                dateViewModel.AddDays(6).ToString("M", Resources.Culture)), Resources.Yes,
-                            Resources.No);
+                        response = await Application.Current.MainPage.DisplayAlert(Properties.Resources.Warning,
+                            string.Format(Properties.Resources.TimesheetSendMessage,
+                                dateViewModel.ToString("M", Properties.Resources.Culture),
+                                dateViewModel.AddDays(6).ToString("M", Properties.Resources.Culture)), Properties.Resources.Yes,
+                            Properties.Resources.No);
 
                         if (!response)
                             return;
@@ -358,9 +360,9 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
 
                 if (!hasCurrentWeekMessage)
                 {
-                    response = await Application.Current.MainPage.DisplayAlert(Resources.Warning,
-                        Resources.SendApprovalMessage,
-                        Resources.Yes, Resources.No);
+                    response = await Application.Current.MainPage.DisplayAlert(Properties.Resources.Warning,
+                        Properties.Resources.SendApprovalMessage,
+                        Properties.Resources.Yes, Properties.Resources.No);
                 }
 
                 if (response)
@@ -371,18 +373,18 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
                         _viewModel.HasSaveBankedTime = false;
                         _viewModel.CleanHoursBankedTime();
 
-                        await Application.Current.MainPage.DisplayAlert(Resources.Success,
-                            Resources.YourTimesheetIsSentForApproval,
-                            Resources.Ok);
+                        await Application.Current.MainPage.DisplayAlert(Properties.Resources.Success,
+                            Properties.Resources.YourTimesheetIsSentForApproval,
+                            Properties.Resources.Ok);
 
                         _viewModel.CanEdit = false;
                         popupLayout.IsOpen = false;
                     }
                     else
                     {
-                        await Application.Current.MainPage.DisplayAlert(Resources.Error,
-                            Resources.CantSaveInformation,
-                            Resources.Ok);
+                        await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error,
+                            Properties.Resources.CantSaveInformation,
+                            Properties.Resources.Ok);
                     }
                 }
             }
@@ -408,7 +410,7 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
                 _viewModel.EntryId = selectedItem.Id;
                 _viewModel.Telework = selectedItem.Telework;
                 _viewModel.EntryProjectName = String.IsNullOrEmpty(selectedItem.ProjectCode)
-                    ? Resources.PleaseChooseAProject
+                    ? Properties.Resources.PleaseChooseAProject
                     : $"{selectedItem.ProjectCode} - {selectedItem.ProjectName}";
                 _viewModel.IsNewEntry = false;
                 entryPopup.IsOpen = true;
@@ -427,7 +429,7 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
             if (!_isEntryIn && _viewModel.EntryMode == 2 &&
                 !ValidTime(GetEntryTime()))
             {
-                await Application.Current.MainPage.DisplayAlert(Resources.Error, Resources.InvalidTime, Resources.Ok);
+                await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error, Properties.Resources.InvalidTime, Properties.Resources.Ok);
                 return;
             }
 
@@ -440,7 +442,7 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
             if (_isEntryIn && _viewModel.EntryMode == 1 &&
                 !ValidTime(GetEntryTime()))
             {
-                await Application.Current.MainPage.DisplayAlert(Resources.Error, Resources.InvalidTime, Resources.Ok);
+                await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error, Properties.Resources.InvalidTime, Properties.Resources.Ok);
                 return;
             }
 
@@ -469,7 +471,7 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
                 return;
             _isTapped = true;
 
-            _viewModel.HelpText = Resources.TotalHoursPayableHelp;
+            _viewModel.HelpText = Properties.Resources.TotalHoursPayableHelp;
             helpPopup.IsOpen = true;
 
             _isTapped = false;

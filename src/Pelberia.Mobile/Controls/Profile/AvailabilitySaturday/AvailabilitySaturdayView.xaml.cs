@@ -45,11 +45,11 @@ namespace Pelberia.Mobile.Controls.Profile.AvailabilitySaturday
         {
             if (this.viewModel.SendAnswer(answer))
             {
-                await Application.Current.MainPage.DisplayAlert(Resources.Success, Resources.SavedSuccessfully, Resources.Ok);
+                await Application.Current.MainPage.DisplayAlert(Properties.Resources.Success, Properties.Resources.SavedSuccessfully, Properties.Resources.Ok);
             }
             else
             {
-                await Application.Current.MainPage.DisplayAlert(Resources.Error, Resources.CantSaveInformation, Resources.Ok);
+                await Application.Current.MainPage.DisplayAlert(Properties.Resources.Error, Properties.Resources.CantSaveInformation, Properties.Resources.Ok);
             }
         }
     }

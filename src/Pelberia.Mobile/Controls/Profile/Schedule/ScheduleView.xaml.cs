@@ -1,20 +1,12 @@
-using Pelberia.Mobile.Controller;
 using Pelberia.Mobile.Models;
-using Pelberia.Mobile.Utils.Converter;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using XamForms.HtmlLabel;
 
 namespace Pelberia.Mobile.Controls.Profile.Schedule
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ScheduleView : ContentView
     {
-        public ScheduleView()
-        {
-            InitializeComponent();
-        }
-
         private static DataTemplate CreateNoteTemplate()
         {
             return new DataTemplate(() =>

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 namespace Pelberia.Mobile.Controls.Profile.Timesheet
 
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TimesheetView : ContentView
     {
         public TimesheetView()
@@ -50,20 +49,6 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
 			layout.Children.Add(saveButton);
 
 			return layout;
-		}
-
-		private object FindStaticResource(string key)
-		{
-			if (Resources != null && Resources.TryGetValue(key, out object value))
-				return value;
-			if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-				return value;
-			return null;
-		}
-
-		private void SavePayrollNote_Clicked(object sender, EventArgs e)
-		{
-			TimesheetViewModel viewModel = (TimesheetViewModel)this.BindingContext;
 		}
 	}
 }

@@ -3,7 +3,6 @@ using System.Net.NetworkInformation;
 using Matcha.BackgroundService;
 using Pelberia.Mobile.Controls.Training;
 using Pelberia.Mobile.Models;
-using Pelberia.Mobile.Models.UISections;
 using Pelberia.Mobile.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

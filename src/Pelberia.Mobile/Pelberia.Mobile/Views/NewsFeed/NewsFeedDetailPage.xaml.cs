@@ -1,6 +1,4 @@
-using Pelberia.Core;
 using Pelberia.Mobile.Services;
-using Pelberia.Mobile.Settings;
 using Pelberia.Mobile.ViewModels;
 using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.TabView;
@@ -12,14 +10,8 @@ using Xamarin.Forms.Xaml.Diagnostics;
 
 namespace Pelberia.Mobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewsFeedDetailPage : ContentPage
     {
-        public NewsFeedDetailPage()
-        {
-            InitializeComponent();
-        }
-
         private object LoadSocialTabTemplate()
         {
             var tabView = new SfTabView();

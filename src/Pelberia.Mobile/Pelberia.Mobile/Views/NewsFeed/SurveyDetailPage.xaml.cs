@@ -12,7 +12,6 @@ using SfRating = Syncfusion.SfRating.XForms.SfRating;
 
 namespace Pelberia.Mobile.Views.NewsFeed
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SurveyDetailPage : ContentPage
     {
         private View CreateSaveButton()

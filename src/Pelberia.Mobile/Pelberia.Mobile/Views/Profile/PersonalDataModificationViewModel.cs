@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelberia.Mobile.Helpers;
 using Pelberia.Mobile.ViewModels;
-using Pelberia.Mobile.Views.Identity;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -2,7 +2,6 @@ using Pelberia.Mobile.Models;
 using Pelberia.Mobile.Services;
 using Pelberia.Mobile.ViewModels;
 using Pelberia.Mobile.ViewModels.Fields;
-using Rg.Plugins.Popup.Services;
 using Pelberia.Mobile.Helpers;
 using Pelberia.Mobile.Repositories;
 using Pelberia.Mobile.Views.Popups;

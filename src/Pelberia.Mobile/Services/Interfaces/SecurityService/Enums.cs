@@ -1,13 +1,19 @@
-namespace Pelberia.Mobile
+namespace Pelberia.Mobile.Enums
 {
-    public class Enums
-    {
         public enum TokenType
         {
             Bearer,
             Key
         }
 
+        public enum WorkSchedule
+        {
+            timestartam,
+            timeendam,
+            timestartpm,
+            timeendpm,
+            transporttimegain
+        }
 
-    }
+
 }

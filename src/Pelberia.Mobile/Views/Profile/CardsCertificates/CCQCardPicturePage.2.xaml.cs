@@ -3,9 +3,7 @@ using Plugin.Media.Abstractions;
 using Syncfusion.SfBusyIndicator.XForms;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.Pickers;
-using Pelberia.Mobile.Data;
 using Pelberia.Mobile.Enums;
-using Pelberia.Mobile.Extensions;
 using Pelberia.Mobile.Services;
 using Pelberia.Mobile.ViewModels.Profile;
 using System;
@@ -17,7 +15,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Profile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CCQCardPicturePage : ContentPage
     {
         private SfDatePicker datepicker;
@@ -25,13 +22,6 @@ namespace Pelberia.Mobile.Views.Profile
         private Image PhotoImage;
         private SfButton btnSave;
         private StackLayout aiLayout;
-
-        public CCQCardPicturePage()
-        {
-            InitializeComponent();
-            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, true);
-            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
-        }
 
         private void InitializeComponent()
         {
@@ -278,85 +268,6 @@ namespace Pelberia.Mobile.Views.Profile
         private static string Translate(string key)
         {
             return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
-        }
-
-        private async void CameraButton_OnClicked(object sender, EventArgs e)
-        {
-            try
-            {
-                var statusAction = await this.CheckCameraPermission();
-
-                if (statusAction == Enums.PermisionAction.Granted)
-                {
-                    var mediaOptions = new StoreCameraMediaOptions
-                    {
-                        PhotoSize = AppConstant.photoSize95,
-                        SaveToAlbum = AppConstant.SaveToAlbum
-                    };
-
-                    var file = await CrossMedia.Current.TakePhotoAsync(mediaOptions);
-
-                    if (file == null)
-                        return;
-
-                    await this.ProcessCameraPhoto(file);
-                }
-
-            }
-            catch (Exception ex)
-            {
-
-                string message = AppResources.ErrorSaveFileMessage;
-                await this.DisplayAlert(AppResources.Error, message, AppResources.OK);
-            }
-        }
-
-        private async Task CheckNextButtonEnable()
-        {
-            int dipsLeft = int.Parse((await(SecureStorage.GetAsync(nameof(EmployeeStatusModel.AvailableDipCount)))) ?? "0");
-        }
-
-        private void TapGestureRecognizer_OnTapped(object sender, EventArgs e)
-        {
-
-        }
-
-        private async void CancelChooseDate(object sender, EventArgs e)
-        {
-            datepicker.IsOpen = false;
-        }
-
-        private async void ConfirmChooseDate(object sender, EventArgs e)
-        {
-            datepicker.IsOpen = false;
-
-            await this.CheckNextButtonEnable();
-        }
-
-        private async void SaveButton_OnClicked(object sender, EventArgs e)
-        {
-            int dipsLeft = int.Parse((await(SecureStorage.GetAsync(nameof(EmployeeStatusModel.AvailableDipCount)))) ?? "0");
-
-            if (dipsLeft == 0)
-            {
-                await DisplayAlert(AppResources.Message, AppResources.NotAvailableDipAccountMessage, AppResources.Yes);
-                await Navigation.PopModalAsync();
-                return;
-            }
-
-            await ShowLoadingIndicator();
-
-            string message = AppResources.ErrorSaveFileMessage;
-            await DisplayAlert(AppResources.Error, message, AppResources.OK);
-            await HideLoadingIndicator();
-        }
-
-        public async Task ShowLoadingIndicator()
-        {
-        }
-
-        public async Task HideLoadingIndicator()
-        {
         }
     }
 }

@@ -1,7 +1,6 @@
 using Plugin.Media.Abstractions;
 using Pelberia.Mobile.Helpers;
 using Pelberia.Mobile.Properties;
-using Pelberia.Mobile.ViewModels.Profile.CardsCertificates;
 using System;
 using System.IO;
 using Xamarin.Forms;
@@ -9,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Profile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CCQCardPicturePage : ContentPage
     {
         public CCQCardPicturePage(MediaFile photo)
@@ -22,17 +20,17 @@ namespace Pelberia.Mobile.Views.Profile
 
                 if (result == ValidityPictureEnum.AdultGoreRacyContent)
                 {
-                    await DisplayAlert(Resources.Error, Resources.RejectPictureMessage, Resources.Ok);
+                    await DisplayAlert(Properties.Resources.Error, Properties.Resources.RejectPictureMessage, Properties.Resources.Ok);
                     isTapped = false;
                 }
                 else if (result == ValidityPictureEnum.FaceCountIsNotOne)
                 {
-                    await DisplayAlert(Resources.Error, Resources.RejectPictureProfileMessage, Resources.Ok);
+                    await DisplayAlert(Properties.Resources.Error, Properties.Resources.RejectPictureProfileMessage, Properties.Resources.Ok);
                     isTapped = false;
                 }
                 else
                 {
-                    var resultsReadText = await ComputerVisionHelper.ExtractTextFromImage(photo.GetStream());
+                    var resultsReadText = await new VisionServiceHelper().AnaylyzePicture(photo.GetStream().ToByteArray());
                     ExtractDueDate(resultsReadText);
 
                     using (var memoryStream = new MemoryStream())

@@ -47,10 +47,10 @@ namespace Pelberia.Mobile.Views.Profile
 
             if (!await CameraHelper.CheckAndRequestCameraPermission())
             {
-                await DisplayAlert(Resources.Error, Resources.CameraPermissionDenied, Resources.Ok);
+                await DisplayAlert(Properties.Resources.Error, Properties.Resources.CameraPermissionDenied, Properties.Resources.Ok);
                 if (DeviceInfo.Platform == DevicePlatform.Android)
                 {
-                    await DisplayAlert(Resources.Error, Resources.CameraAndroidHowTo, Resources.Ok);
+                    await DisplayAlert(Properties.Resources.Error, Properties.Resources.CameraAndroidHowTo, Properties.Resources.Ok);
                 }
 
                 isTapped = false;
@@ -196,7 +196,7 @@ namespace Pelberia.Mobile.Views.Profile
             }
             else
             {
-                await DisplayAlert(Resources.Error, Resources.CantSaveInformation, Resources.Ok);
+                await DisplayAlert(Properties.Resources.Error, Properties.Resources.CantSaveInformation, Properties.Resources.Ok);
             }
 
             isTapped = false;
@@ -210,6 +210,11 @@ namespace Pelberia.Mobile.Views.Profile
         private void TapGestureRecognizer_OnTapped(object sender, EventArgs e)
         {
             datepicker.IsOpen = true;
+        }
+
+        private static Task<byte[]> ReadPictureFromFile(string path)
+        {
+            return Task.Run(() => System.IO.File.ReadAllBytes(path));
         }
     }
 }

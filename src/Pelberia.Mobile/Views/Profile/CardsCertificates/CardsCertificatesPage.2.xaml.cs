@@ -5,11 +5,12 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Profile.CardsCertificates
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CardsCertificatesPage : ContentPage
     {
         private sealed partial class MenuItemTemplate
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var container = new StackLayout

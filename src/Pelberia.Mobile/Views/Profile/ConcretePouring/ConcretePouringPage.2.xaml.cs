@@ -1,9 +1,4 @@
 using System;
-using Pelberia.Mobile.Rest;
-using Pelberia.Mobile.Model;
-using Pelberia.Mobile.Utilities;
-using Pelberia.Mobile.Views.Timesheets;
-using Pelberia.Mobile.Views.Popup;
 using Pelberia.Mobile.Controls;
 using Plugin.SimpleLogger;
 using Xamarin.Forms;
@@ -11,7 +6,6 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using Rg.Plugins.Popup.Extensions;
 using Syncfusion.SfListView.XForms;
 using Syncfusion.SfPullToRefresh.XForms;
 using Syncfusion.SfPicker.XForms;

@@ -5,15 +5,12 @@ using System.Reflection;
 using System.Threading.Tasks;
 using Pelberia.Mobile.Controls;
 using Pelberia.Mobile.Converters;
-using Pelberia.Mobile.Resources;
 using Syncfusion.XForms.PopupLayout;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Pelberia.Mobile.ViewModels.Profile.ConcretePouring;
 
 namespace Pelberia.Mobile.Views.Profile.ConcretePouring
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ConcretePouringPage : ContentPage
     {
         #region Fields
@@ -26,42 +23,6 @@ namespace Pelberia.Mobile.Views.Profile.ConcretePouring
         private Entry searchEntry;
         private SfPopupLayout popupSelectedConcretePouring;
         #endregion Fields
-
-        #region Constructors
-        public ConcretePouringPage()
-        {
-            try
-            {
-                DisplayLoading();
-
-                BindingContext = ConcretePouringViewModel.Instance;
-
-                InitializeComponent();
-
-                if (Device.RuntimePlatform == "iOS")
-                    BackgroundColor = Color.White;
-
-                if (Dashboard.Instance != null && Dashboard.Instance.CurrentPage == null)
-                    Dashboard.Instance.CurrentPage = this;
-
-                ConcretePouringViewModel.Instance.Load();
-                if (ConcretePouringViewModel.Instance.SelectedItem != null)
-                    searchEntry.Text = ConcretePouringViewModel.Instance.SelectedItem.Remarks;
-
-                popupSelectedConcretePouring.BindingContext = ConcretePouringViewModel.Instance.SelectedResult;
-
-                Current.SelectedPage = this;
-            }
-            catch (Exception ex)
-            {
-                Logger.LogError(ex);
-            }
-            finally
-            {
-                RemoveLoading();
-            }
-        }
-        #endregion Constructors
 
         #region InitializeComponent
         private void InitializeComponent()
@@ -358,128 +319,5 @@ namespace Pelberia.Mobile.Views.Profile.ConcretePouring
             return null;
         }
         #endregion InitializeComponent
-
-        #region Methods
-        #region Filter
-        async void Filter_OnTapped(object sender, EventArgs e)
-        {
-            ViewModels.Profile.ConcretePouring.ConcretePouringViewModel.Instance.SearchPanelVisible = !ViewModels.Profile.ConcretePouring.ConcretePouringViewModel.Instance.SearchPanelVisible;
-
-            await testLayout.LayoutTo(testLayout.Bounds, 0);
-        }
-
-        void TxtSearchEditor_OnTextChanged(object sender, TextChangedEventArgs e)
-        {
-            ViewModels.Profile.ConcretePouring.ConcretePouringViewModel.Instance.SelectedItem = null;
-
-            if (ViewModels.Profile.ConcretePouring.ConcretePouringViewModel.Instance.TextSearch != null && ViewModels.Profile.ConcretePouring.ConcretePouringViewModel.Instance.TextSearch != searchEntry.Text)
-                ViewModels.Profile.ConcretePouring.ConcretePouringViewModel.Instance.TextSearch = searchEntry.Text;
-        }
-
-        void ClearSearch_OnTapped(object sender, EventArgs e)
-        {
-            searchEntry.Text = null;
-        }
-        #endregion
-        #region Calendar
-        private async void Calendar_OnTapped(object sender, EventArgs e)
-        {
-            try
-            {
-                DisplayLoading();
-
-                await calendarPopup.Show();
-            }
-            catch (Exception ex)
-            {
-                Logger.LogError(ex);
-            }
-            finally
-            {
-                RemoveLoading();
-            }
-        }
-        #endregion
-        #region Openpopup
-        private async void OpenPopup_OnTapped(object sender, EventArgs e)
-        {
-            try
-            {
-                DisplayLoading();
-
-                var modeDateConvertull = new ConcretePouringIconTextConverter();
-                var modeDateConvert = ((DateTime?)modeDateConvertull.Convert(ConcretePouringViewModel.Instance.SelectedItem.ActualMode, typeof(DateTime), null, null));
-                var currentDate = modeDateConvert.HasValue ? modeDateConvert.Value.Date : DateTime.Now.Date;
-
-                int trycount = 0;
-                while (currentDate <= DateTime.Now.Date.AddDays(2) && trycount <= 12)
-                {
-                    ConcretePouringViewModel.Instance.CurrentDate = currentDate;
-                    ConcretePouringViewModel.Instance.UpdateActions();
-                    if (ConcretePouringViewModel.Instance.Actions.Count > 0)
-                        break;
-                    currentDate = currentDate.AddDays(1);
-                    trycount++;
-                }
-
-                if (ConcretePouringViewModel.Instance.CurrentDate.Date < DateTime.Now.Date || ConcretePouringViewModel.Instance.SelectedItem.State == ConcretePouringState.Done)
-                {
-                    DateTime DateToConvert = ConcretePouringViewModel.Instance.CurrentDate;
-                    ConcretePouringViewModel.Instance.CurrentMonth = new DateTime(DateToConvert.Year, DateToConvert.Month, 1);
-                    await calendarPopup.Show();
-                }
-                else
-                {
-                    await actionsPopup.Show();
-                }
-            }
-            catch (Exception ex)
-            {
-                Logger.LogError(ex);
-            }
-            finally
-            {
-                RemoveLoading();
-            }
-        }
-        #endregion
-        #region RegionPicker
-        private void RegionPicker_OnOkButtonClicked(object sender, Syncfusion.SfPicker.XForms.PickerOkButtonClickedEventArgs e)
-        {
-            try
-            {
-                if (regionPicker.SelectedItem is VMRegion)
-                {
-                    ConcretePouringViewModel.Instance.SelectedRegionName = (regionPicker.SelectedItem as VMRegion).Name;
-                    searchEntry.Text = null;
-                    ConcretePouringViewModel.Instance.SelectedItem = null;
-                }
-            }
-            catch (Exception ex)
-            {
-                Logger.LogError(ex);
-            }
-        }
-        #endregion
-
-        private async void ActionsPopup_OnOpened(object sender, EventArgs e)
-        {
-            DisplayLoading();
-
-            await Task.Delay(1000);
-
-            RemoveLoading();
-        }
-
-        private async void PullToRefresh_OnRefreshing(object sender, EventArgs e)
-        {
-            if (ConcretePouringViewModel.Instance.ReloadNext && !ConcretePouringViewModel.Instance.IsExecuting)
-            {
-                await ConcretePouringViewModel.Instance.OnRefresh();
-                (sender as Syncfusion.SfPullToRefresh.XForms.SfPullToRefresh).IsRefreshing = false;
-                ConcretePouringViewModel.Instance.ReloadNext = false;
-            }
-        }
-        #endregion Methods
     }
 }

@@ -6,6 +6,7 @@ using Syncfusion.SfPicker.XForms;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.Pickers;
 using Xamarin.Forms;
+using SelectionChangedEventArgs = Syncfusion.SfPicker.XForms.SelectionChangedEventArgs;
 using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Profile.HoursWorkedApprobation
@@ -50,7 +51,7 @@ namespace Pelberia.Mobile.Views.Profile.HoursWorkedApprobation
             {
                 if (!viewModel.HoursWorkedApprobation.AbsenceCode.HasValue)
                 {
-                    await DisplayAlert(Resources.Error, Resources.ChooseReasonAbsence, Resources.Ok);
+                    await DisplayAlert(Properties.Resources.Error, Properties.Resources.ChooseReasonAbsence, Properties.Resources.Ok);
                     isTapped = false;
                     return;
                 }
@@ -63,10 +64,10 @@ namespace Pelberia.Mobile.Views.Profile.HoursWorkedApprobation
                 }
                 else
                 {
-                    await DisplayAlert(Resources.Error, Resources.CantSaveInformation, Resources.Ok);
+                    await DisplayAlert(Properties.Resources.Error, Properties.Resources.CantSaveInformation, Properties.Resources.Ok);
                 }
             }
-            else { await DisplayAlert(Resources.Error, Resources.TimeEntryError, Resources.Ok); }
+            else { await DisplayAlert(Properties.Resources.Error, Properties.Resources.TimeEntryError, Properties.Resources.Ok); }
 
             isTapped = false;
         }

@@ -6,6 +6,7 @@ using Pelberia.Mobile.ViewModels.Profile.HoursWorkedConfirmation;
 using Syncfusion.SfPicker.XForms;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
+using SelectionChangedEventArgs = Syncfusion.SfPicker.XForms.SelectionChangedEventArgs;
 using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Profile.HoursWorkedApprobation
@@ -77,7 +78,7 @@ namespace Pelberia.Mobile.Views.Profile.HoursWorkedApprobation
             {
                 if (hoursWorkedApprobation.AbsenceCode == null)
                 {
-                    await DisplayAlert(Resources.Error, Resources.ChooseReasonAbsence, Resources.Ok);
+                    await DisplayAlert(Properties.Resources.Error, Properties.Resources.ChooseReasonAbsence, Properties.Resources.Ok);
 
                     isTapped = false;
                     return;

@@ -60,7 +60,7 @@ namespace Pelberia.Mobile.Views.Profile.Points
             isTapped = true;
             if (string.IsNullOrEmpty(App.CurrentUser.StoreEmail))
             {
-                bool answer = await DisplayAlert(Resources.Warning, Resources.StoreEmailNotConfigured, Resources.Yes, Resources.No);
+                bool answer = await DisplayAlert(Properties.Resources.Warning, Properties.Resources.StoreEmailNotConfigured, Properties.Resources.Yes, Properties.Resources.No);
                 if (answer)
                     await Navigation.PushModalAsync(new PersonalDataModificationPage(true), true);
             }

@@ -1,11 +1,9 @@
-using Pelberia.Mobile.ViewModels.Profile.Schedule;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Profile.Schedule
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class WorkerPage : ContentPage
     {
         private DataTemplate CreateWorkersRoleTemplate()
@@ -66,16 +64,6 @@ namespace Pelberia.Mobile.Views.Profile.Schedule
                 root.Children.Add(tileGrid);
                 return root;
             });
-        }
-
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-            {
-                return value;
-            }
-
-            return Application.Current.Resources[key];
         }
     }
 }

@@ -70,14 +70,5 @@ namespace Pelberia.Mobile.Views.Profile.Schedule
                 return container;
             });
         }
-
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            return null;
-        }
     }
 }

@@ -1,6 +1,3 @@
-using Rg.Plugins.Popup.Extensions;
-using Pelberia.Mobile.Views.FilterPopUPs;
-using Pelberia.Shared.DataModels;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;

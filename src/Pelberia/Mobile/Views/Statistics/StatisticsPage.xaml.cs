@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Statistics
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class StatisticsPage : ContentPage
 	{
-		public StatisticsPage()
-		{
-			
-		}
-
 		private object CreateStatisticItemTemplate()
 		{
 			var grid = new Grid();

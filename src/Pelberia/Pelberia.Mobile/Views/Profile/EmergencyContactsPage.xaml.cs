@@ -4,7 +4,6 @@ using FFImageLoading.Transformations;
 using Plugin.Connectivity;
 using Syncfusion.ListView.XForms;
 using Pelberia.Mobile.Controls;
-using Pelberia.Mobile.Properties.Languages;
 using Pelberia.Mobile.Services;
 using Pelberia.Mobile.ViewModels.Profile;
 using Syncfusion.XForms.PopupLayout;
@@ -17,7 +16,6 @@ using Xamarin.Essentials;
 
 namespace Pelberia.Mobile.Views.Profile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EmergencyContactsPage : ContentPage
     {
         #region Private Members
@@ -28,25 +26,7 @@ namespace Pelberia.Mobile.Views.Profile
         private SfListView lstContacts;
         private SfButton btnSend;
         private ActivityIndicator ActivitySpinner;
-
-        #endregion
-
-        #region Constructor
-
-        public EmergencyContactsPage()
-        {
-            InitializeComponent();
-
-            editPopup.IsVisible = false;
-
-            if (Device.RuntimePlatform == Device.iOS)
-            {
-                Padding = new Thickness(0,30,0,0);
-                SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
-            }
-            else
-                Padding = new Thickness(0);
-        }
+        private View editForm;
 
         #endregion
 
@@ -60,6 +40,9 @@ namespace Pelberia.Mobile.Views.Profile
                 typeof(EmergencyContactsPage).GetTypeInfo().Assembly, null);
             Resources.MergedDictionaries.Add(styles);
             Resources.Add("StringVisibleNotEmptyConverter", new StringVisibleNotEmptyConverter());
+
+            // Le XAML de la page tient le formulaire de la popup d'édition
+            editForm = this.LoadFromXaml(typeof(EmergencyContactsPage)).Content;
 
             SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
             Padding = Device.RuntimePlatform == Device.iOS ? new Thickness(0, 30, 0, 0) : new Thickness(0);
@@ -186,64 +169,11 @@ namespace Pelberia.Mobile.Views.Profile
             return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
-        #endregion
+        private object LoadEditPopupTemplate() => editForm;
 
-        #region Events
+        private object LoadContactItemTemplate() => new ContactItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
 
-        private void EditPopup_OnClosing(object sender, Syncfusion.XForms.Core.CancelEventArgs e)
-        {
-            if (Device.RuntimePlatform == Device.iOS)
-            {
-                Padding = new Thickness(0, 30, 2, 0);
-            }
-            else
-                Padding = new Thickness(0);
-        }
-
-        private void Adding_OnTapped(object sender, EventArgs e)
-        {
-            var page = BindingContext as EmergencyContactViewModel;
-            if (page == null)
-                return;
-
-            Navigation.PushAsync(new ContactPopup(page.AddPhysicalContact));
-        }
-
-        private void LstContacts_OnSwipeStarted(object sender, SwipeStartedEventArgs e)
-        {
-            _isSwipping = true;
-        }
-
-        private void LstContacts_OnSwipeEnded(object sender, SwipeEndedEventArgs e)
-        {
-            if(e.SwipeOffset > 100)
-            {
-                var page = BindingContext as EmergencyContactViewModel;
-                if (page == null)
-                    return;
-
-                Navigation.PushAsync(new ContactPopup(page.DeletePhysicalContact, e.ItemIndex));
-            }  
-
-            _isSwipping = false;
-        }
-
-        private async void ButSendModification_OnClicked(object sender, EventArgs e)
-        {
-            var page = BindingContext as EmergencyContactViewModel;
-            if (page == null)
-                return;
-
-            if (!CrossConnectivity.IsSupported || !CrossConnectivity.Current.IsConnected)
-            {
-                await DisplayAlert(AppResources.Warning, AppResources.NoInternetError, AppResources.OK);
-                return;
-            }
-
-            ActivitySpinner.IsRunning = true;
-            await page.SaveChangeContacts();
-            ActivitySpinner.IsRunning = false;
-        }
+        private object LoadDeleteSwipeTemplate() => new lr { root = this }.LoadDataTemplate();
 
         #endregion
     }

@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Contact
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class OfficeContactPage : ContentPage
 	{
-        public OfficeContactPage ()
-		{
-			InitializeComponent ();
-        }
-
 		private DataTemplate CreateContactTemplate()
 		{
 			return new DataTemplate(() =>

@@ -1,14 +1,8 @@
-using Pelberia.Mobile.ViewModels.Drawer.Base;
-using Pelberia.Mobile.ViewModels.Drawer.TabBased;
 using Newtonsoft.Json;
 using Pelberia.Mobile.Helpers;
-using Pelberia.Mobile.Interface;
 using Pelberia.Mobile.Models;
 using Pelberia.Mobile.Services;
-using Pelberia.Mobile.Services.Helix;
-using Pelberia.Mobile.Services.Messages;
 using Pelberia.Mobile.ViewModels;
-using Pelberia.Mobile.ViewModels.Profile.Schedule;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -17,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Controls.Profile.Schedule
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ScheduleView : ContentView
 	{
 
@@ -25,26 +18,8 @@ namespace Pelberia.Mobile.Controls.Profile.Schedule
 		{
 			InitializeComponent();
 
-			Initialize();
 
 		}
-
-		private void MessagingCenterSubscriptions()
-		{
-            MessagingCenter.Send<object, string>(this, MessageConstants.MessageUiBusyStartConstant, "Loading Work Orders");
-            MessagingCenter.Subscribe<object, GetWorkOrdersResponse>(this, MessageConstants.UpdateWorkOrdersConstant, (s, m) =>
-			{
-
-			});
-            MessagingCenter.Subscribe<object, string>(this, MessageConstants.MessageUiBusyAlternateStartConstant, (s, message) =>
-            {
-                ShowBusyIndicator(message);
-            });
-            MessagingCenter.Subscribe<object>(this, MessageConstants.MessageUiBusyEndConstant, (s) =>
-            {
-                HideBusyIndicator();
-            });
-        }
 
         #region UI_VALUES
 

@@ -22,6 +22,8 @@ namespace Pelberia.Mobile.Views.Menu
         {
             InitializeComponent();
             BindingContext = viewModel;
+            lstLocations.ItemTemplate = CreateDateMenuItemTemplate();
+            listView.ItemTemplate = new DataTemplate(() => new DocumentItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate());
 
             filterStackLayout.WidthRequest = Application.Current.MainPage.Width;
         }

@@ -11,49 +11,21 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FormationDetail : ContentPage
     {
         void MessageInput_OnTextChanged(object sender, TextChangedEventArgs e)
         {
-            if (!string.IsNullOrEmpty(this.MessageInput.Text))
-            {
-                int position = this.MessageInput.Text.LastIndexOf('@');
-                this.SocialMediaViewModel.CursorPosition = this.MessageInput.CursorPosition - 1;
-
-                string searchingIndexTxt = "";
-
-                if (position > -1)
-                {
-                    searchingIndexTxt += this.MessageInput.Text.Substring(position + 1);
-                }
-
-                if (searchingIndexTxt.Length >= 3 && !string.IsNullOrEmpty(searchingIndexTxt))
-                {
-                    SocialMediaViewModel.SearchUsersCommand.Execute(searchingIndexTxt.RemoveSpecialCharacters());
-                }
-                else
-                {
-                    SocialMediaViewModel.SearchingUsersIsVisible = false;
-                    SocialMediaViewModel.SearchingUsers = new List<SearchUserInfoDto>();
-                }
-            }
+            viewModel.SocialMediaViewModel.MessageInput_OnTextChanged(sender, e);
         }
 
         void ListSuggest_OnItemTapped(object sender, Syncfusion.ListView.XForms.ItemTappedEventArgs e) 
         {
-            SearchUserInfoDto user = e.ItemData as SearchUserInfoDto;
-
-            int indexArroba = this.MessageInput.Text.LastIndexOf('@');
-            string comment = this.MessageInput.Text.Substring(0, indexArroba + 1);
-
-            this.MessageInput.Text = $"{ comment }{ user.ConcatFirtsNameAndLastName() } ";
-            this.SocialMediaViewModel.SearchingUsersIsVisible = false;
+            viewModel.SocialMediaViewModel.SelectSuggestUser((MobileEmployeeModel)e.ItemData);
         }
 
         void SfListViewComments_OnLoaded(object sender, Syncfusion.ListView.XForms.ListViewLoadedEventArgs e)
         {
-            this.sfListViewComments.LayoutManager = new commentsLayout(this.sfListViewComments);
+            ScrollToComment((Syncfusion.ListView.XForms.SfListView)sender);
         }
 
         sealed partial class CommentsTabTemplate

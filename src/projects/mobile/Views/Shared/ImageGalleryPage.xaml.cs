@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UXDivers.Grial;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Rat = Pelberia.Mobile.Helpers.RuntimeAccessibleTranslator;
 using Pelberia.Mobile.ViewModels.Statistics;
 using Pelberia.Mobile.Models.NewsFeed;
 using System.Linq;

@@ -3,6 +3,7 @@ using System.Linq;
 using Pelberia.Mobile.Helpers;
 using Pelberia.Mobile.Properties;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using DayOfWeek = System.DayOfWeek;
 using Pelberia.Mobile.Models;
@@ -61,7 +62,7 @@ namespace Pelberia.Mobile.Views.Profile
 
             if (projects.Length == 0)
             {
-                await DisplayAlert(string.Empty, Resources.NoHoursToApproveAtThisTime, Resources.Ok);
+                await DisplayAlert(string.Empty, Properties.Resources.NoHoursToApproveAtThisTime, Properties.Resources.Ok);
             }
             else if (projects.Length == 1)
             {

@@ -2,7 +2,6 @@ using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.ComboBox;
 using Syncfusion.XForms.TextInputLayout;
 using Pelberia.Mobile.Controls;
-using Pelberia.Mobile.Data.Entities;
 using System;
 using System.Diagnostics;
 using System.Reflection;
@@ -18,11 +17,6 @@ namespace Pelberia.Mobile.Views.Contact
         private Entry searchEntry;
         private SfComboBox comboGroup;
         private SfListView listView;
-
-        public OfficeContactPage()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {
@@ -144,7 +138,7 @@ namespace Pelberia.Mobile.Views.Contact
                 Margin = new Thickness(5),
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 SelectionMode = Syncfusion.ListView.XForms.SelectionMode.Multiple,
-                ItemTemplate = new DataTemplate(CreateContactItemTemplate)
+                ItemTemplate = CreateContactTemplate()
             };
             listView.SetBinding(SfListView.ItemsSourceProperty, "OfficeContacts");
             listView.SetBinding(SfListView.FocusBorderColorProperty, new Binding("BackgroundColor", source: listView));
@@ -159,62 +153,6 @@ namespace Pelberia.Mobile.Views.Contact
         private static string Translate(string text)
         {
             return (string)((IMarkupExtension)new TranslateExtension { Text = text }).ProvideValue(null);
-        }
-
-        /// <summary>
-        /// Handles the OnTapped event of the ClearSearch control.
-        /// Clears the search entry text when the clear button is tapped.
-        /// </summary>
-        /// <param name="sender">The source of the event.</param>
-        /// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
-        private void ClearSearch_OnTapped(object sender, EventArgs e)
-        {
-            searchEntry.Text = string.Empty;
-        }
-
-        /// <summary>
-        /// Handles the OnSelectionChanged event of the Group control.
-        /// Filters office contacts based on the selected contact group.
-        /// </summary>
-        /// <param name="sender">The source of the event.</param>
-        /// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
-        private void Group_OnSelectionChanged(object sender, EventArgs e)
-        {
-            try
-            {
-                if (comboGroup.SelectedItem is ContactGroup group)
-                {
-                    searchEntry.Text = string.Empty;
-                    var viewModel = (OfficeContactViewModel)BindingContext;
-                    if (group.Id == ACD.ContactGroupsView.DEFAULT_GROUPID)
-                    {
-                        viewModel.FilteredOfficeContacts = viewModel.OfficeContacts;
-                        listView.ItemsSource = viewModel.FilteredOfficeContacts;
-                        return;
-                    }
-
-                    viewModel.FilteredOfficeContacts = viewModel.OfficeContacts.Filter(group);
-                    listView.ItemsSource = viewModel.FilteredOfficeContacts;
-
-                }
-            }
-            catch (Exception exception)
-            {
-                Debug.WriteLine(exception.Message);
-            }
-        }
-
-        /// <summary>
-        /// Handles the TextChanged event of the TxtSearchEditor control.
-        /// Filters office contacts based on the search input text.
-        /// </summary>
-        /// <param name="sender">The source of the event.</param>
-        /// <param name="e">The <see cref="TextChangedEventArgs"/> instance containing the event data.</param>
-        private void TxtSearchEditor_OnTextChanged(object sender, TextChangedEventArgs e)
-        {
-            var viewModel = (OfficeContactViewModel)BindingContext;
-            viewModel.FilteredOfficeContacts = viewModel.FilteredOfficeContacts.Filter(e.NewTextValue);
-            listView.ItemsSource = viewModel.FilteredOfficeContacts;
         }
     }
 }

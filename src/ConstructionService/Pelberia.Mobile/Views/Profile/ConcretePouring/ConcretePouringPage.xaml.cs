@@ -5,22 +5,12 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Microsoft.Rest;
 
-using Pelberia.Mobile.Core;
-using Pelberia.Mobile.Utils;
-using Pelberia.Mobile.Cells;
-using Pelberia.Mobile.DeviceMessages;
-using Pelberia.Mobile.AzureClient;
 using Pelberia.Mobile.Services;
-using Pelberia.Mobile.Commands;
 using Pelberia.Mobile.Helpers;
-using Pelberia.Mobile.Core.Models;
-using Pelberia.Mobile.DeviceMessages.Args;
-using Pelberia.Mobile.Specifications.Plannigs;
 using Pelberia.Mobile.Views.Profile.ConcretePouring;
 
 namespace Pelberia.Mobile.Views.Profile.ConcretePouring
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ConcretePouringPage : ContentPage
     {
         private object LoadConcretePouringDayTemplate()
@@ -74,7 +64,7 @@ namespace Pelberia.Mobile.Views.Profile.ConcretePouring
             concretePouringsListView.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsEmpty",
                 converter: (IValueConverter)FindResource("NegateBooleanConverter")));
             concretePouringsListView.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("Models"));
-            BindableLayout.SetItemTemplate(concretePouringsListView, new DataTemplate(LoadConcretePouringItemTemplate));
+            BindableLayout.SetItemTemplate(concretePouringsListView, new DataTemplate(LoadConcretePouringTemplate));
 
             var content = new StackLayout
             {

@@ -184,12 +184,12 @@ namespace Pelberia.Mobile.Views.Profile
             viewModel.LastNameError = string.IsNullOrEmpty(e.NewTextValue);
         }
 
-        private void LstContacts_OnSwipeEnded(object sender, SwipeEndedEventArgs e)
+        private void LstContacts_OnSwipeEnded(object sender, Syncfusion.ListView.XForms.SwipeEndedEventArgs e)
         {
             itemIndex = e.ItemIndex;
         }
 
-        private void LstContacts_OnSwipeStarted(object sender, SwipeStartedEventArgs e)
+        private void LstContacts_OnSwipeStarted(object sender, Syncfusion.ListView.XForms.SwipeStartedEventArgs e)
         {
             itemIndex = -1;
         }

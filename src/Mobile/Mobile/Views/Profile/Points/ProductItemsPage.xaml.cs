@@ -1,14 +1,11 @@
-using Pelberia.Mobile.ViewModels.Profile.Points;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PancakeView;
 
 namespace Pelberia.Mobile.Views.Profile.Points
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProductItemsPage : ContentPage
     {
-        ProductItemsViewModel viewModel;
 
         DataTemplate CreateProductItemTemplate()
         {

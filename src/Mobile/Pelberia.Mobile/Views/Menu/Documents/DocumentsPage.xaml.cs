@@ -1,7 +1,6 @@
 using Rg.Plugins.Popup.Extensions;
 using Pelberia.Mobile.Controls;
 using Pelberia.Mobile.Models;
-using Pelberia.Mobile.ViewModels.Documents;
 using Syncfusion.XForms.ComboBox;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms;

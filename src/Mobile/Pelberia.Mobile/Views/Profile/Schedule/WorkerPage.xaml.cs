@@ -12,12 +12,12 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Profile.Schedule
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Views\\Profile\\Schedule\\WorkerPage.xaml")]
     public partial class WorkerPage : ContentPage
     {
         private const string AccentColorKey = "PelberiaColor";
         private const string TabFontFamilyKey = "Montserrat-Medium";
+        private SfListView listView, sectorListView, buildingListView, listViewSkill;
 
         private void InitializeComponent()
         {
@@ -72,22 +72,22 @@ namespace Pelberia.Mobile.Views.Profile.Schedule
             workersList.SetBinding(WorkersList.WorkersProperty, "Workers");
             tabView.Items.Add(CreateTabItem("Worker", workersList));
 
-            listView = CreateListView("listView", "ConstructionRoles", LoadConstructionRoleTemplate);
+            listView = CreateListView("listView", "ConstructionRoles", CreateWorkersRoleTemplate().CreateContent);
             tabView.Items.Add(CreateTabItem("ConstructionRole", listView));
 
-            sectorListView = CreateListView("sectorListView", "Sectors", LoadSectorTemplate);
+            sectorListView = CreateListView("sectorListView", "Sectors", CreateSectorTemplate().CreateContent);
             var sectorsTab = CreateTabItem("Sectors", sectorListView);
             sectorsTab.SetBinding(
                 SfTabItem.IsVisibleProperty,
                 new Binding("BuildingMode", converter: (IValueConverter)FindStaticResource("NegateBooleanConverter")));
             tabView.Items.Add(sectorsTab);
 
-            buildingListView = CreateListView("buildingListView", "Buildings", LoadBuildingTemplate);
+            buildingListView = CreateListView("buildingListView", "Buildings", CreateSectorItemTemplate().CreateContent);
             var buildingsTab = CreateTabItem("Buildings", buildingListView);
             buildingsTab.SetBinding(SfTabItem.IsVisibleProperty, "BuildingMode");
             tabView.Items.Add(buildingsTab);
 
-            listViewSkill = CreateListView("listViewSkill", "Skills", LoadSkillTemplate);
+            listViewSkill = CreateListView("listViewSkill", "Skills", LoadDataTemplate().CreateContent);
             tabView.Items.Add(CreateTabItem("Skills", listViewSkill));
 
             pancake.Content = tabView;

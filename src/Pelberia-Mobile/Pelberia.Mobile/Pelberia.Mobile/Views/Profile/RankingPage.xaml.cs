@@ -5,16 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Profile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RankingPage : ContentPage
     {
-        public RankingPage()
-        {
-            Title = "";
-            NavigationPage.SetHasNavigationBar(this, false);
-            InitializeComponent();
-        }
-
         private View LoadDataTemplate()
         {
             var grid = new Grid

@@ -7,6 +7,8 @@ namespace Pelberia.Mobile.Views.Menu
     {
         private sealed partial class DocumentItemTemplate
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var iconLabel = new Label();

@@ -1,4 +1,3 @@
-using CarouselView.FormsPlugin.Abstractions;
 using Pelberia.Mobile.Services;
 using Pelberia.Mobile.ViewModels;
 using Pelberia.Mobile.Views.Profile.ConcretePouring;

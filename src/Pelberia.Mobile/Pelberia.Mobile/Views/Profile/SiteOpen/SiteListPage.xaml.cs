@@ -1,6 +1,5 @@
 using Pelberia.Mobile.Models;
 using Pelberia.Mobile.Services;
-using Pelberia.Mobile.Services.Abstractions;
 using Syncfusion.ListView.XForms;
 using System;
 using System.Collections.Generic;

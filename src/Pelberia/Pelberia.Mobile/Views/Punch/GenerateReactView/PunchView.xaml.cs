@@ -1,7 +1,5 @@
-using Pelberia.Mobile.Resources;
 using System;
 using System.Diagnostics;
-using Pelberia.Mobile.Resources.Text;
 using Pelberia.Mobile.ViewModels;
 using Xamarin.Forms;
 
@@ -9,53 +7,6 @@ namespace Pelberia.Mobile.Views.Punch
 {
     public partial class PunchView
     {
-        private async void GetInfoAfterPunchOut_OnTapped(object sender, EventArgs e)
-        {
-            try
-            {                        
-                if (((PunchViewModel)BindingContext).BtnLoadDataVisibilityEnabled)
-                {                        
-                    if (!((PunchViewModel)BindingContext).IsSolvafenApprovalChanging)
-                    {
-                        await ((PunchViewModel)BindingContext).GetSettings();           
-                    }
-                    else
-                    {
-                        await ((PunchViewModel)BindingContext).CreateNewSolvafenApproval();                         
-                    }
-                }
-                else
-                {
-                    var action = await DisplayActionSheet(PelberiaTextResources.ChooseOption, null, PelberiaTextResources.Cancel, PelberiaTextResources.CancelPunch, PelberiaTextResources.CancelParkingRight, PelberiaTextResources.ChangeCheckpoints);
-                    if (action != null)
-                    {
-                        if (action.Equals(PelberiaTextResources.CancelPunch))
-                        {
-                            var popupResult = await DisplayAlert(PelberiaTextResources.Confirmation, PelberiaTextResources.AreYouSureCancelPunch, PelberiaTextResources.Yes, PelberiaTextResources.No);
-                            if (popupResult)
-                                await ((PunchViewModel)BindingContext).DeletePunch();
-                        }
-
-                        if (action.Equals(PelberiaTextResources.CancelParkingRight))
-                        {
-                            var popupResult = await DisplayAlert(PelberiaTextResources.Confirmation, PelberiaTextResources.AreYouSureCancelParkingRight, PelberiaTextResources.Yes, PelberiaTextResources.No);
-                            if (popupResult)
-                                await ((PunchViewModel)BindingContext).RemoveParkingRight();
-                        }
-
-                        if (action.Equals(PelberiaTextResources.ChangeCheckpoints))
-                        {
-                            await ((PunchViewModel)BindingContext).NavigateToWorkLocationPage();
-                        }
-                    }
-                }              
-            }
-            catch (Exception exception)
-            {
-                Debug.WriteLine(exception);
-            }
-        }
-
         private sealed partial class hx
         {
             internal object LoadDataTemplate()

@@ -1,14 +1,9 @@
 using Syncfusion.SfCalendar.XForms;
-using Pelberia.Mobile.Logics;
-using Pelberia.Mobile.Resources;
-using Pelberia.Mobile.StaticClasses;
-using Pelberia.Mobile.ViewModels.Profile.ConcretePouring;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views.Profile.ConcretePouring
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ConcretePouringPage : ContentPage
     {
         bool shouldOpenPopup = false;

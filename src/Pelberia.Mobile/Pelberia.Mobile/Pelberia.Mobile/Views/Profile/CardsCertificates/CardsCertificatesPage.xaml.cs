@@ -31,22 +31,9 @@ using Xamarin.Forms.Xaml.Diagnostics;
 
 namespace Pelberia.Mobile.Views.Profile.CardsCertificates
 {
-    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     [XamlFilePath("Views\\Profile\\CardsCertificates\\CardsCertificatesPage.xaml")]
     public partial class CardsCertificatesPage : ContentPage
     {
-        
-        [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private SfPicker cardPicker;
-        
-        [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private SfListView ProjectListView;
-        
-        [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private Entry searchEntry;
-        
-        [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private SfListView listView;
         
         [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private void __InitComponentRuntime()

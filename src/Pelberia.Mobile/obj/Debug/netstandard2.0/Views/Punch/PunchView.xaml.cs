@@ -5,12 +5,12 @@ namespace Pelberia.Mobile.Views.Punch
 {
     public partial class PunchView : PancakeView
 	{
-        private sealed partial class hw
+        private sealed partial class hx
         {
             internal object[] parentValues;
             internal PunchView root;
 
-            public hw()
+            public hx()
             {
             }
         }

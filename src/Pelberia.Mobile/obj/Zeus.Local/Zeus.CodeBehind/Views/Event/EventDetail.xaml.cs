@@ -2,7 +2,6 @@ namespace Pelberia.Mobile.Views {
     
     
     [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\Event\\EventDetail.xaml")]
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class EventDetail : global::Xamarin.Forms.ContentPage {
         
         private void InitializeComponent() {

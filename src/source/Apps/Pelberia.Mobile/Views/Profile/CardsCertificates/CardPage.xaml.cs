@@ -2,14 +2,7 @@ using System;
 using System.IO;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using Plugin.Permissions;
-using Pelberia.Mobile.Models.Messaging;
 using Pelberia.Mobile.Properties;
-using Pelberia.Mobile.Services.Messaging;
-using Pelberia.Mobile.Services.ResourceHandlers;
-using Pelberia.Mobile.Services.Utilities;
-using Pelberia.Mobile.Services.WebServices;
-using Pelberia.Mobile.ServicesModels.Request;
 using Pelberia.Mobile.ViewModels.Profile;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -25,14 +18,14 @@ namespace Pelberia.Mobile.Views.Profile.CardsCertificates
                 var result = await CameraHelper.IsValidPhoto(photo, false);
                 if (result == ValidityPictureEnum.AdultGoreRacyContent)
                 {
-                    await DisplayAlert(Resources.Error, Resources.RejectPictureMessage, Resources.Ok);
+                    await DisplayAlert(Properties.Resources.Error, Properties.Resources.RejectPictureMessage, Properties.Resources.Ok);
                     isTapped = false;
                     return;
                 }
 
                 if (result == ValidityPictureEnum.FaceCountIsNotOne)
                 {
-                    await DisplayAlert(Resources.Error, Resources.RejectPictureProfileMessage, Resources.Ok);
+                    await DisplayAlert(Properties.Resources.Error, Properties.Resources.RejectPictureProfileMessage, Properties.Resources.Ok);
                     isTapped = false;
                     return;
                 }
@@ -41,7 +34,7 @@ namespace Pelberia.Mobile.Views.Profile.CardsCertificates
                 await photo.GetStream().CopyToAsync(memoryStream);
                 ImageSource imageSource = ImageSource.FromStream(() => { return photo.GetStream(); });
 
-                if (currentCardFace == CardFace.Front)
+                if (currentCardFace == CardFaceEnum.FRONT)
                 {
                     request.FrontCardImage = memoryStream.ToArray();
                     viewModel.FrontPictureCard = imageSource;

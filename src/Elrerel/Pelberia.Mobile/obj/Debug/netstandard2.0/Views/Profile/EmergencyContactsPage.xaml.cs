@@ -7,6 +7,8 @@ namespace Pelberia.Mobile.Views.Profile {
 
         private sealed partial class lr {
 
+            internal EmergencyContactsPage root;
+
             internal object LoadDataTemplate() {
                 global::Xamarin.Forms.Grid template = new global::Xamarin.Forms.Grid();
                 global::Xamarin.Forms.Internals.NameScope.SetNameScope(template, new global::Xamarin.Forms.Internals.NameScope());

@@ -6,6 +6,7 @@ namespace Pelberia.Mobile.Views.Profile.HoursWorkedApprobation {
     using Syncfusion.SfPicker.XForms;
     using Pelberia.Mobile.Controls;
     using Xamarin.Forms;
+    using SelectionMode = Syncfusion.ListView.XForms.SelectionMode;
 
     public partial class HoursWorkedApprobationPage : ContentPage {
 

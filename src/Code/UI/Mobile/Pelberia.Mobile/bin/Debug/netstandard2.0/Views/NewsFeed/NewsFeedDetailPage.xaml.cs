@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Pelberia.Mobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewsFeedDetailPage : ContentPage
     {
         private DataTemplate CreateImageItemTemplate()

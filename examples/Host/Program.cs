@@ -1,0 +1,58 @@
+// Tête hôte: fait la part du projet de la plateforme (services, démarrage de l'App) et affiche la page que l'App montre.
+// Usage: dotnet run --project examples/Host -- <adresse-api> <dossier-des-propriétés> [Android|iOS]
+using Host;
+using Pelberia.Mobile;
+using Pelberia.Mobile.Interfaces;
+using Xamarin.Forms;
+
+string Setting(int index, string variable) => args.Length > index ? args[index] : Environment.GetEnvironmentVariable(variable);
+
+App.ApiBaseAddress = Setting(0, "PELBERIA_API_ADDRESS") ?? string.Empty;
+Application.PropertiesFolder = Setting(1, "PELBERIA_PROPERTIES_FOLDER") ?? Path.Combine(Path.GetTempPath(), "pelberia-host");
+Device.RuntimePlatform = Setting(2, "PELBERIA_PLATFORM") ?? Device.Android;
+
+DependencyService.Register<IAppVersionProvider, AppVersionProvider>();
+DependencyService.Register<ICloseApplication, CloseApplication>();
+DependencyService.Register<IKeyboardHelper, KeyboardHelper>();
+
+var app = new App();
+app.SendStart();
+
+Page page = app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage;
+if (page is NavigationPage navigationPage)
+{
+    page = navigationPage.CurrentPage;
+}
+
+Console.WriteLine($"{page.GetType().Name} \"{page.Title}\"");
+Print(page);
+foreach (var alert in Page.Alerts)
+{
+    Console.WriteLine($"alerte: {alert}");
+}
+
+// Les textes visibles: étiquettes, boutons et champs (texte saisi ou indication).
+static void Print(Element element)
+{
+    if (element is VisualElement visual && !visual.IsVisible)
+    {
+        return;
+    }
+
+    string text = element switch
+    {
+        Label label => label.Text ?? string.Concat(label.FormattedText?.Spans.Select(span => span.Text) ?? new string[0]),
+        Button button => $"[{button.Text}]",
+        Entry entry => $"<{(string.IsNullOrEmpty(entry.Text) ? entry.Placeholder : entry.Text)}>",
+        _ => null
+    };
+    if (!string.IsNullOrWhiteSpace(text))
+    {
+        Console.WriteLine("  " + text);
+    }
+
+    foreach (var child in element.LogicalChildren)
+    {
+        Print(child);
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace Pelberia.Mobile
+{
+    // Inverse un booléen.
+    public class NegateBooleanConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return !(value is bool b && b);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => !(value is bool b && b);
+    }
+}

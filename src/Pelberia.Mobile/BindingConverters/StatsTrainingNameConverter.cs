@@ -1,0 +1,6 @@
+namespace Pelberia.Mobile
+{
+    public class StatsTrainingNameConverter : TrainingNameConverter
+    {
+    }
+}

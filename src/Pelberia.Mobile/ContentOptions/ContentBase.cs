@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile.ContentOptions
+{
+    public class ContentBase
+    {
+        public int Version { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Pelberia.Mobile.Interfaces
+{
+    public interface IAccessToWiFi
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile
+{
+    public interface ICloseApplication
+    {
+        void CloseApplication();
+    }
+}

@@ -1,0 +1,4 @@
+namespace Pelberia.Mobile
+{
+    public delegate void Messaging();
+}

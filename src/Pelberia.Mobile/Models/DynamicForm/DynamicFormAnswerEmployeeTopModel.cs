@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Pelberia.Mobile
+{
+    public class DynamicFormAnswerEmployeeTopModel
+    {
+        public List<DynamicFormEmployeeTopModel> EmployeeTops { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Pelberia.Mobile
+{
+    public class DynamicFormQuestionEmployeeTopModel
+    {
+        public int Quantity { get; set; }
+        public bool AreAllAnswersMandatory { get; set; }
+    }
+}

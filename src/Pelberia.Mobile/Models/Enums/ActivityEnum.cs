@@ -1,0 +1,14 @@
+namespace Pelberia.Mobile
+{
+    public enum ActivityEnum
+    {
+        NewsFeedTapped = 1,
+        SearchNewsFeed,
+        ViewMore,
+        Notification,
+        Events,
+        TrainingNavigation,
+        SearchVideo,
+        ConcretePouring
+    }
+}

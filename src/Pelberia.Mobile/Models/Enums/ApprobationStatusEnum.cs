@@ -1,0 +1,9 @@
+namespace Pelberia.Mobile
+{
+    public enum ApprobationStatusEnum
+    {
+        InProgress,
+        Approved,
+        NotApproved
+    }
+}

@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile
+{
+    public enum BonusPointsReasonEnum
+    {
+        Survey = 1
+    }
+}

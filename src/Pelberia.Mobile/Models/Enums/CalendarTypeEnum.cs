@@ -1,0 +1,12 @@
+namespace Pelberia.Mobile
+{
+    public enum CalendarTypeEnum
+    {
+        None,
+        PayStub,
+        HoursWorkedConfirmation,
+        Timesheet,
+        AvailabilitySaturday,
+        Schedule
+    }
+}

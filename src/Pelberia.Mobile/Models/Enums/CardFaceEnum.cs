@@ -1,0 +1,8 @@
+namespace Pelberia.Mobile
+{
+    public enum CardFaceEnum
+    {
+        FRONT,
+        BACK
+    }
+}

@@ -1,0 +1,12 @@
+namespace Pelberia.Mobile
+{
+    public enum CategoryEnum
+    {
+        None,
+        HealthSecurity,
+        Quality,
+        Partenership,
+        TeamSpirit,
+        Efficient
+    }
+}

@@ -1,0 +1,9 @@
+namespace Pelberia.Mobile
+{
+    public enum ConcretePouringOrientationEnum
+    {
+        Vertical,
+        Horizontal,
+        HorizontalVertical
+    }
+}

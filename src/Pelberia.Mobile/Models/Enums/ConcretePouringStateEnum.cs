@@ -1,0 +1,9 @@
+namespace Pelberia.Mobile
+{
+    public enum ConcretePouringStateEnum
+    {
+        NotSubmit,
+        Submitted,
+        Accepted
+    }
+}

@@ -1,0 +1,8 @@
+namespace Pelberia.Mobile
+{
+    public enum NewsFeedPriority
+    {
+        Normal,
+        High
+    }
+}

@@ -1,0 +1,8 @@
+namespace Pelberia.Mobile
+{
+    public enum QuestionType
+    {
+        SingleChoice,
+        MultipleChoice
+    }
+}

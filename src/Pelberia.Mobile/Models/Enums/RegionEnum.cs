@@ -1,0 +1,10 @@
+namespace Pelberia.Mobile
+{
+    public enum RegionEnum
+    {
+        None,
+        Montreal,
+        Ottawa,
+        Quebec
+    }
+}

@@ -1,0 +1,9 @@
+namespace Pelberia.Mobile
+{
+    public enum SatisfactionDayAnswerEnum
+    {
+        Good,
+        Neutral,
+        Sad
+    }
+}

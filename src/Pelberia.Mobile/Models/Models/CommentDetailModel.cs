@@ -1,0 +1,8 @@
+namespace Pelberia.Mobile
+{
+    public class CommentDetailModel
+    {
+        public string Detail { get; set; }
+        public string Username { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile
+{
+    public class CurfewModel
+    {
+        public string CurfewLetter { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Pelberia.Mobile
+{
+    public class ImmediateSuperiorModel
+    {
+        public string ImmediateSuperior { get; set; }
+    }
+}

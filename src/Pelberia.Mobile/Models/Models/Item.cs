@@ -1,0 +1,9 @@
+namespace Pelberia.Mobile
+{
+    public class Item
+    {
+        public string Id { get; set; }
+        public string Text { get; set; }
+        public string Description { get; set; }
+    }
+}

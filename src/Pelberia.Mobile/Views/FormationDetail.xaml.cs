@@ -1,0 +1,105 @@
+using System;
+using System.Linq;
+using Pelberia.Mobile.ViewModels;
+using Pelberia.Mobile.Views.Formations;
+using Syncfusion.ListView.XForms;
+using Xamarin.Forms;
+
+namespace Pelberia.Mobile.Views
+{
+    public partial class FormationDetail : ContentPage
+    {
+        private readonly ContentViewModel viewModel;
+        private int? commentId;
+        private bool isTapped;
+
+        public FormationDetail(int contentId, CategoryEnum category, bool mandatoryContent = false, int? commentId = null)
+        {
+            InitializeComponent();
+
+            this.commentId = commentId;
+            viewModel = new ContentViewModel(contentId, category, mandatoryContent);
+            viewModel.CommentListCommand = new Command(OpenComments);
+            viewModel.HistoricCommand = new Command(OpenHistoric);
+            BindingContext = viewModel;
+            btnQuiz.IsVisible = viewModel.ContentModel?.Exam != null;
+
+            commentsView.Content = (View)new CommentsTabTemplate { root = this }.LoadDataTemplate();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (commentId.HasValue && !viewModel.NotFound) OpenComments();
+        }
+
+        private async void Back_OnTapped(object sender, EventArgs e)
+        {
+            if (isTapped) return;
+            isTapped = true;
+            await Navigation.PopModalAsync();
+            isTapped = false;
+        }
+
+        private void CloseComments_OnTapped(object sender, EventArgs e)
+        {
+            viewModel.IsFakePopupVisible = false;
+        }
+
+        private void OpenComments()
+        {
+            viewModel.SocialMediaViewModel = new SocialMediaViewModel(CommentTypeEnum.Content, viewModel.ContentModel.Id, 0);
+            viewModel.SocialMediaViewModel.OnCommentCreationSucceed += (sender, e) => viewModel.RefreshCommentCount();
+            viewModel.IsFakePopupVisible = true;
+        }
+
+        private async void OpenHistoric()
+        {
+            if (isTapped) return;
+            isTapped = true;
+            await Navigation.PushModalAsync(new UserContentHistoricPage(viewModel.CategoryEnum, viewModel.ContentModel.Id));
+            isTapped = false;
+        }
+
+        private async void Quiz_OnClicked(object sender, EventArgs e)
+        {
+            if (isTapped) return;
+            isTapped = true;
+            viewModel.LogQuizClicked();
+            await Navigation.PushModalAsync(new ExamPage(viewModel));
+            isTapped = false;
+        }
+
+        private void ScrollToComment(SfListView listView)
+        {
+            if (!commentId.HasValue) return;
+            var index = viewModel.SocialMediaViewModel.Comments.ToList().FindIndex(x => x.Id == commentId.Value);
+            if (index > -1) listView.LayoutManager.ScrollToRowIndex(index, true);
+            commentId = null;
+        }
+
+        partial class fv
+        {
+            internal object[] parentValues;
+        }
+
+        partial class CommentsTabTemplate
+        {
+            internal FormationDetail root;
+        }
+
+        private sealed class CommentItemTemplate
+        {
+            internal FormationDetail root;
+
+            internal object LoadDataTemplate() => root.LoadCommentTemplate();
+        }
+
+        private sealed class SuggestedUserItemTemplate
+        {
+            internal FormationDetail root;
+
+            internal object LoadDataTemplate() => new fv { parentValues = new object[] { root } }.LoadDataTemplate();
+        }
+    }
+}
