@@ -14,6 +14,7 @@ Device.RuntimePlatform = Setting(2, "PELBERIA_PLATFORM") ?? Device.Android;
 DependencyService.Register<IAppVersionProvider, AppVersionProvider>();
 DependencyService.Register<ICloseApplication, CloseApplication>();
 DependencyService.Register<IKeyboardHelper, KeyboardHelper>();
+DependencyService.Register<UXDivers.Grial.IDeviceOrientationServiceLocator, UXDivers.Grial.DeviceOrientationService>();
 
 var app = new App();
 app.SendStart();
@@ -51,7 +52,10 @@ static void Print(Element element)
         Console.WriteLine("  " + text);
     }
 
-    foreach (var child in element.LogicalChildren)
+    // Le contenu de chaque élément: la propriété que nomme son [ContentProperty] (Content, Children, InputView...).
+    var name = element.GetType().GetCustomAttributes(typeof(ContentPropertyAttribute), true).OfType<ContentPropertyAttribute>().FirstOrDefault()?.Name;
+    var content = name == null ? null : element.GetType().GetProperties().FirstOrDefault(p => p.Name == name)?.GetValue(element);
+    foreach (var child in content is Element single ? new[] { single } : (content as System.Collections.IEnumerable)?.OfType<Element>() ?? Enumerable.Empty<Element>())
     {
         Print(child);
     }

@@ -5,13 +5,11 @@ using Pelberia.Mobile.ViewModels;
 
 using Syncfusion.SfPdfViewer.XForms;
 using Xamarin.CommunityToolkit.UI.Views;
-using CarouselView.FormsPlugin.Abstractions;
 using Pelberia.Mobile.Models;
 using Xamarin.Forms.PancakeView;
 
 using Syncfusion.ListView.XForms;
 
-using Rg.Plugins.Popup.Services;
 
 
 namespace Pelberia.Mobile.Views

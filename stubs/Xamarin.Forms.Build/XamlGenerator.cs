@@ -52,8 +52,9 @@ namespace Xamarin.Forms.Build
             var fields = root.DescendantsAndSelf()
                 .Where(e => e.Attribute(XName.Get("Name", X)) != null
                     && !e.Ancestors().Any(a => a.Name.LocalName == "DataTemplate" || a.Name.LocalName == "ControlTemplate"))
-                .Select(e => (Name: (string)e.Attribute(XName.Get("Name", X)), Type: TypeOf(e.Name)))
-                .Where(f => symbol == null || !symbol.GetMembers(f.Name).Any())
+                .Select(e => (Name: (string)e.Attribute(XName.Get("Name", X)), Type: TypeOf(e.Name),
+                    Declared: symbol?.GetMembers((string)e.Attribute(XName.Get("Name", X))).OfType<IFieldSymbol>().FirstOrDefault()))
+                .Where(f => symbol == null || f.Declared != null || !symbol.GetMembers(f.Name).Any())
                 .GroupBy(f => f.Name).Select(g => g.First()).ToList();
             var dot = cls.LastIndexOf('.');
             var name = cls.Substring(dot + 1);
@@ -64,7 +65,7 @@ namespace Xamarin.Forms.Build
             if (dot > 0)
                 sb.Append("namespace ").Append(cls.Substring(0, dot)).Append("\n{\n");
             sb.Append(head).Append("\n{\n");
-            foreach (var f in fields)
+            foreach (var f in fields.Where(f => f.Declared == null))
                 sb.Append("    private ").Append(f.Type).Append(' ').Append(Id(f.Name)).Append(";\n");
             if (symbol == null)
                 sb.Append("    public ").Append(name).Append("() => InitializeComponent();\n");
@@ -72,7 +73,7 @@ namespace Xamarin.Forms.Build
                 .Append("        global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(").Append(name).Append("));\n");
             foreach (var f in fields)
                 sb.Append("        ").Append(Id(f.Name)).Append(" = global::Xamarin.Forms.NameScopeExtensions.FindByName<")
-                    .Append(f.Type).Append(">(this, \"").Append(f.Name).Append("\");\n");
+                    .Append(f.Declared?.Type.ToDisplayString(SymbolDisplayFormat.FullyQualifiedFormat) ?? f.Type).Append(">(this, \"").Append(f.Name).Append("\");\n");
             sb.Append("    }\n}\n");
             if (dot > 0)
                 sb.Append("}\n");

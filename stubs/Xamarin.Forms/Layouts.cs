@@ -14,6 +14,8 @@ namespace Xamarin.Forms
         public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Layout));
 
         public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
+
+        public void ForceLayout() { }
     }
 
     [ContentProperty("Children")]

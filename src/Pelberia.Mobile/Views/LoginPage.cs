@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Input;
-using Rg.Plugins.Popup.Services;
 using Pelberia.Mobile.Properties;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

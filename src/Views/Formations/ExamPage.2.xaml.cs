@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PancakeView;
 using System.Dynamic;
 using FFImageLoading.Forms;
-using Rg.Plugins.Popup.Extensions;
 
 namespace Pelberia.Mobile.Views.Formations
 {

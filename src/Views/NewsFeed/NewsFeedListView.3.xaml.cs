@@ -1,6 +1,4 @@
 using Newtonsoft.Json.Linq;
-using Plugin.Settings;
-using Rg.Plugins.Popup.Extensions;
 using Pelberia.Mobile.Extensions;
 using Pelberia.Mobile.Helpers;
 using Pelberia.Mobile.Models;

@@ -12,7 +12,7 @@ namespace Syncfusion.XForms.ComboBox
 
     public class ValueChangedEventArgs : EventArgs
     {
-        public object Value { get; internal set; }
+        public string Value { get; internal set; }
     }
 
     public class DropDownButtonSettings
@@ -26,7 +26,7 @@ namespace Syncfusion.XForms.ComboBox
         public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(SfComboBox), null, BindingMode.TwoWay,
             propertyChanged: (b, o, n) => ((SfComboBox)b).SelectionChanged?.Invoke(b, new SelectionChangedEventArgs { Value = n }));
         public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(SfComboBox), null, BindingMode.TwoWay,
-            propertyChanged: (b, o, n) => ((SfComboBox)b).ValueChanged?.Invoke(b, new ValueChangedEventArgs { Value = n }));
+            propertyChanged: (b, o, n) => ((SfComboBox)b).ValueChanged?.Invoke(b, new ValueChangedEventArgs { Value = (string)n }));
         public static readonly BindableProperty DisplayMemberPathProperty = BindableProperty.Create(nameof(DisplayMemberPath), typeof(string), typeof(SfComboBox));
         public static readonly BindableProperty WatermarkProperty = BindableProperty.Create(nameof(Watermark), typeof(string), typeof(SfComboBox));
         public static readonly BindableProperty TextSizeProperty = BindableProperty.Create(nameof(TextSize), typeof(double), typeof(SfComboBox));

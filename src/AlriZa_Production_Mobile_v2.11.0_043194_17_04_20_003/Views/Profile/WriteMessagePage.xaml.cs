@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Plugin.Settings;
 using SkiaSharp;
 using Pelberia.Mobile.Helpers;
 using Pelberia.Mobile.Helpers.Online;

@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using Rg.Plugins.Popup.Services;
 using Pelberia.Mobile.Helpers;
 using Pelberia.Mobile.Models;
 using FFImageLoading.Helpers.Exif;

@@ -1,7 +1,5 @@
 using FFImageLoading;
 using FFImageLoading.Transformations;
-using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Services;
 using Pelberia.Mobile.Controls.NewsFeed;
 using Pelberia.Mobile.Model;
 using Pelberia.Mobile.Models;

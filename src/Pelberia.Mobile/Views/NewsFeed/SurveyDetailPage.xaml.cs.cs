@@ -1,7 +1,6 @@
 using System;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using Plugin.Permissions;
 using Pelberia.Mobile.ViewModels;
 using Pelberia.Mobile.Views.NewsFeed;
 using Xamarin.Forms;

@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using Rg.Plugins.Popup.Services;
 using Syncfusion.ListView.XForms;
 using Pelberia.Mobile.Helpers;
 

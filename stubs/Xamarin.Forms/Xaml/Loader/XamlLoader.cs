@@ -441,6 +441,8 @@ namespace Xamarin.Forms.Xaml
             if (v is string s)
             {
                 var a = member?.GetCustomAttribute<TypeConverterAttribute>();
+                if (a != null && a.ConverterTypeName.Contains(nameof(ReferenceTypeConverter)))
+                    return Name(s);
                 if (a != null)
                     return ((TypeConverter)Activator.CreateInstance(Type.GetType(a.ConverterTypeName, true))).ConvertFromInvariantString(s);
                 if (type == typeof(Type))

@@ -1,4 +1,3 @@
-using Rg.Plugins.Popup.Extensions;
 using Pelberia.Mobile.Controls;
 using Pelberia.Mobile.Models;
 using Syncfusion.XForms.ComboBox;

@@ -1,0 +1,6 @@
+namespace Pelberia.Mobile.Models.AxBealDatabase
+{
+    public class SubAxeCell
+    {
+    }
+}

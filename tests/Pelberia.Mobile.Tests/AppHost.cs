@@ -1,0 +1,46 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Pelberia.Mobile;
+using Pelberia.Mobile.Interfaces;
+using Xamarin.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Pelberia.Mobile.Tests
+{
+    // Démarre l'App comme la tête hôte (examples/Host) : services de la plateforme, dossier des propriétés, plateforme.
+    internal static class AppHost
+    {
+        public static App Start(string propertiesFolder = null, string platform = "Android")
+        {
+            CultureInfo.CurrentUICulture = new CultureInfo("fr-CA");
+            // Aucun serveur n'écoute sur ce port : les appels à l'API échouent comme hors ligne.
+            App.ApiBaseAddress = "http://127.0.0.1:9";
+            Application.PropertiesFolder = propertiesFolder ?? Directory.CreateTempSubdirectory("pelberia-").FullName;
+            Device.RuntimePlatform = platform;
+            DependencyService.Register<IAppVersionProvider, Host.AppVersionProvider>();
+            DependencyService.Register<ICloseApplication, Host.CloseApplication>();
+            DependencyService.Register<IKeyboardHelper, Host.KeyboardHelper>();
+            DependencyService.Register<UXDivers.Grial.IDeviceOrientationServiceLocator, UXDivers.Grial.DeviceOrientationService>();
+            // Un téléphone démarre un processus neuf : les options gardées en mémoire par l'App précédente sont oubliées.
+            typeof(App).GetField("options", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Page.Alerts.Clear();
+            var app = new App();
+            app.SendStart();
+            return app;
+        }
+
+        public static Page Shown(this Application app)
+        {
+            Page page = app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage;
+            return page is NavigationPage navigation ? navigation.CurrentPage : page;
+        }
+
+        public static T Named<T>(this Element element, string name) where T : class
+            => element.FindByName<T>(name) ?? throw new InvalidOperationException(name + " not found");
+    }
+}
