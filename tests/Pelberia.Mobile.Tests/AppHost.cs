@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -38,6 +39,28 @@ namespace Pelberia.Mobile.Tests
         {
             Page page = app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage;
             return page is NavigationPage navigation ? navigation.CurrentPage : page;
+        }
+
+        // Touche l'élément dont le TapGestureRecognizer porte ce CommandParameter, comme le doigt de l'utilisateur.
+        public static void Tap(this Element root, string parameter)
+        {
+            var view = Descendants(root).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => Equals(g.CommandParameter, parameter)));
+            view.GestureRecognizers.OfType<TapGestureRecognizer>().First(g => Equals(g.CommandParameter, parameter)).SendTapped(view);
+        }
+
+        // Le contenu de chaque élément : la propriété que nomme son [ContentProperty], comme la tête hôte le parcourt.
+        private static IEnumerable<Element> Descendants(Element element)
+        {
+            yield return element;
+            var name = element.GetType().GetCustomAttributes(typeof(ContentPropertyAttribute), true).OfType<ContentPropertyAttribute>().FirstOrDefault()?.Name;
+            var content = name == null ? null : element.GetType().GetProperties().FirstOrDefault(p => p.Name == name)?.GetValue(element);
+            foreach (var child in content is Element single ? new[] { single } : (content as System.Collections.IEnumerable)?.OfType<Element>() ?? Enumerable.Empty<Element>())
+            {
+                foreach (var descendant in Descendants(child))
+                {
+                    yield return descendant;
+                }
+            }
         }
 
         public static T Named<T>(this Element element, string name) where T : class
