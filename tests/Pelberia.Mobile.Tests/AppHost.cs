@@ -49,7 +49,7 @@ namespace Pelberia.Mobile.Tests
         }
 
         // Le contenu de chaque élément : la propriété que nomme son [ContentProperty], comme la tête hôte le parcourt.
-        private static IEnumerable<Element> Descendants(Element element)
+        public static IEnumerable<Element> Descendants(this Element element)
         {
             yield return element;
             var name = element.GetType().GetCustomAttributes(typeof(ContentPropertyAttribute), true).OfType<ContentPropertyAttribute>().FirstOrDefault()?.Name;
