@@ -41,11 +41,13 @@ namespace Pelberia.Mobile.Tests
             return page is NavigationPage navigation ? navigation.CurrentPage : page;
         }
 
-        // Touche l'élément dont le TapGestureRecognizer porte ce CommandParameter, comme le doigt de l'utilisateur.
-        public static void Tap(this Element root, string parameter)
+        // Touche l'élément dont le TapGestureRecognizer porte ce CommandParameter (ou répond au filtre), comme le doigt de l'utilisateur.
+        public static void Tap(this Element root, string parameter) => root.Tap(g => Equals(g.CommandParameter, parameter));
+
+        public static void Tap(this Element root, Func<TapGestureRecognizer, bool> which)
         {
-            var view = Descendants(root).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => Equals(g.CommandParameter, parameter)));
-            view.GestureRecognizers.OfType<TapGestureRecognizer>().First(g => Equals(g.CommandParameter, parameter)).SendTapped(view);
+            var view = Descendants(root).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(which));
+            view.GestureRecognizers.OfType<TapGestureRecognizer>().First(which).SendTapped(view);
         }
 
         // Le contenu de chaque élément : la propriété que nomme son [ContentProperty], comme la tête hôte le parcourt.

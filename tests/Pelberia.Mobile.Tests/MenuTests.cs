@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Windows.Input;
 using Pelberia.Mobile.ViewModels;
 using Pelberia.Mobile.Views.Menu;
 using Pelberia.Mobile.Views.Profile;
@@ -11,12 +10,6 @@ namespace Pelberia.Mobile.Tests
 {
     public class MenuTests
     {
-        private static void TapCommand(Element root, ICommand command)
-        {
-            var view = root.Descendants().OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => g.Command == command));
-            view.GestureRecognizers.OfType<TapGestureRecognizer>().First(g => g.Command == command).SendTapped(view);
-        }
-
         [Fact]
         public void Menu_squares_open_their_page_or_the_jobs_site()
         {
@@ -26,10 +19,10 @@ namespace Pelberia.Mobile.Tests
             app.MainPage = new NavigationPage(new ContentPage { Content = menu });
             var viewModel = (MenuViewModel)menu.BindingContext;
 
-            TapCommand(menu, viewModel.SettingsCommand);
+            menu.Tap(g => g.Command == viewModel.SettingsCommand);
             Assert.IsType<ParametersPage>(app.MainPage.Navigation.ModalStack.Last());
 
-            TapCommand(menu, viewModel.JobsCommand);
+            menu.Tap(g => g.Command == viewModel.JobsCommand);
             Assert.Equal("https://www.company.example/postes/", Browser.Opened.Last().ToString());
         }
     }
