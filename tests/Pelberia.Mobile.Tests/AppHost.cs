@@ -16,11 +16,17 @@ namespace Pelberia.Mobile.Tests
     // Démarre l'App comme la tête hôte (examples/Host) : services de la plateforme, dossier des propriétés, plateforme.
     internal static class AppHost
     {
+        private static Pelberia.Server.BackendServer server;
+
+        // Le stand-in du backend, dans ce processus sur un port libre; chaque démarrage le remet à l'état du seed.
+        public static Pelberia.Server.ServerState Server
+            => (server ??= Pelberia.Server.BackendServer.Start(0, Path.Combine(AppContext.BaseDirectory, "seed.json"))).State;
+
         public static App Start(string propertiesFolder = null, string platform = "Android")
         {
             CultureInfo.CurrentUICulture = new CultureInfo("fr-CA");
-            // Aucun serveur n'écoute sur ce port : les appels à l'API échouent comme hors ligne.
-            App.ApiBaseAddress = "http://127.0.0.1:9";
+            Server.Reset();
+            App.ApiBaseAddress = server.Address;
             Application.PropertiesFolder = propertiesFolder ?? Directory.CreateTempSubdirectory("pelberia-").FullName;
             Device.RuntimePlatform = platform;
             DependencyService.Register<IAppVersionProvider, Host.AppVersionProvider>();
