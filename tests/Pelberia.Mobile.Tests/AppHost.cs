@@ -41,6 +41,17 @@ namespace Pelberia.Mobile.Tests
             return app;
         }
 
+        // Démarre l'App et se connecte sur LoginPage comme l'utilisateur; rend la page montrée ensuite (FramePage ou T4Page).
+        public static Page LogIn(string username = "00123", string password = "Chantier1", string platform = "Android")
+        {
+            var app = Start(platform: platform);
+            var login = (Views.LoginPage)app.Shown();
+            login.Named<Entry>("txtUserName").Text = username;
+            login.Named<Entry>("txtPassword").Text = password;
+            login.Named<Button>("ButLogin").SendClicked();
+            return app.Shown();
+        }
+
         public static Page Shown(this Application app)
         {
             Page page = app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage;
