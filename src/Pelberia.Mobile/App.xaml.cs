@@ -303,6 +303,44 @@ namespace Pelberia.Mobile
             SetTheme(Application.Current.RequestedTheme);
         }
 
+        // Notification ouverte : chaque clé des données additionnelles mène à sa page.
+        internal static async void OnNotificationOpened(OneSignalSDK.Xamarin.Core.NotificationOpenedResult result)
+        {
+            AdditionalData = result.notification.additionalData;
+            Console.WriteLine(GetAdditionalDataToString(AdditionalData));
+
+            if (AdditionalData == null)
+            {
+                return;
+            }
+
+            if (AdditionalData.ContainsKey(NOTIF_AVAILABILITY_SATURDAY_KEY))
+            {
+                await ShowAvailabilitySaturdayConfirmation();
+            }
+            else if (AdditionalData.ContainsKey(NOTIF_DISPATCH_NUMBER_KEY))
+            {
+                await ShowDispatchDetail(AdditionalData);
+            }
+            else if (AdditionalData.ContainsKey(NOTIF_MESSAGE_USER_ID_KEY))
+            {
+                OnMessageReceive();
+                await ShowMessageDetail(AdditionalData);
+            }
+            else if (AdditionalData.ContainsKey(NOTIF_COMMENT_KEY))
+            {
+                await ShowComment(AdditionalData);
+            }
+            else if (AdditionalData.ContainsKey(NOTIF_NEWSFEED_ID_KEY))
+            {
+                await ShowNewsFeed(AdditionalData);
+            }
+            else if (AdditionalData.ContainsKey(NOTIF_CONTENT_KEY))
+            {
+                await ShowContent(AdditionalData);
+            }
+        }
+
         private static string GetAdditionalDataToString(Dictionary<string, object> additionalData)
         {
             if (additionalData == null)

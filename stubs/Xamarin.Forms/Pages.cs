@@ -45,6 +45,7 @@ namespace Xamarin.Forms
                     return;
                 value.Parent = this;
                 value.SendAppearing();
+                NavigationProxy.PushPending();
             }
         }
 
@@ -378,13 +379,39 @@ namespace Xamarin.Forms
 
         public Task<Page> PopModalAsync(bool animated) => PopModalAsync();
 
+        // A page that is not shown yet (its constructor pushes) keeps the push until it is shown, as Forms does.
+        static readonly List<(Element from, Page page)> pending = new List<(Element, Page)>();
+
+        static bool IsShown(Element element)
+        {
+            while (element != null && !(element is Application))
+                element = element.Parent;
+            return element != null;
+        }
+
+        internal static void PushPending()
+        {
+            foreach (var push in pending.Where(p => IsShown(p.from)).ToList())
+            {
+                pending.Remove(push);
+                new NavigationProxy(push.from).PushModalAsync(push.page);
+            }
+        }
+
         public Task PushModalAsync(Page page)
         {
+            if (!IsShown(owner))
+            {
+                pending.Add((owner, page));
+                return Task.CompletedTask;
+            }
+
             var app = App;
             app.TopPage?.SendDisappearing();
             page.Parent = app;
             app.modalStack.Add(page);
             page.SendAppearing();
+            PushPending();
             return Task.CompletedTask;
         }
 

@@ -25,7 +25,12 @@ namespace Pelberia.Mobile.Tests
         public static App Start(string propertiesFolder = null, string platform = "Android")
         {
             CultureInfo.CurrentUICulture = new CultureInfo("fr-CA");
-            Server.Reset();
+            // Une installation neuve commence un scénario : le serveur revient au seed; un redémarrage garde son état.
+            if (propertiesFolder == null)
+            {
+                Server.Reset();
+            }
+
             App.ApiBaseAddress = server.Address;
             Application.PropertiesFolder = propertiesFolder ?? Directory.CreateTempSubdirectory("pelberia-").FullName;
             Device.RuntimePlatform = platform;
@@ -36,6 +41,7 @@ namespace Pelberia.Mobile.Tests
             // Un téléphone démarre un processus neuf : les options gardées en mémoire par l'App précédente sont oubliées.
             typeof(App).GetField("options", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Page.Alerts.Clear();
+            Page.AlertReply = null;
             var app = new App();
             app.SendStart();
             return app;

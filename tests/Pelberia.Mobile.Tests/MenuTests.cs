@@ -13,10 +13,8 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void Menu_squares_open_their_page_or_the_jobs_site()
         {
-            var app = AppHost.Start();
-            App.DranoLixApiClient.User = new UserWithSettings { Username = "00123" };
-            var menu = new MenuView();
-            app.MainPage = new NavigationPage(new ContentPage { Content = menu });
+            var menu = ((Views.FramePage)AppHost.LogIn()).Descendants().OfType<MenuView>().Single();
+            var app = Application.Current;
             var viewModel = (MenuViewModel)menu.BindingContext;
 
             menu.Tap(g => g.Command == viewModel.SettingsCommand);

@@ -1,5 +1,11 @@
+using System;
 using System.Linq;
 using Pelberia.Mobile.Views;
+using Pelberia.Mobile.Views.Menu;
+using Pelberia.Mobile.Views.Profile;
+using Syncfusion.XForms.Buttons;
+using Syncfusion.XForms.PopupLayout;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
 
@@ -14,6 +20,154 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal("00123", App.GlobalOptions.LastEmployeeCode);
             Assert.Equal("Chantier1", App.GlobalOptions.LastPassword);
             Assert.Equal("Marc", App.CurrentUser.FirstName);
+        }
+
+        [Fact]
+        public void Start_logs_the_saved_user_in_and_sends_an_unlinked_account_to_RegisterPage()
+        {
+            AppHost.LogIn();
+            var app = AppHost.Start(Application.PropertiesFolder);
+            var frame = Assert.IsType<FramePage>(app.Shown());
+            var tabs = frame.Descendants().OfType<View>().SelectMany(v => v.GestureRecognizers.OfType<TapGestureRecognizer>()).Select(g => g.CommandParameter as string);
+            Assert.Equal(new[] { "0", "1", "2", "3", "5", "6" }, tabs.Where(t => t?.Length == 1).OrderBy(t => t));
+
+            AppHost.Server.Find("00123").Linked = false;
+            Assert.IsType<RegisterPage>(AppHost.Start(Application.PropertiesFolder).Shown());
+        }
+
+        [Fact]
+        public void Login_refused_by_the_server_shows_its_message_for_a_wrong_or_empty_password()
+        {
+            foreach (var password in new[] { "Mauvais1", "" })
+            {
+                var page = AppHost.LogIn(password: password);
+                Assert.IsType<LoginPage>(page);
+                Assert.EndsWith("Code d'employé ou mot de passe invalide.", Page.Alerts.Last().Message);
+                Assert.Equal(string.Empty, page.Named<Entry>("txtPassword").Text);
+            }
+        }
+
+        [Fact]
+        public void Reading_the_T4_is_recorded_and_the_next_login_goes_straight_to_FramePage()
+        {
+            var t4 = Assert.IsType<T4Page>(AppHost.LogIn("00127", "Nouveau1"));
+            var confirm = t4.Named<SfButton>("btnConfirm");
+            t4.Named<SfCheckBox>("confirmCheckbox").SendClicked();
+            confirm.SendClicked();
+
+            Assert.True(AppHost.Server.Find("00127").T4Read);
+            Assert.IsType<FramePage>(Application.Current.Shown());
+            Assert.IsType<FramePage>(AppHost.Start(Application.PropertiesFolder).Shown());
+        }
+
+        [Fact]
+        public void Logout_from_the_parameters_returns_to_LoginPage()
+        {
+            var parameters = OpenParameters();
+            Page.AlertReply = alert => alert.Accept;
+            parameters.Tap(g => g.Command == ((SettingsViewModel)parameters.BindingContext).LogoutCommand);
+            Assert.IsType<LoginPage>(Application.Current.MainPage);
+        }
+
+        [Fact]
+        public void Registering_links_the_employee_found_by_code_name_and_birthday()
+        {
+            var app = AppHost.Start();
+            ((LoginPage)app.Shown()).Tap(g => g.Command == ((LoginPage)app.Shown()).CreateAccountCommand);
+            var register = Assert.IsType<RegisterPage>(app.Shown());
+            register.Named<Entry>("txtEmployeeCode").Text = "00126";
+            register.Named<Entry>("txtEmployeeLastName").Text = "Côté";
+            register.Named<DatePicker>("BirthDayPicker").Date = new DateTime(1992, 11, 6);
+            register.Named<Entry>("txtEmployeePassword").Text = "Coffrage2024";
+
+            register.Named<Button>("ButLogin").SendClicked();
+            Assert.Equal("Aucun employé ne correspond à ces informations.", register.Named<Label>("lblMessage").Text);
+            Assert.False(AppHost.Server.Find("00126").Linked);
+
+            register.Named<DatePicker>("BirthDayPicker").Date = new DateTime(1992, 11, 5);
+            register.Named<Button>("ButLogin").SendClicked();
+            Assert.True(AppHost.Server.Find("00126").Linked);
+            Assert.Equal("Coffrage2024", AppHost.Server.Find("00126").Password);
+            Assert.IsType<T4Page>(app.Shown());
+        }
+
+        [Fact]
+        public void Forgot_password_sends_a_new_one_by_email_and_shows_where()
+        {
+            var app = AppHost.Start();
+            ((LoginPage)app.Shown()).Tap(g => g.Command == ((LoginPage)app.Shown()).SendNewPasswordCommand);
+            var forgot = Assert.IsType<ForgotPasswordPage>(app.Shown());
+            forgot.Descendants().OfType<Entry>().Single().Text = "00123";
+            forgot.Descendants().OfType<SfRadioButton>().Last().SendClicked();
+
+            forgot.Named<Button>("btnNewPassword").SendClicked();
+
+            var employee = AppHost.Server.Find("00123");
+            Assert.True(employee.IsForgotPassword);
+            Assert.Equal("Email marc.roy@example.com: " + employee.Password, AppHost.Server.Outbox.Last());
+            Assert.EndsWith("ma******@example.com", Page.Alerts.Last().Message);
+            Assert.IsType<LoginPage>(app.Shown());
+        }
+
+        [Fact]
+        public void A_forgotten_password_is_changed_at_login_and_the_next_login_needs_the_new_one()
+        {
+            var app = AppHost.Start();
+            AppHost.Server.Find("00123").IsForgotPassword = true;
+            var login = (LoginPage)app.Shown();
+            login.Named<Entry>("txtUserName").Text = "00123";
+            login.Named<Entry>("txtPassword").Text = "Chantier1";
+            login.Named<Button>("ButLogin").SendClicked();
+            var change = Assert.IsType<ChangePasswordPage>(app.Shown());
+            var entries = change.Descendants().OfType<Entry>().ToList();
+            entries[0].Text = entries[1].Text = "Nouveau2025";
+
+            change.Named<Button>("btnChangePassword").SendClicked();
+
+            Assert.Equal("Nouveau2025", AppHost.Server.Find("00123").Password);
+            Assert.IsType<FramePage>(Application.Current.Shown());
+            Assert.IsType<FramePage>(AppHost.Start(Application.PropertiesFolder).Shown());
+        }
+
+        [Fact]
+        public void Birthday_consent_is_read_and_changed_on_the_server_and_the_deletion_link_opens()
+        {
+            var parameters = OpenParameters();
+            var consent = parameters.Named<SfSwitch>("switchNewsFeedBirthdayConsent");
+            Assert.True(consent.IsOn);
+
+            consent.SendToggled();
+            Assert.False(AppHost.Server.Find("00123").NewsFeedBirthdayConsent);
+
+            consent.SendToggled();
+            var popup = parameters.Named<SfPopupLayout>("popupNewsFeedBirthdayConsent");
+            Assert.True(popup.IsOpen);
+            popup.PopupView.SendAcceptClicked();
+            Assert.True(AppHost.Server.Find("00123").NewsFeedBirthdayConsent);
+            Assert.True(consent.IsOn);
+
+            parameters.Tap(g => g.CommandParameter == null && g.Command == null);
+            Assert.StartsWith("https://forms.office.com/", Launcher.Opened.Last());
+        }
+
+        [Fact]
+        public void A_newer_version_shows_the_prompt_and_continue_goes_on_to_the_app()
+        {
+            AppHost.Start();
+            AppHost.Server.Versions.Add(new VersionModel { Version = "8.2.0", Status = VersionStatusEnum.Release, News = "Horaire" });
+            var app = AppHost.Start(Application.PropertiesFolder, "iOS");
+            var prompt = Assert.IsType<NewVersionPage>(app.Shown());
+
+            prompt.Tap(g => g.Command == null);
+            Assert.IsType<LoginPage>(app.Shown());
+        }
+
+        private static ParametersPage OpenParameters()
+        {
+            var frame = (FramePage)AppHost.LogIn();
+            var menu = frame.Descendants().OfType<MenuView>().Single();
+            menu.Tap(g => g.Command == ((ViewModels.MenuViewModel)menu.BindingContext).SettingsCommand);
+            return Assert.IsType<ParametersPage>(Application.Current.Shown());
         }
     }
 }
