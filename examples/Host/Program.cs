@@ -1,8 +1,9 @@
 // Tête hôte: fait la part du projet de la plateforme (services, démarrage de l'App) et affiche la page que l'App montre.
-// Usage: dotnet run --project examples/Host -- <adresse-api> <dossier-des-propriétés> [Android|iOS]
+// Usage: dotnet run --project examples/Host -- <adresse-api> <dossier-des-propriétés> [Android|iOS] [code-employé mot-de-passe]
 using Host;
 using Pelberia.Mobile;
 using Pelberia.Mobile.Interfaces;
+using Pelberia.Mobile.Views;
 using Xamarin.Forms;
 
 string Setting(int index, string variable) => args.Length > index ? args[index] : Environment.GetEnvironmentVariable(variable);
@@ -19,10 +20,15 @@ DependencyService.Register<UXDivers.Grial.IDeviceOrientationServiceLocator, UXDi
 var app = new App();
 app.SendStart();
 
-Page page = app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage;
-if (page is NavigationPage navigationPage)
+Page page = Shown();
+
+// Avec un code et un mot de passe : l'utilisateur les tape sur LoginPage et se connecte (l'App garde le dernier utilisateur).
+if (page is LoginPage login && args.Length > 4)
 {
-    page = navigationPage.CurrentPage;
+    login.FindByName<Entry>("txtUserName").Text = args[3];
+    login.FindByName<Entry>("txtPassword").Text = args[4];
+    login.FindByName<Button>("ButLogin").SendClicked();
+    page = Shown();
 }
 
 Console.WriteLine($"{page.GetType().Name} \"{page.Title}\"");
@@ -30,6 +36,12 @@ Print(page);
 foreach (var alert in Page.Alerts)
 {
     Console.WriteLine($"alerte: {alert}");
+}
+
+Page Shown()
+{
+    Page shown = app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage;
+    return shown is NavigationPage navigationPage ? navigationPage.CurrentPage : shown;
 }
 
 // Les textes visibles: étiquettes, boutons et champs (texte saisi ou indication).
