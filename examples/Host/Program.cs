@@ -8,7 +8,14 @@ using Xamarin.Forms;
 
 string Setting(int index, string variable) => args.Length > index ? args[index] : Environment.GetEnvironmentVariable(variable);
 
-App.ApiBaseAddress = Setting(0, "PELBERIA_API_ADDRESS") ?? string.Empty;
+App.ApiBaseAddress = Setting(0, "PELBERIA_API_ADDRESS");
+if (string.IsNullOrEmpty(App.ApiBaseAddress))
+{
+    // Sans adresse, le client rend null et la connexion échouerait : l'adresse est toujours donnée.
+    Console.Error.WriteLine("usage: Host <api-address> <properties-folder> [Android|iOS] [employee-code password]");
+    return 1;
+}
+
 Application.PropertiesFolder = Setting(1, "PELBERIA_PROPERTIES_FOLDER") ?? Path.Combine(Path.GetTempPath(), "pelberia-host");
 Device.RuntimePlatform = Setting(2, "PELBERIA_PLATFORM") ?? Device.Android;
 
@@ -37,6 +44,8 @@ foreach (var alert in Page.Alerts)
 {
     Console.WriteLine($"alerte: {alert}");
 }
+
+return 0;
 
 Page Shown()
 {
