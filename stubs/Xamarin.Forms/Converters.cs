@@ -48,6 +48,14 @@ namespace Xamarin.Forms
     {
         public override object ConvertFromInvariantString(string value)
         {
+            // Without commas Xamarin.Forms reads the CSS form: "vertical horizontal", "top horizontal bottom" or "top right bottom left".
+            var parts = value.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (!value.Contains(",") && parts.Length > 1)
+            {
+                var c = Numbers(string.Join(",", parts));
+                return c.Length == 2 ? new Thickness(c[1], c[0]) : c.Length == 3 ? new Thickness(c[1], c[0], c[1], c[2]) : new Thickness(c[3], c[0], c[1], c[2]);
+            }
+
             var n = Numbers(value);
             return n.Length == 1 ? new Thickness(n[0]) : n.Length == 2 ? new Thickness(n[0], n[1]) : new Thickness(n[0], n[1], n[2], n[3]);
         }

@@ -40,12 +40,134 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal(all.Skip(2).Take(3), App.DranoLixApiClient.GetNewsFeedFiltered(2, 3).Data.Select(p => p.ReleaseDate));
         }
 
+        [Fact]
+        public void Search_lists_the_posts_matching_every_word_and_opens_the_one_tapped()
+        {
+            var feed = Feed(AppHost.LogIn());
+            var app = Application.Current;
+            var results = feed.Descendants().OfType<SfListView>().First(l => l.ItemTemplate != null && l != feed.Named<SfListView>("sfNewsFeedListView"));
+
+            Type(feed.Named<Entry>("searchEntry"), "chantier pont");
+            Assert.Equal(new[] { "Nouveau chantier : le pont de la rivière des Prairies" }, results.ItemViews.Select(v => ((ViewModels.NewsFeedSearchResultModel)v.BindingContext).Name));
+
+            results.SendItemTapped(results.ItemViews[0].BindingContext);
+            var detail = Assert.IsType<NewsFeedDetailPage>(app.Shown());
+            Assert.Equal(3, ((ViewModels.NewsFeedViewDetailModel)detail.BindingContext).Model.Id);
+
+            Type(feed.Named<Entry>("searchEntry"), "grue");
+            Assert.Null(((ViewModels.NewsFeedViewModel)feed.BindingContext).ResultList);
+            Assert.Empty(results.ItemViews);
+        }
+
+        [Fact]
+        public void Tapping_a_post_image_opens_its_detail_and_counts_the_view_on_the_server()
+        {
+            var feed = Feed(AppHost.LogIn());
+            var app = Application.Current;
+            var hiring = Posts(feed).Single(p => p.Id == 1);
+
+            Tap(feed, g => g.CommandParameter == hiring, v => v is Image);
+
+            var detail = Assert.IsType<NewsFeedDetailPage>(app.Shown());
+            var model = ((ViewModels.NewsFeedViewDetailModel)detail.BindingContext).Model;
+            Assert.Contains("Six nouveaux compagnons", All(detail).OfType<XamForms.HtmlLabel.HtmlLabel>().Single().Text);
+            Assert.True(model.DisplaySingleImage);
+            Assert.Equal("https://pelberia.example/newsfeed/embauche.jpg", model.ImageUrl);
+            Assert.Contains(All(detail).OfType<Label>(), l => l.Text == "2");
+            Assert.Equal(13, News.Posts.Single(p => p.Id == 1).Views);
+            Assert.Equal(13, hiring.ViewCount);
+            Assert.Contains("00123", News.Posts.Single(p => p.Id == 1).OpenedBy);
+        }
+
+        [Fact]
+        public void View_more_shows_the_text_in_place_counts_one_view_and_view_less_hides_it()
+        {
+            var feed = Feed(AppHost.LogIn());
+            var bridge = Posts(feed).Single(p => p.Id == 3);
+
+            Tap(feed, g => g.CommandParameter == bridge, v => v is Label { IsVisible: true, Text: "Voir plus" });
+            Assert.True(bridge.IsDetailVisible);
+            Assert.Equal(45, News.Posts.Single(p => p.Id == 3).Views);
+
+            Tap(feed, g => g.CommandParameter == bridge, v => v is Label { IsVisible: true, Text: "Voir moins" });
+            Assert.False(bridge.IsDetailVisible);
+        }
+
+        [Fact]
+        public void Like_and_unlike_a_post_and_the_birthday_post_and_list_who_liked()
+        {
+            var feed = Feed(AppHost.LogIn());
+            var bridge = Posts(feed).Single(p => p.Id == 3);
+            var birthday = Posts(feed).Single(p => p.Type == NewsFeedType.Anniversary);
+
+            Tap(feed, g => g.CommandParameter == bridge, v => v is Label { IsVisible: true, Text: "\uf2d5" });
+            Assert.True(bridge.Liked);
+            Assert.Equal(1, bridge.LikeCount);
+            Assert.Equal(new[] { "00123" }, News.Posts.Single(p => p.Id == 3).Likes.Select(l => l.Username));
+
+            Tap(feed, g => g.CommandParameter == bridge, v => v is Label { Text: "1" });
+            var social = ((ViewModels.NewsFeedViewModel)feed.BindingContext).SocialMediaViewModel;
+            Assert.Equal(0, social.SelectedIndexSocialTab);
+            Assert.Equal(new[] { "Marc Roy" }, social.Likes.Select(l => l.CompleteName));
+
+            Tap(feed, g => g.CommandParameter == birthday, v => v is Label { IsVisible: true, Text: "\uf2d5" });
+            Assert.Equal(1, birthday.LikeCount);
+            Assert.Single(News.BirthdayWeeks.Single().Likes);
+
+            Tap(feed, g => g.CommandParameter == bridge, v => v is Label { IsVisible: true, Text: "\uf2d1" });
+            Assert.False(bridge.Liked);
+            Assert.Equal(0, bridge.LikeCount);
+            Assert.Empty(News.Posts.Single(p => p.Id == 3).Likes);
+        }
+
+        [Fact]
+        public void Comment_with_a_mention_is_stored_listed_and_notifies_the_employee_but_an_empty_one_is_not_sent()
+        {
+            var feed = Feed(AppHost.LogIn());
+            var bridge = Posts(feed).Single(p => p.Id == 3);
+            Tap(feed, g => g.CommandParameter == bridge, v => v is Label { Text: "\uf075" });
+            var social = ((ViewModels.NewsFeedViewModel)feed.BindingContext).SocialMediaViewModel;
+            Assert.Equal(1, social.SelectedIndexSocialTab);
+            Assert.Equal(2, social.Comments.Count);
+            int stored = News.Comments.Count;
+
+            Tap(feed, g => g.Command == social.CreateCommentCommand);
+            Assert.Equal(stored, News.Comments.Count);
+
+            var entry = All(feed).OfType<Entry>().Single(e => e.Placeholder == "Écrivez un message...");
+            for (int i = 1; i <= "Bravo @jul".Length; i++)
+            {
+                entry.Text = "Bravo @jul".Substring(0, i);
+            }
+
+            var suggestions = All(feed).OfType<Syncfusion.XForms.TabView.SfTabView>().Single().Named<SfListView>("listSuggest");
+            Assert.Equal(new[] { "Julie Tremblay" }, social.SearchingUsers.Select(u => u.CompleteName));
+            suggestions.SendItemTapped(social.SearchingUsers[0]);
+            Assert.Equal("Bravo @julie00124", social.CurrentComment);
+            Tap(feed, g => g.Command == social.CreateCommentCommand);
+
+            var comment = News.Comments.Last();
+            Assert.Equal(("00123", "Bravo @julie00124", 3), (comment.Username, comment.Text, comment.RelatedId));
+            Assert.Equal(3, social.Comments.Count);
+            Assert.Equal(new[] { null, "00124" }, social.Comments.Last().Details.Select(d => d.Username));
+            Assert.Equal(3, bridge.CommentCount);
+            Assert.Contains(News.Notifications, n => n.Username == "00124" && n.Type == NotificationCenterEnum.CommentNewsFeed && (int)n.Raw["Id"] == comment.Id);
+        }
+
+        // Tape un texte comme au clavier, puis laisse passer le délai de recherche de la page.
+        private static void Type(Entry entry, string text)
+        {
+            entry.Text = text;
+            System.Threading.Thread.Sleep(900);
+        }
+
         // Les éléments montrés, y compris les lignes des listes Syncfusion (leurs ItemViews) et le contenu à tirer.
         private static IEnumerable<Element> All(Element root)
             => root.Descendants().SelectMany(e => e switch
             {
                 SfListView list => new[] { e }.Concat(list.ItemViews.SelectMany(All)),
                 Syncfusion.SfPullToRefresh.XForms.SfPullToRefresh pull when pull.PullableContent != null => new[] { e }.Concat(All(pull.PullableContent)),
+                Syncfusion.XForms.TextInputLayout.SfTextInputLayout input when input.TrailingView != null => new[] { e }.Concat(All(input.TrailingView)),
                 _ => new[] { e }
             });
 

@@ -313,7 +313,7 @@ namespace Pelberia.Mobile.ViewModels
 
         private void CreateComment(object parameter)
         {
-            var val = parameter.ToString();
+            var val = parameter?.ToString();
             if (string.IsNullOrEmpty(val))
                 return;
             if (isTapped)

@@ -388,7 +388,6 @@ namespace Pelberia.Mobile.Views.NewsFeed
             {
                 Task.Run(() => ActivityLogHelper.Log(ActivityEnum.ViewMore, model.Id, 1.ToString()));
                 App.ViewModel.NewsFeedViewModel.NewsFeedInformationModels[App.ViewModel.NewsFeedViewModel.NewsFeedInformationModels.IndexOf(model)].ViewCount = App.DranoLixApiClient.AddNewsFeedViewCount(model.Id).Data;
-                _ = App.DranoLixApiClient.AddNewsFeedViewCount(model.Id);
             }
 
             model.ViewCount++;
