@@ -154,6 +154,100 @@ namespace Pelberia.Mobile.Tests
             Assert.Contains(News.Notifications, n => n.Username == "00124" && n.Type == NotificationCenterEnum.CommentNewsFeed && (int)n.Raw["Id"] == comment.Id);
         }
 
+        [Fact]
+        public void Events_tab_lists_coming_and_past_events_and_an_answered_attendance_is_stored_and_shown_again()
+        {
+            var frame = AppHost.LogIn();
+            var app = Application.Current;
+            frame.Tap("3");
+            var events = frame.Descendants().OfType<Views.Event.EventList2View>().Single();
+            var coming = events.Named<SfListView>("EventToComeListView");
+            Assert.Equal(new[] { 1 }, coming.ItemViews.Select(v => ((EventModel)v.BindingContext).Id));
+            Assert.Equal(new[] { 2 }, events.Named<SfListView>("PastEventsListView").ItemViews.Select(v => ((EventModel)v.BindingContext).Id));
+            App.GlobalOptions.DataWithPreview = true;
+            events.Named<Syncfusion.SfPullToRefresh.XForms.SfPullToRefresh>("pullToRefresh").SendRefreshing();
+            Assert.Equal(new[] { 3, 1 }, coming.ItemViews.Select(v => ((EventModel)v.BindingContext).Id));
+
+            coming.SendItemTapped(coming.ItemViews[1].BindingContext);
+            var detail = Assert.IsType<EventDetail>(app.Shown());
+            Assert.Contains(All(detail).OfType<Label>(), l => l.Text == "Épluchette de blé d'Inde");
+            Assert.Contains("00123", News.Events.Single(e => e.Id == 1).OpenedBy);
+            Tap(detail, g => g.CommandParameter as string == "1");
+            All(detail).OfType<Editor>().Single().Text = "Arachides";
+            Save(detail);
+
+            Assert.True(News.Attendances.Single(a => a.EventId == 1 && a.Username == "00123").Answer);
+            Assert.True(detail.Named<Label>("lblThankYou").IsVisible);
+            Assert.Empty(Page.Alerts);
+
+            detail.SendDisappearing();
+            coming.SendItemTapped(coming.ItemViews[1].BindingContext);
+            var again = (ViewModels.EventDetailViewModel)app.Shown().BindingContext;
+            Assert.True(again.DisplayAlreadyAnswered);
+            Assert.True(again.Questions[0].Answer.AnswerYesOrNo.Answer);
+            Assert.Equal("Arachides", again.Questions[1].Answer.AnswerText);
+        }
+
+        [Fact]
+        public void Event_image_gallery_shows_the_thumbnails_then_the_one_tapped()
+        {
+            var frame = AppHost.LogIn();
+            var app = Application.Current;
+            frame.Tap("3");
+            var coming = frame.Descendants().OfType<Views.Event.EventList2View>().Single().Named<SfListView>("EventToComeListView");
+            coming.SendItemTapped(coming.ItemViews[0].BindingContext);
+            var viewModel = (ViewModels.EventDetailViewModel)app.Shown().BindingContext;
+
+            Tap(app.Shown(), g => g.Command == viewModel.ShowImageGalleryCommand);
+
+            var gallery = Assert.IsType<Views.Shared.ImageGalleryPage>(app.Shown());
+            Assert.Equal(3, gallery.Descendants().OfType<FFImageLoading.Forms.CachedImage>().Count(i => i.GestureRecognizers.Count > 0));
+            Tap(gallery, g => Equals(g.CommandParameter, 2));
+            var galleryModel = (ViewModels.Statistics.ImageGalleryViewModel)gallery.BindingContext;
+            Assert.Equal((2, false), (galleryModel.SelectedIndex, galleryModel.IsVisibleThumbnail));
+            Assert.Equal("https://pelberia.example/newsfeed/epluchette-3.jpg", galleryModel.Images[galleryModel.SelectedIndex].Image);
+        }
+
+        [Fact]
+        public void Survey_from_the_feed_refuses_a_missing_answer_then_stores_every_kind_and_grants_its_points()
+        {
+            var feed = Feed(AppHost.LogIn());
+            var app = Application.Current;
+            Tap(feed, g => g.CommandParameter is NewsFeedInformationModel { Id: 5 }, v => v is Image);
+            var survey = Assert.IsType<SurveyDetailPage>(app.Shown());
+            var viewModel = (ViewModels.NewsFeed.SurveyDetailViewModel)survey.BindingContext;
+            Assert.Equal(5, viewModel.Questions.Count);
+
+            Save(survey);
+            Assert.Equal("Veuillez répondre à toutes les questions obligatoires.", Page.Alerts.Last().Message);
+            Assert.Empty(News.Answers);
+
+            All(survey).OfType<Editor>().Single().Text = "Échafaudages sans garde-corps";
+            Tap(survey, g => g.CommandParameter as string == "0");
+            All(survey).OfType<Entry>().First(e => e.IsEnabled && e.BindingContext == viewModel.Questions[1]).Text = "Pas d'ancrage";
+            All(survey).OfType<Syncfusion.XForms.Buttons.SfCheckBox>().Single(c => c.Text == "Gants").SendClicked();
+            Tap(survey, g => g.CommandParameter is DynamicFormQuestionScaleItemModel { Value: 4 });
+            Tap(survey, g => g.CommandParameter is DynamicFormEmployeeTopModel { Position: 1 });
+            All(survey).OfType<Entry>().Single(e => e.Placeholder == "Rechercher" && e.IsEnabled).Text = "Luc";
+            All(survey).OfType<SfListView>().Single(l => l.ItemsSource == viewModel.SearchingUsers).SendItemTapped(viewModel.SearchingUsers.Single());
+            Save(survey);
+
+            var answers = Newtonsoft.Json.JsonConvert.DeserializeObject<List<DynamicFormAnswerModel>>(News.Answers.Single(a => a.Username == "00123").AnswerRaw);
+            Assert.Equal("Échafaudages sans garde-corps", answers[0].AnswerText);
+            Assert.Equal((false, "Pas d'ancrage"), (answers[1].AnswerYesOrNo.Answer.Value, answers[1].AnswerYesOrNo.AnswerIfNo));
+            Assert.Equal(new[] { Guid.Parse("00000000-0000-4000-8000-000000000202") }, answers[2].AnswerList.Ids);
+            Assert.Equal(4, answers[3].AnswerScale);
+            Assert.Equal("00125", answers[4].AnswerEmployeeTop.EmployeeTops[0].Username);
+            Assert.Equal(25, News.BonusPoints.Single(b => b.Username == "00123" && b.SurveyId == 1).Points);
+            Assert.True(survey.Named<Label>("lblThankYou").IsVisible);
+            Assert.Contains("25", survey.Named<Label>("lblBonusPoints").Text);
+            Assert.True(new SurveyDetailPage(1).Named<Label>("lblAlreadyAnswered").IsVisible);
+        }
+
+        // Le bouton Enregistrer : le pied de la liste des questions, construit de son gabarit comme la liste le montre.
+        private static void Save(Page page)
+            => ((Syncfusion.XForms.Buttons.SfButton)page.Named<SfListView>("sfListViewQuestions").FooterTemplate.CreateContent()).SendClicked();
+
         // Tape un texte comme au clavier, puis laisse passer le délai de recherche de la page.
         private static void Type(Entry entry, string text)
         {

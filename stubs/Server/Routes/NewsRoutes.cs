@@ -297,7 +297,7 @@ namespace Pelberia.Server
                 var caller = context.Caller();
                 var form = Form(state, id);
                 var body = context.Body<JObject>();
-                var answers = JsonConvert.DeserializeObject<List<DynamicFormAnswerModel>>((string)body["AnswerRaw"] ?? "[]");
+                var answers = JsonConvert.DeserializeObject<List<DynamicFormAnswerModel>>((string)body.GetValue("AnswerRaw", StringComparison.OrdinalIgnoreCase) ?? "[]");
                 var missing = form.Questions.Where(q => (bool?)q["AnswerIsMandatory"] == true && !Answered(q, answers.FirstOrDefault(a => a.QuestionId == (Guid)q["Id"])));
                 if (missing.Any() || Deadline(state, id) < DateTime.Now)
                 {

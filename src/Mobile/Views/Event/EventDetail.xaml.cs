@@ -138,13 +138,13 @@ namespace Pelberia.Mobile.Views
             Resources["EmployeeTopItemTemplate"] = CreateEmployeeTopTemplate();
             Resources["SaveButtonTemplate"] = CreateSaveButtonTemplate();
             Resources["UserTemplate"] = new DataTemplate(LoadDataTemplate);
+            viewModel.ShowImageGalleryCommand = new Command(ShowImageGalleryTapped);
             BindingContext = viewModel;
 
             if (viewModel.NotFound)
                 return;
 
             viewModel.Navigation = Navigation;
-            viewModel.ShowImageGalleryCommand = new Command(ShowImageGalleryTapped);
 
             if (string.IsNullOrEmpty(viewModel.EventModel.ContactPhone))
                 rowDefContactPhone.Height = new GridLength(0);
