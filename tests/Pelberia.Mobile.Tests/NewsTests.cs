@@ -244,6 +244,117 @@ namespace Pelberia.Mobile.Tests
             Assert.True(new SurveyDetailPage(1).Named<Label>("lblAlreadyAnswered").IsVisible);
         }
 
+        [Fact]
+        public void Notification_center_lists_each_kind_opens_where_it_says_and_deleting_one_drops_the_not_viewed_count()
+        {
+            var frame = AppHost.LogIn();
+            var app = Application.Current;
+            frame.Tap("5");
+            Assert.Equal(9, App.ViewModel.NbNotificationCenter);
+            var menu = frame.Descendants().OfType<Views.Menu.MenuView>().Single();
+            Tap(menu, g => g.Command == ((ViewModels.MenuViewModel)menu.BindingContext).NotificationCenterCommand);
+            var center = Assert.IsType<Views.NotificationCenter.NotificationCenterPage>(app.Shown());
+            var list = center.Named<SfListView>("notificationListView");
+            var notifications = list.ItemViews.Select(v => (Models.NotificationCenter.NotificationCenterModel)v.BindingContext).ToList();
+            Assert.Equal(Enum.GetValues<NotificationCenterEnum>().OrderBy(t => t), notifications.Select(n => n.Type).OrderBy(t => t));
+            Assert.Contains(All(list).OfType<Label>(), l => l.Text == "Nouveau message");
+            Assert.Equal("Horaire des fêtes - Le bureau sera fermé du 24 décembre au 2 janvier.", notifications.Single(n => n.Type == NotificationCenterEnum.Message).Description);
+            Assert.Equal("Épluchette de blé d'Inde", notifications.Single(n => n.Type == NotificationCenterEnum.Event).Description);
+
+            list.SendItemTapped(notifications.Single(n => n.Type == NotificationCenterEnum.NewsFeed));
+            Assert.Equal(1, ((ViewModels.NewsFeedViewDetailModel)Assert.IsType<NewsFeedDetailPage>(app.Shown()).BindingContext).Model.Id);
+            app.MainPage.Navigation.PopModalAsync();
+            list.SendItemTapped(notifications.Single(n => n.Type == NotificationCenterEnum.Message));
+            Assert.Equal("Horaire des fêtes", ((Views.Profile.MessageDetailPage)app.Shown()).Named<SfListView>("listView").ItemViews.Select(v => ((ReadMessageModel)v.BindingContext).Subject).Single());
+            app.MainPage.Navigation.PopModalAsync();
+            list.SendItemTapped(notifications.Single(n => n.Type == NotificationCenterEnum.Survey));
+            Assert.IsType<SurveyDetailPage>(app.Shown());
+            app.MainPage.Navigation.PopModalAsync();
+            Assert.Equal(6, App.DranoLixApiClient.GetNotificationNotViewCount().Data);
+
+            Page.AlertReply = alert => alert.Accept;
+            try
+            {
+                int index = notifications.FindIndex(n => n.Type == NotificationCenterEnum.Event);
+                list.SendSwipeStarted(index);
+                list.SendSwipeEnded(index, 100);
+                Tap(list.SwipeView, g => true);
+            }
+            finally
+            {
+                Page.AlertReply = null;
+            }
+
+            Assert.DoesNotContain(News.Notifications, n => n.Username == "00123" && n.Type == NotificationCenterEnum.Event);
+            Assert.Equal(10, list.ItemViews.Count);
+            Assert.Equal(5, App.DranoLixApiClient.GetNotificationNotViewCount().Data);
+        }
+
+        [Fact]
+        public void Message_box_lists_reads_replies_and_deletes_messages_on_the_server()
+        {
+            var frame = AppHost.LogIn();
+            var app = Application.Current;
+            frame.Tap("1");
+            var profile = frame.Descendants().OfType<Views.Profile.ProfileView>().Single();
+            Assert.Equal(2, App.ViewModel.NbMessage);
+            Tap(profile, g => g.Command == ((ProfileTestViewModel)profile.BindingContext).MessageBoxCommand);
+            var box = Assert.IsType<Views.Profile.MessageBoxPage>(app.Shown());
+            var list = box.Named<SfListView>("lstMessages");
+            var messages = list.ItemViews.Select(v => (ReadMessageModel)v.BindingContext).ToList();
+            Assert.Equal(new[] { "Horaire des fêtes", "Coffrage des piles", "Formation obligatoire" }, messages.Select(m => m.Subject));
+            Assert.Equal("Julie Tremblay", messages[1].Sender);
+
+            list.SendItemTapped(messages[0]);
+            var detail = Assert.IsType<Views.Profile.MessageDetailPage>(app.Shown());
+            Assert.NotNull(News.Messages.Single(m => m.Id == 601).Recipients.Single(r => r.Username == "00123").ReadOn);
+            Assert.Equal(1, App.ViewModel.NbMessage);
+            Assert.NotNull(messages[0].ReadOn);
+
+            Tap(detail, g => true, v => v is Label { IsVisible: true, Text: "\uf45a" });
+            var write = Assert.IsType<Views.Profile.WriteMessagePage>(app.Shown());
+            Assert.Equal("Horaire des fêtes", write.Named<Entry>("txtTitle").Text);
+            write.Named<Editor>("txtEditor").Text = "Merci, bonnes vacances!";
+            write.Named<Syncfusion.XForms.Buttons.SfButton>("btnSend").SendClicked();
+            var reply = News.Messages.Single(m => m.ThreadId == 601 && m.Id != 601);
+            Assert.Equal(("00123", "Merci, bonnes vacances!"), (reply.From, reply.Text));
+            Assert.Contains(AppHost.Server.Outbox, o => o.StartsWith("message to office from 00123"));
+
+            Page.AlertReply = alert => alert.Accept;
+            try
+            {
+                Tap(app.Shown(), g => true, v => v is Label { IsVisible: true, Text: "\uf1c0", BindingContext: ReadMessageModel { Id: 601 } });
+            }
+            finally
+            {
+                Page.AlertReply = null;
+            }
+
+            Assert.False(News.Messages.Single(m => m.Id == 601).Recipients.Single(r => r.Username == "00123").IsActive);
+            Assert.Equal(new[] { "Coffrage des piles", "Formation obligatoire" }, list.ItemViews.Select(v => ((ReadMessageModel)v.BindingContext).Subject));
+        }
+
+        [Fact]
+        public void Question_to_the_office_is_sent_and_stored_but_an_empty_one_cannot_be_sent()
+        {
+            var frame = AppHost.LogIn();
+            var app = Application.Current;
+            frame.Tap("5");
+            var menu = frame.Descendants().OfType<Views.Menu.MenuView>().Single();
+            Tap(menu, g => g.Command == ((ViewModels.MenuViewModel)menu.BindingContext).QuestionCommentCommand);
+            var page = Assert.IsType<QuestionCommentPage>(app.Shown());
+            var send = page.Named<Syncfusion.XForms.Buttons.SfButton>("btnSend");
+
+            send.SendClicked();
+            Assert.Empty(News.QuestionComments);
+
+            page.Named<Editor>("txtEditor").Text = "Le casier 12 ne ferme plus.";
+            send.SendClicked();
+            Assert.Equal(("00123", "Le casier 12 ne ferme plus."), (News.QuestionComments.Single().Username, News.QuestionComments.Single().Message));
+            Assert.Equal("Message envoyé", Page.Alerts.Last().Title);
+            Assert.IsNotType<QuestionCommentPage>(app.Shown());
+        }
+
         // Le bouton Enregistrer : le pied de la liste des questions, construit de son gabarit comme la liste le montre.
         private static void Save(Page page)
             => ((Syncfusion.XForms.Buttons.SfButton)page.Named<SfListView>("sfListViewQuestions").FooterTemplate.CreateContent()).SendClicked();
