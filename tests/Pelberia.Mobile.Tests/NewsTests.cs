@@ -355,6 +355,65 @@ namespace Pelberia.Mobile.Tests
             Assert.IsNotType<QuestionCommentPage>(app.Shown());
         }
 
+        [Fact]
+        public void Server_refuses_an_incomplete_form_and_grants_a_survey_s_points_once_at_its_own_value()
+        {
+            AppHost.LogIn();
+            var client = App.DranoLixApiClient;
+            Assert.False(client.AnswerSurvey(1, "[]").Data);
+            Assert.NotEqual(Result.Success, client.CreateBonusPointsFromSurvey(1, 25).Result);
+
+            var q = new Func<int, Guid>(n => Guid.Parse($"00000000-0000-4000-8000-{n:D12}"));
+            var answers = new[]
+            {
+                new DynamicFormAnswerModel { QuestionId = q(101), AnswerText = "Bruit" },
+                new DynamicFormAnswerModel { QuestionId = q(102), AnswerYesOrNo = new DynamicFormAnswerYesOrNoModel { Answer = true } },
+                new DynamicFormAnswerModel { QuestionId = q(103), AnswerList = new DynamicFormAnswerListModel { Ids = new List<Guid> { q(201) } } },
+                new DynamicFormAnswerModel { QuestionId = q(104), AnswerScale = 2 }
+            };
+            Assert.True(client.AnswerSurvey(1, Newtonsoft.Json.JsonConvert.SerializeObject(answers)).Data);
+            Assert.NotEqual(Result.Success, client.CreateBonusPointsFromSurvey(1, 500).Result);
+            Assert.Equal(25, client.CreateBonusPointsFromSurvey(1, 25).Data);
+            Assert.NotEqual(Result.Success, client.CreateBonusPointsFromSurvey(1, 25).Result);
+            Assert.True(client.GetSurveyById(1).Data.HasAlreadyResponded);
+        }
+
+        [Fact]
+        public void Notifications_and_messages_belong_to_their_employee_and_a_message_is_marked_read_once()
+        {
+            AppHost.LogIn("00124", "Contremaitre1");
+            var client = App.DranoLixApiClient;
+            Assert.Equal(new[] { 912 }, client.GetAllNotifications().Data.Select(n => n.Id));
+            Assert.False(client.DeleteNotification(901).Data);
+            Assert.Contains(News.Notifications, n => n.Id == 901);
+            Assert.Null(client.GetMessage(5001).Data);
+
+            Assert.Equal(1, client.UpdateMessageToRead(5002).Data);
+            Assert.Equal(0, client.UpdateMessageToRead(5002).Data);
+            Assert.Equal(new[] { "Horaire des fêtes" }, client.GetAllMessages("00124").Data.Select(m => m.Subject));
+            Assert.NotEqual(Result.Success, client.GetAllMessages("00123").Result);
+        }
+
+        [Fact]
+        public void Birthday_comment_notification_opens_the_birthday_post_of_its_week_with_its_comment()
+        {
+            var frame = AppHost.LogIn();
+            var app = Application.Current;
+            frame.Tap("5");
+            var menu = frame.Descendants().OfType<Views.Menu.MenuView>().Single();
+            Tap(menu, g => g.Command == ((ViewModels.MenuViewModel)menu.BindingContext).NotificationCenterCommand);
+            var list = app.Shown().Named<SfListView>("notificationListView");
+
+            list.SendItemTapped(list.ItemViews.Select(v => v.BindingContext).OfType<Models.NotificationCenter.NotificationCenterModel>().Single(n => n.Type == NotificationCenterEnum.CommentAnniversary));
+
+            var detail = (ViewModels.NewsFeedViewDetailModel)Assert.IsType<NewsFeedDetailPage>(app.Shown()).BindingContext;
+            Assert.True(detail.IsAnniversaryType);
+            Assert.Equal(DateTime.Today.AddDays(-7 - (int)DateTime.Today.DayOfWeek), detail.Model.ReleaseDate);
+            Assert.Equal(new[] { "Martin Roy" }, detail.UsersBirthday.Select(u => u.CompleteName));
+            Assert.Equal("Bonne fête ", detail.SocialMediaViewModel.Comments.Single().Details[0].Detail);
+            Assert.Equal(1, detail.CommentCount);
+        }
+
         // Le bouton Enregistrer : le pied de la liste des questions, construit de son gabarit comme la liste le montre.
         private static void Save(Page page)
             => ((Syncfusion.XForms.Buttons.SfButton)page.Named<SfListView>("sfListViewQuestions").FooterTemplate.CreateContent()).SendClicked();
