@@ -69,6 +69,7 @@ namespace Syncfusion.ListView.XForms
         public static readonly BindableProperty AllowSwipingProperty = BindableProperty.Create(nameof(AllowSwiping), typeof(bool), typeof(SfListView));
 
         private readonly List<View> itemViews = new List<View>();
+        private bool realized;
 
         public SfListView() => DataSource = new DataSource.DataSource();
 
@@ -93,8 +94,22 @@ namespace Syncfusion.ListView.XForms
 
         public LayoutManager LayoutManager { get; } = new LayoutManager();
 
-        // The views built from ItemTemplate, one per displayed item, with the item as binding context.
-        public IReadOnlyList<View> ItemViews => itemViews;
+        // The views built from ItemTemplate, one per displayed item, with the item as binding context. The platform builds them
+        // when the list is drawn, not when its items are set: here when they are first read.
+        public IReadOnlyList<View> ItemViews
+        {
+            get
+            {
+                if (!realized)
+                {
+                    realized = true;
+                    foreach (var item in DataSource.DisplayItems)
+                        if (Create(ItemTemplate, item) is View view)
+                            itemViews.Add(view);
+                }
+                return itemViews;
+            }
+        }
 
         // The view built from RightSwipeTemplate for the item being swiped, until ResetSwipe.
         public View SwipeView { get; private set; }
@@ -161,9 +176,7 @@ namespace Syncfusion.ListView.XForms
             foreach (var view in itemViews)
                 view.Parent = null;
             itemViews.Clear();
-            foreach (var item in DataSource.DisplayItems)
-                if (Create(ItemTemplate, item) is View view)
-                    itemViews.Add(view);
+            realized = false;
         }
 
         private View Create(DataTemplate template, object item)
