@@ -80,6 +80,20 @@ namespace Pelberia.Mobile.Tests
         }
 
         [Fact]
+        public void Tapping_an_image_of_a_carousel_opens_the_post_of_that_carousel()
+        {
+            var feed = Feed(AppHost.LogIn());
+            var app = Application.Current;
+            var carousel = All(feed).OfType<CarouselView>().Single(c => c.BindingContext is NewsFeedInformationModel { Id: 3 });
+
+            var image = carousel.ItemViews[1];
+            image.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(image);
+
+            Assert.Equal(3, ((ViewModels.NewsFeedViewDetailModel)Assert.IsType<NewsFeedDetailPage>(app.Shown()).BindingContext).Model.Id);
+            Assert.Equal(45, News.Posts.Single(p => p.Id == 3).Views);
+        }
+
+        [Fact]
         public void View_more_shows_the_text_in_place_counts_one_view_and_view_less_hides_it()
         {
             var feed = Feed(AppHost.LogIn());
