@@ -47,15 +47,16 @@ namespace Pelberia.Mobile.Tests
             var app = Application.Current;
             var results = feed.Descendants().OfType<SfListView>().First(l => l.ItemTemplate != null && l != feed.Named<SfListView>("sfNewsFeedListView"));
 
-            Type(feed.Named<Entry>("searchEntry"), "chantier pont");
+            var viewModel = (ViewModels.NewsFeedViewModel)feed.BindingContext;
+            Type(feed.Named<Entry>("searchEntry"), "chantier pont", () => viewModel.ResultList != null);
             Assert.Equal(new[] { "Nouveau chantier : le pont de la rivière des Prairies" }, results.ItemViews.Select(v => ((ViewModels.NewsFeedSearchResultModel)v.BindingContext).Name));
 
             results.SendItemTapped(results.ItemViews[0].BindingContext);
             var detail = Assert.IsType<NewsFeedDetailPage>(app.Shown());
             Assert.Equal(3, ((ViewModels.NewsFeedViewDetailModel)detail.BindingContext).Model.Id);
 
-            Type(feed.Named<Entry>("searchEntry"), "grue");
-            Assert.Null(((ViewModels.NewsFeedViewModel)feed.BindingContext).ResultList);
+            Type(feed.Named<Entry>("searchEntry"), "grue", () => viewModel.ResultList == null);
+            Assert.Null(viewModel.ResultList);
             Assert.Empty(results.ItemViews);
         }
 
@@ -432,11 +433,16 @@ namespace Pelberia.Mobile.Tests
         private static void Save(Page page)
             => ((Syncfusion.XForms.Buttons.SfButton)page.Named<SfListView>("sfListViewQuestions").FooterTemplate.CreateContent()).SendClicked();
 
-        // Tape un texte comme au clavier, puis laisse passer le délai de recherche de la page.
-        private static void Type(Entry entry, string text)
+        // Tape un texte comme au clavier, puis laisse passer le délai de recherche de la page (jusqu'à ce que done le dise).
+        private static void Type(Entry entry, string text, Func<bool> done)
         {
             entry.Text = text;
-            System.Threading.Thread.Sleep(900);
+            var until = DateTime.Now.AddSeconds(5);
+            do
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            while (!done() && DateTime.Now < until);
         }
 
         // Les éléments montrés, y compris les lignes des listes Syncfusion (leurs ItemViews) et le contenu à tirer.
