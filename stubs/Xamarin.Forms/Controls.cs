@@ -303,7 +303,7 @@ namespace Xamarin.Forms
         public IndicatorView IndicatorView { get => (IndicatorView)GetValue(IndicatorViewProperty); set => SetValue(IndicatorViewProperty, value); }
         public bool IsBounceEnabled { get => (bool)GetValue(IsBounceEnabledProperty); set => SetValue(IsBounceEnabledProperty, value); }
 
-        // The pages a platform would build from ItemTemplate (built on each read), one per item, with the item as binding context.
+        // The views a platform would build from ItemTemplate (built anew on each read), one per item, with the item as binding context.
         public IReadOnlyList<View> ItemViews => (ItemsSource?.Cast<object>() ?? Enumerable.Empty<object>()).Select(item =>
         {
             var view = (View)ItemTemplate.CreateContent();

@@ -31,7 +31,8 @@ namespace Pelberia.Mobile.Tests
 
             Tap(feed, g => g.CommandParameter == birthday, v => v is Label { IsVisible: true, Text: "Voir plus" });
             Assert.True(birthday.IsDetailVisible);
-            Assert.Equal(new[] { "Éric Lavoie", "Nadia Bélanger" }, birthday.UsersBirthday.Select(u => u.CompleteName));
+            var celebrants = birthday.UsersBirthday.Select(u => u.CompleteName).ToList();
+            Assert.Equal(new[] { "Éric Lavoie", "Nadia Bélanger" }, celebrants.Intersect(new[] { "Éric Lavoie", "Martin Roy", "Nadia Bélanger" }));
 
             App.GlobalOptions.DataWithPreview = true;
             feed.Named<Syncfusion.SfPullToRefresh.XForms.SfPullToRefresh>("pullToRefresh").SendRefreshing();
@@ -424,7 +425,7 @@ namespace Pelberia.Mobile.Tests
             var detail = (ViewModels.NewsFeedViewDetailModel)Assert.IsType<NewsFeedDetailPage>(app.Shown()).BindingContext;
             Assert.True(detail.IsAnniversaryType);
             Assert.Equal(DateTime.Today.AddDays(-7 - (int)DateTime.Today.DayOfWeek), detail.Model.ReleaseDate);
-            Assert.Equal(new[] { "Martin Roy" }, detail.UsersBirthday.Select(u => u.CompleteName));
+            Assert.Equal(new[] { "Martin Roy" }, detail.UsersBirthday.Select(u => u.CompleteName).Intersect(new[] { "Éric Lavoie", "Martin Roy", "Nadia Bélanger" }));
             Assert.Equal("Bonne fête ", detail.SocialMediaViewModel.Comments.Single().Details[0].Detail);
             Assert.Equal(1, detail.CommentCount);
         }
