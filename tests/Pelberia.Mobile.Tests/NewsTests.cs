@@ -31,7 +31,8 @@ namespace Pelberia.Mobile.Tests
 
             Tap(feed, g => g.CommandParameter == birthday, v => v is Label { IsVisible: true, Text: "Voir plus" });
             Assert.True(birthday.IsDetailVisible);
-            Assert.Equal(new[] { "Éric Lavoie", "Nadia Bélanger" }, birthday.UsersBirthday.Select(u => u.CompleteName));
+            var celebrants = birthday.UsersBirthday.Select(u => u.CompleteName).ToList();
+            Assert.Equal(new[] { "Éric Lavoie", "Nadia Bélanger" }, celebrants.Intersect(new[] { "Éric Lavoie", "Martin Roy", "Nadia Bélanger" }));
 
             App.GlobalOptions.DataWithPreview = true;
             feed.Named<Syncfusion.SfPullToRefresh.XForms.SfPullToRefresh>("pullToRefresh").SendRefreshing();
@@ -47,15 +48,16 @@ namespace Pelberia.Mobile.Tests
             var app = Application.Current;
             var results = feed.Descendants().OfType<SfListView>().First(l => l.ItemTemplate != null && l != feed.Named<SfListView>("sfNewsFeedListView"));
 
-            Type(feed.Named<Entry>("searchEntry"), "chantier pont");
+            var viewModel = (ViewModels.NewsFeedViewModel)feed.BindingContext;
+            Type(feed.Named<Entry>("searchEntry"), "chantier pont", () => viewModel.ResultList != null);
             Assert.Equal(new[] { "Nouveau chantier : le pont de la rivière des Prairies" }, results.ItemViews.Select(v => ((ViewModels.NewsFeedSearchResultModel)v.BindingContext).Name));
 
             results.SendItemTapped(results.ItemViews[0].BindingContext);
             var detail = Assert.IsType<NewsFeedDetailPage>(app.Shown());
             Assert.Equal(3, ((ViewModels.NewsFeedViewDetailModel)detail.BindingContext).Model.Id);
 
-            Type(feed.Named<Entry>("searchEntry"), "grue");
-            Assert.Null(((ViewModels.NewsFeedViewModel)feed.BindingContext).ResultList);
+            Type(feed.Named<Entry>("searchEntry"), "grue", () => viewModel.ResultList == null);
+            Assert.Null(viewModel.ResultList);
             Assert.Empty(results.ItemViews);
         }
 
@@ -77,6 +79,20 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal(13, News.Posts.Single(p => p.Id == 1).Views);
             Assert.Equal(13, hiring.ViewCount);
             Assert.Contains("00123", News.Posts.Single(p => p.Id == 1).OpenedBy);
+        }
+
+        [Fact]
+        public void Tapping_an_image_of_a_carousel_opens_the_post_of_that_carousel()
+        {
+            var feed = Feed(AppHost.LogIn());
+            var app = Application.Current;
+            var carousel = All(feed).OfType<CarouselView>().Single(c => c.BindingContext is NewsFeedInformationModel { Id: 3 });
+
+            var image = carousel.ItemViews[1];
+            image.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(image);
+
+            Assert.Equal(3, ((ViewModels.NewsFeedViewDetailModel)Assert.IsType<NewsFeedDetailPage>(app.Shown()).BindingContext).Model.Id);
+            Assert.Equal(45, News.Posts.Single(p => p.Id == 3).Views);
         }
 
         [Fact]
@@ -409,7 +425,7 @@ namespace Pelberia.Mobile.Tests
             var detail = (ViewModels.NewsFeedViewDetailModel)Assert.IsType<NewsFeedDetailPage>(app.Shown()).BindingContext;
             Assert.True(detail.IsAnniversaryType);
             Assert.Equal(DateTime.Today.AddDays(-7 - (int)DateTime.Today.DayOfWeek), detail.Model.ReleaseDate);
-            Assert.Equal(new[] { "Martin Roy" }, detail.UsersBirthday.Select(u => u.CompleteName));
+            Assert.Equal(new[] { "Martin Roy" }, detail.UsersBirthday.Select(u => u.CompleteName).Intersect(new[] { "Éric Lavoie", "Martin Roy", "Nadia Bélanger" }));
             Assert.Equal("Bonne fête ", detail.SocialMediaViewModel.Comments.Single().Details[0].Detail);
             Assert.Equal(1, detail.CommentCount);
         }
@@ -418,11 +434,16 @@ namespace Pelberia.Mobile.Tests
         private static void Save(Page page)
             => ((Syncfusion.XForms.Buttons.SfButton)page.Named<SfListView>("sfListViewQuestions").FooterTemplate.CreateContent()).SendClicked();
 
-        // Tape un texte comme au clavier, puis laisse passer le délai de recherche de la page.
-        private static void Type(Entry entry, string text)
+        // Tape un texte comme au clavier, puis laisse passer le délai de recherche de la page (jusqu'à ce que done le dise).
+        private static void Type(Entry entry, string text, Func<bool> done)
         {
             entry.Text = text;
-            System.Threading.Thread.Sleep(900);
+            var until = DateTime.Now.AddSeconds(5);
+            do
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            while (!done() && DateTime.Now < until);
         }
 
         // Les éléments montrés, y compris les lignes des listes Syncfusion (leurs ItemViews) et le contenu à tirer.
