@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using OneSignalSDK.Xamarin;
 using Pelberia.Mobile.Views;
 using Pelberia.Mobile.Views.Menu;
 using Pelberia.Mobile.Views.Profile;
@@ -160,6 +162,24 @@ namespace Pelberia.Mobile.Tests
 
             prompt.Tap(g => g.Command == null);
             Assert.IsType<LoginPage>(app.Shown());
+        }
+
+        [Fact]
+        public void An_opened_push_notification_opens_the_post_or_the_message_it_names()
+        {
+            AppHost.LogIn();
+            var app = AppHost.Start(Application.PropertiesFolder);
+            var news = AppHost.Server.Area<Server.NewsData>("news");
+            int views = news.Posts.Single(p => p.Id == 1).Views;
+
+            OneSignal.Default.SendNotificationOpened(new Dictionary<string, object> { ["newsFeedId"] = "1" });
+            var post = Assert.IsType<NewsFeedDetailPage>(app.Shown());
+            Assert.Contains("Six nouveaux compagnons", post.Descendants().OfType<XamForms.HtmlLabel.HtmlLabel>().Single().Text);
+            Assert.True(news.Posts.Single(p => p.Id == 1).Views > views);
+
+            OneSignal.Default.SendNotificationOpened(new Dictionary<string, object> { ["messageuserid"] = 5001 });
+            var message = Assert.IsType<MessageDetailPage>(app.Shown());
+            Assert.Equal("Horaire des fêtes", message.Named<Syncfusion.ListView.XForms.SfListView>("listView").ItemViews.Select(v => ((ReadMessageModel)v.BindingContext).Subject).Single());
         }
 
         private static ParametersPage OpenParameters()
