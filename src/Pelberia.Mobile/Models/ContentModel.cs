@@ -20,7 +20,7 @@ namespace Pelberia.Mobile.Models
 
         public static Exam GetExam(string examRaw)
         {
-            return JsonConvert.DeserializeObject<Exam>(examRaw);
+            return examRaw == null ? null : JsonConvert.DeserializeObject<Exam>(examRaw);
         }
     }
 }

@@ -82,7 +82,7 @@ namespace Pelberia.Mobile.ViewModels
                     : RankingCurrentMonth.FindAll(x => !string.IsNullOrEmpty(x.Region) && x.Region.Equals(filter));
             try
             {
-                for (var i = 0; i < tmpList.Count - 1; i++)
+                for (var i = 0; i < tmpList.Count; i++)
                 {
                     if (tmpList[i].Points == 0)
                         break;
@@ -108,7 +108,7 @@ namespace Pelberia.Mobile.ViewModels
             RankingAllTime = App.DranoLixApiClient.GetRankingAllTime().Data?.ToList();
             RankingCurrentMonth = App.DranoLixApiClient.GetRankingCurrentMonth().Data?.ToList();
             FilterList();
-            var currentUser = rankingAllTime.Find(x => x.Username == App.CurrentUser.Username);
+            var currentUser = rankingAllTime.Find(x => x.Username == App.CurrentUser.Username) ?? new RankingModel();
             MyRank = currentUser.Rank;
             MyPoints = currentUser.Points;
         }

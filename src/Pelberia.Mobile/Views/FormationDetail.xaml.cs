@@ -11,6 +11,7 @@ namespace Pelberia.Mobile.Views
     {
         private readonly ContentViewModel viewModel;
         private int? commentId;
+        private bool mandatoryContent;
         private bool isTapped;
 
         public FormationDetail(int contentId, CategoryEnum category, bool mandatoryContent = false, int? commentId = null)
@@ -23,6 +24,13 @@ namespace Pelberia.Mobile.Views
             viewModel.HistoricCommand = new Command(OpenHistoric);
             BindingContext = viewModel;
             btnQuiz.IsVisible = viewModel.ContentModel?.Exam != null;
+            this.mandatoryContent = mandatoryContent;
+            if (!string.IsNullOrEmpty(viewModel.ContentModel?.ContentBase?.VideoUrl))
+            {
+                VideoPlayerContainer.IsVisible = true;
+                VideoPlayer.Source = viewModel.ContentModel.ContentBase.VideoUrl;
+            }
+            lblDocument.IsVisible = !string.IsNullOrEmpty(viewModel.ContentModel?.ContentBase?.DocumentUrl);
 
             commentsView.Content = (View)new CommentsTabTemplate { root = this }.LoadDataTemplate();
         }
@@ -37,6 +45,7 @@ namespace Pelberia.Mobile.Views
         {
             if (isTapped) return;
             isTapped = true;
+            if (!viewModel.NotFound) viewModel.LogBackNavigation(VideoPlayer.Position.Ticks, VideoPlayer.Duration.Ticks);
             await Navigation.PopModalAsync();
             isTapped = false;
         }
@@ -65,9 +74,34 @@ namespace Pelberia.Mobile.Views
         {
             if (isTapped) return;
             isTapped = true;
+            // Un examen commencé et laissé sans abandon (application fermée) reprend à la première question sans réponse.
+            var unfinished = App.DranoLixApiClient.CheckExamIsNotCompleteAfterCrash(viewModel.ContentModel.Id).Data;
+            if (unfinished != null)
+            {
+                await Navigation.PushModalAsync(new ExamPage(new ContentViewModel(viewModel.ContentModel.Id, viewModel.CategoryEnum, mandatoryContent, unfinished), unfinished));
+                isTapped = false;
+                return;
+            }
             viewModel.LogQuizClicked();
             await Navigation.PushModalAsync(new ExamPage(viewModel));
             isTapped = false;
+        }
+
+        private void Rating_OnValueChanged(object sender, Syncfusion.SfRating.XForms.ValueEventArgs e)
+        {
+            if (viewModel.NotFound || e.Value == viewModel.Rating) return;
+            viewModel.Rating = e.Value;
+            App.DranoLixApiClient.UpsertContentRating(viewModel.ContentModel.Id, e.Value);
+        }
+
+        private void VideoPlayer_OnEnded(object sender, EventArgs e)
+        {
+            viewModel.LogEndedVideo(VideoPlayer.Duration.Ticks);
+        }
+
+        private async void Document_OnTapped(object sender, EventArgs e)
+        {
+            await Xamarin.Essentials.Browser.OpenAsync(new Uri(viewModel.ContentModel.ContentBase.DocumentUrl));
         }
 
         private void ScrollToComment(SfListView listView)

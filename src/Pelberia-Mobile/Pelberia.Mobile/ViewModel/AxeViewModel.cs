@@ -263,7 +263,7 @@ namespace Pelberia.Mobile.ViewModels
             {
                 var dataRow = dataProgress.Find(x => x.Id == content.Id);
                 var percent = dataRow == null ? -1 : (int)((double)dataRow.SuccessCount / dataRow.ExamCount * 100);
-                var score = ContentModel.GetExam(content.ExamRaw).Score;
+                var score = ContentModel.GetExam(content.ExamRaw)?.Score ?? 0;
 
                 models.Add(new ContentWithPercentModel
                 {

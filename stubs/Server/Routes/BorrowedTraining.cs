@@ -1,0 +1,42 @@
+// BORROWED: dropped at merge for the owner's route
+// Copie minimale des routes de commentaires (domaine news) dont FormationDetail a besoin; le compte des commentaires
+// d'un contenu (TrainingRoutes) lit Comments(state) : à la fusion, le joindre aux commentaires du domaine news.
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Pelberia.Mobile;
+
+namespace Pelberia.Server
+{
+    public static class BorrowedTraining
+    {
+        public static List<CommentModel> Comments(ServerState state) => state.Area<List<CommentModel>>("borrowed-training-comments");
+
+        public static void Map(WebApplication app, ServerState state)
+        {
+            app.MapGet("mobile-elearning/employees", (HttpContext context) =>
+            {
+                context.Caller();
+                return Api.Many(state.Employees.Where(e => e.Linked).Select(e => new MobileEmployeeModel { Username = e.Username, FirstName = e.FirstName, CompleteName = e.FirstName + " " + e.LastName }));
+            });
+
+            app.MapGet("mobile-elearning/comments/{commentType}/{relatedId:int}", (HttpContext context, CommentTypeEnum commentType, int relatedId) =>
+            {
+                context.Caller();
+                return Api.Many(Comments(state).Where(c => c.CommentType == commentType && c.RelatedId == relatedId && c.IsActive));
+            });
+
+            app.MapPost("mobile-elearning/comments", (HttpContext context) =>
+            {
+                var request = context.Body<CreateCommentRequest>();
+                var author = ShellRoutes.Self(context, request.Username);
+                var comment = new CommentModel
+                {
+                    Id = state.NextId(), IsActive = true, CommentType = request.CommentType, RelatedId = request.RelatedId, CreatedOn = DateTime.Now,
+                    CompleteName = author.FirstName + " " + author.LastName, Details = new List<CommentDetailModel> { new CommentDetailModel { Detail = request.Comment, Username = author.Username } }
+                };
+                Comments(state).Add(comment);
+                return Api.One(comment.Id);
+            });
+        }
+    }
+}
