@@ -1,6 +1,7 @@
 // BORROWED: dropped at merge for the owner's route
 // Copie minimale des routes de commentaires (domaine news) dont FormationDetail a besoin; le compte des commentaires
 // d'un contenu (TrainingRoutes) lit Comments(state) : à la fusion, le joindre aux commentaires du domaine news.
+// Aussi le fil d'actualités, vide, que SocialMediaViewModel parcourt.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Pelberia.Mobile;
@@ -13,6 +14,13 @@ namespace Pelberia.Server
 
         public static void Map(WebApplication app, ServerState state)
         {
+            // Le fil d'actualités (vide ici) : SocialMediaViewModel lit la liste chargée à la connexion.
+            app.MapPost("mobile-elearning/newsfeed/take-skip/{skip:int}/{take:int}/birthday-week", (HttpContext context) =>
+            {
+                context.Caller();
+                return Api.Many(new NewsFeedInformationModel[0]);
+            });
+
             app.MapGet("mobile-elearning/employees", (HttpContext context) =>
             {
                 context.Caller();
