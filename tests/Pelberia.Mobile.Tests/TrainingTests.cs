@@ -76,8 +76,7 @@ namespace Pelberia.Mobile.Tests
         public void Passing_an_exam_shows_the_score_and_the_points_and_moves_the_progress()
         {
             var (frame, detail, model) = OpenContent(0);
-            detail.Named<Button>("btnQuiz").SendClicked();
-            var exam = (ExamPage)Application.Current.Shown();
+            var exam = StartExam(detail);
             for (int i = 0; i < 5; i++)
             {
                 Answer(exam, true);
@@ -97,6 +96,77 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal(100, model.Contents[0].Percent);
         }
 
+        [Fact]
+        public void Failed_exam_says_so_earns_nothing_and_is_listed_in_the_content_history()
+        {
+            var (_, detail, _) = OpenContent(0);
+            var exam = StartExam(detail);
+            foreach (var right in new[] { true, false, true, false, true })
+            {
+                Answer(exam, right);
+            }
+
+            Assert.Equal("60%", exam.Named<Label>("lblPercent").Text);
+            Assert.True(exam.Named<Label>("lblQuizFail").IsVisible);
+            Assert.False(exam.Named<StackLayout>("pointsWonLayout").IsVisible);
+            Assert.Equal((false, 0), Logs(1001).Where(l => l.TestComplete).Select(l => (l.TestSuccess, l.Points)).Single());
+
+            exam.Tap(g => true);
+            ((ContentViewModel)detail.BindingContext).HistoricCommand.Execute(null);
+            var history = (UserContentHistoricViewModel)Application.Current.Shown().BindingContext;
+            Assert.Equal(60, Assert.Single(history.UserContents).Result);
+        }
+
+        [Fact]
+        public void Leaving_an_exam_abandons_it_while_an_interrupted_one_resumes_where_it_stopped()
+        {
+            var (_, detail, _) = OpenContent(0);
+            var exam = StartExam(detail);
+            Answer(exam, true);
+            Answer(exam, true);
+            Page.AlertReply = a => a.Accept;
+            exam.Tap(g => true);
+            Page.AlertReply = null;
+            Assert.Equal(Properties.Resources.AreYouSureToLeaveQuiz, Page.Alerts.Last().Message);
+            Assert.True(Logs(1001).Single(l => l.Question01Success != null).IsAbandonment);
+
+            exam = StartExam(detail);
+            Assert.Equal(1, ((QuizControlViewModel)exam.BindingContext).Position);
+            Answer(exam, true);
+            Answer(exam, false);
+            Application.Current.MainPage.Navigation.PopModalAsync();
+
+            exam = StartExam(detail);
+            Assert.Equal(3, ((QuizControlViewModel)exam.BindingContext).Position);
+            for (int i = 0; i < 3; i++)
+            {
+                Answer(exam, true);
+            }
+
+            Assert.Equal("80%", exam.Named<Label>("lblPercent").Text);
+            Assert.Equal("5", exam.Named<Label>("lblScore").Text);
+            Assert.Equal(new int?[] { 0, 1 }, Logs(1001).Where(l => l.Sequence != null).Select(l => l.Sequence));
+        }
+
+        [Fact]
+        public void Mandatory_contents_open_first_until_they_are_watched()
+        {
+            var (frame, view, model) = OpenTrainings("00124", "Contremaitre1");
+            var mandatory = Assert.IsType<MandatoryContentPage>(Application.Current.Shown());
+            var item = Assert.Single(((MandatoryContentViewModel)mandatory.BindingContext).Contents);
+            Assert.Equal("Vidéo d'accueil", item.ContentName);
+            Assert.True(App.HasMandatoryContents());
+            Assert.True(model.ShowMandatoryInfo);
+
+            mandatory.Named<SfListView>("TrainingListView").SendItemTapped(item);
+            var detail = (FormationDetail)Application.Current.Shown();
+            detail.Named<UXDivers.Grial.VideoPlayer>("VideoPlayer").SendEnded();
+            detail.Tap(g => true);
+
+            Assert.False(App.HasMandatoryContents());
+            Assert.Empty(((MandatoryContentViewModel)mandatory.BindingContext).Contents);
+        }
+
         // Les helpers : l'onglet des formations après la connexion, et le contenu ouvert depuis sa liste.
         private static (Page frame, FormationDetail detail, AxeViewModel model) OpenContent(int index)
         {
@@ -106,6 +176,12 @@ namespace Pelberia.Mobile.Tests
             view.Named<SfListView>("TrainingListView").SendItemTapped(model.Trainings[0]);
             view.Named<SfListView>("ContentListView").SendItemTapped(model.Contents[index]);
             return (frame, (FormationDetail)Application.Current.Shown(), model);
+        }
+
+        private static ExamPage StartExam(FormationDetail detail)
+        {
+            detail.Named<Button>("btnQuiz").SendClicked();
+            return (ExamPage)Application.Current.Shown();
         }
 
         private static System.Collections.Generic.List<UserContentModel> Logs(int contentId)
