@@ -1,10 +1,13 @@
 using System;
 using System.Linq;
+using System.Threading;
 using Pelberia.Mobile.Models;
 using Pelberia.Mobile.Models.Training;
 using Pelberia.Mobile.ViewModels;
 using Pelberia.Mobile.Views;
 using Pelberia.Mobile.Views.Formations;
+using Pelberia.Mobile.Views.Profile;
+using Pelberia.Mobile.Views.Profile.Points;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using Xunit;
@@ -167,6 +170,152 @@ namespace Pelberia.Mobile.Tests
             Assert.Empty(((MandatoryContentViewModel)mandatory.BindingContext).Contents);
         }
 
+        [Fact]
+        public void Searching_contents_lists_the_matches_that_open_and_says_when_none_match()
+        {
+            var (_, view, model) = OpenTrainings();
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            var entry = view.Named<Entry>("searchEntry");
+            entry.Focus();
+            Assert.True(model.SearchPanelVisible);
+
+            entry.Text = "HARNAIS";
+            var noResult = view.Named<Label>("lblNoResult");
+            Assert.True(SpinWait.SpinUntil(() => model.ResultList != null && !noResult.IsVisible, 5000));
+            Assert.Equal(new[] { "Ajuster son harnais", "Fiche d'inspection du harnais" }, model.ResultList.Select(r => r.Name));
+            view.Named<SfListView>("SearchListView").SendItemTapped(model.ResultList[1]);
+            Assert.Equal(1002, ((ContentViewModel)Application.Current.Shown().BindingContext).ContentModel.Id);
+            Assert.Equal("Harnais de sécurité", model.CurrentTraining.Name);
+
+            Application.Current.Shown().Tap(g => true);
+            entry.Text = "grue";
+            Thread.Sleep(1000);
+            Assert.Null(model.ResultList);
+            Assert.True(noResult.IsVisible);
+            SynchronizationContext.SetSynchronizationContext(null);
+        }
+
+        [Fact]
+        public void A_news_link_to_a_training_opens_its_contents_and_a_comment_link_opens_the_comments()
+        {
+            var frame = (FramePage)AppHost.LogIn();
+            frame.NavigateToTrainingMenu(102);
+            var model = (AxeViewModel)frame.Descendants().OfType<TrainingView>().Single().BindingContext;
+            Assert.True(model.IsVisibleContentList);
+            Assert.Equal((CategoryEnum.HealthSecurity, 33), (model.CurrentCategory, model.CurrentPercent));
+            Assert.Equal("Montage d'un échafaudage 100", model.Contents.Select(c => c.Content.Name + " " + c.Percent).Single());
+
+            var detail = new FormationDetail(1004, CategoryEnum.HealthSecurity, false, 42);
+            frame.Navigation.PushModalAsync(detail);
+            Assert.True(((ContentViewModel)detail.BindingContext).IsFakePopupVisible);
+        }
+
+        [Fact]
+        public void Points_page_shows_the_balance_the_scores_the_bonus_points_and_the_transactions()
+        {
+            var (_, points, model) = OpenPoints();
+            Assert.Equal((18, 5, 13), (model.TotalAccumulatedPoints, model.TotalSpentPoints, model.RemainingPoints));
+
+            points.Tap(g => g.Command == model.HistoricScoreCommand);
+            var score = (HistoricScoreViewModel)Application.Current.Shown().BindingContext;
+            Assert.Equal((10, "Montage d'un échafaudage"), (score.TotalPoints, score.HistoricScore.Single().ContentName));
+            points.Tap(g => g.Command == model.HistoricBonusPointsCommand);
+            Assert.Equal(8, ((HistoricBonusPointsViewModel)Application.Current.Shown().BindingContext).TotalPoints);
+            points.Tap(g => g.Command == model.HistoricTransactionCommand);
+            Assert.Equal(5, ((HistoricTransactionViewModel)Application.Current.Shown().BindingContext).TotalPoints);
+        }
+
+        [Fact]
+        public void Redeeming_a_product_spends_points_on_the_server_and_refuses_what_the_balance_cannot_pay()
+        {
+            var (_, points, model) = OpenPoints();
+            Page.AlertReply = a => a.Accept;
+            points.Tap(g => g.Command == model.ProductItemsCommand);
+            var personal = Application.Current.Shown();
+            personal.Named<Entry>("txtStoreEmail").Text = "marc@boutique.example";
+            personal.Named<Syncfusion.XForms.Buttons.SfButton>("btnSsaveStoreEmail").SendClicked();
+            Application.Current.MainPage.Navigation.PopModalAsync();
+            points.Tap(g => g.Command == model.ProductItemsCommand);
+            var store = (ProductItemsPage)Application.Current.Shown();
+            var buttons = store.Descendants().OfType<SfListView>().First().ItemViews.SelectMany(v => v.Descendants().OfType<Syncfusion.XForms.Buttons.SfButton>()).ToList();
+            buttons.First(b => ((TransactionPointTypeModel)b.CommandParameter).Name == "Tuque Pelberia").SendClicked();
+            buttons.First(b => ((TransactionPointTypeModel)b.CommandParameter).Name == "Gourde isotherme").SendClicked();
+            Assert.Equal(Properties.Resources.InsufficientPoints, Page.Alerts.Last().Message);
+
+            var cart = store.Descendants().OfType<Syncfusion.XForms.PopupLayout.SfPopupLayout>().Single();
+            cart.Show();
+            cart.PopupView.ContentView.Descendants().OfType<Syncfusion.XForms.Buttons.SfButton>().Last().SendClicked();
+            Page.AlertReply = null;
+
+            var bought = AppHost.Server.Area<Pelberia.Server.TrainingData>("training").Transactions.Last();
+            Assert.Equal(("Tuque Pelberia", 10), (bought.Details.Single().ProductName, bought.TotalPointsSpent));
+            Assert.Equal((18, 15, 3), (model.TotalAccumulatedPoints, model.TotalSpentPoints, model.RemainingPoints));
+        }
+
+        [Fact]
+        public void Rankings_show_the_month_then_all_time_with_the_users_own_rank()
+        {
+            var (_, view, model) = OpenTrainings();
+            view.Tap(g => g.Command == model.RankingCommand);
+            var page = (RankingPage)Application.Current.Shown();
+            var ranking = (RankingViewModel)page.BindingContext;
+            Assert.Equal(new[] { "1 Julie 10", "2 Luc 6", "3 Marc 5" }, ranking.CurrentRankingList.Select(r => $"{r.Rank} {r.FirstName} {r.Points}"));
+            Assert.Equal((2, 18), (ranking.MyRank, ranking.MyPoints));
+
+            ranking.SetMode(true);
+            Assert.Equal(new[] { "1 Luc 20", "2 Marc 18", "3 Julie 10" }, ranking.CurrentRankingList.Select(r => $"{r.Rank} {r.FirstName} {r.Points}"));
+            ranking.SetFilter("QUE");
+            Assert.Empty(ranking.CurrentRankingList);
+        }
+
+        [Fact]
+        public void Rankings_open_for_a_user_without_points_who_is_not_in_the_list()
+        {
+            var t4 = AppHost.LogIn("00127", "Nouveau1");
+            t4.Named<Syncfusion.XForms.Buttons.SfCheckBox>("confirmCheckbox").IsChecked = true;
+            t4.Named<Syncfusion.XForms.Buttons.SfButton>("btnConfirm").SendClicked();
+            var frame = Application.Current.Shown();
+            frame.Tap("2");
+            var view = frame.Descendants().OfType<TrainingView>().Single();
+            view.Tap(g => g.Command == ((AxeViewModel)view.BindingContext).RankingCommand);
+
+            var ranking = (RankingViewModel)Application.Current.Shown().BindingContext;
+            Assert.Equal(3, ranking.CurrentRankingList.Count);
+            Assert.Equal((0, 0), (ranking.MyRank, ranking.MyPoints));
+        }
+
+        [Fact]
+        public void Statistics_show_linked_employees_active_points_and_contents_watched_to_the_end()
+        {
+            var frame = AppHost.LogIn("00125", "Surintendant1");
+            frame.Tap("5");
+            var menu = frame.Descendants().OfType<Views.Menu.MenuView>().Single();
+            menu.Tap(g => g.Command == ((MenuViewModel)menu.BindingContext).StatisticsCommand);
+            var stats = ((ViewModels.Statistics.StatisticsViewModel)Application.Current.Shown().BindingContext).Model;
+
+            Assert.Equal(80, stats.PercentEmployeesLinked);
+            Assert.Equal((43, 2.15), (stats.TotalPointsModel.TotalPoints, Math.Round(stats.TotalPointsModel.TotalCashValue, 2)));
+            Assert.Equal("Ajuster son harnais 50", stats.PercentTrainingsCompletedViewList.Select(c => c.ContentName + " " + c.Percent).First());
+        }
+
+        [Fact]
+        public void Experience_lists_hours_per_activity_and_the_skills_tab_lists_the_skills()
+        {
+            var frame = AppHost.LogIn();
+            frame.Tap("1");
+            var profile = frame.Descendants().OfType<Views.Profile.ProfileView>().Single();
+            var commands = (ProfileTestViewModel)profile.BindingContext;
+            profile.Tap(g => g.Command == commands.ExperienceCommand);
+            var experience = (Pelberia.Mobile.ViewModels.Profile.ExperienceViewModel)Application.Current.Shown().BindingContext;
+            Assert.Equal(new[] { "Coffrage 1240.5", "Décoffrage 310" }, experience.Experiences.Select(x => x.ActivityName + " " + x.Hours.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+            Assert.False(experience.NoExperience);
+
+            Application.Current.MainPage.Navigation.PopModalAsync();
+            profile.Tap(g => g.Command == commands.CardsSkillsCommand);
+            var cards = (ViewModels.Profile.CardsCertificatesViewModel)Application.Current.Shown().BindingContext;
+            Assert.Equal(new[] { "Coffrage de murs", "Lecture de plans" }, cards.MySkills.Select(x => x.SkillName));
+        }
+
         // Les helpers : l'onglet des formations après la connexion, et le contenu ouvert depuis sa liste.
         private static (Page frame, FormationDetail detail, AxeViewModel model) OpenContent(int index)
         {
@@ -176,6 +325,14 @@ namespace Pelberia.Mobile.Tests
             view.Named<SfListView>("TrainingListView").SendItemTapped(model.Trainings[0]);
             view.Named<SfListView>("ContentListView").SendItemTapped(model.Contents[index]);
             return (frame, (FormationDetail)Application.Current.Shown(), model);
+        }
+
+        private static (Page frame, Views.Profile.Points.PointsPage page, PointsViewModel model) OpenPoints()
+        {
+            var (frame, view, model) = OpenTrainings();
+            view.Tap(g => g.Command == model.PointsCommand);
+            var page = (Views.Profile.Points.PointsPage)Application.Current.Shown();
+            return (frame, page, (PointsViewModel)page.BindingContext);
         }
 
         private static ExamPage StartExam(FormationDetail detail)

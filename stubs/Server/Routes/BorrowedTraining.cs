@@ -1,7 +1,7 @@
 // BORROWED: dropped at merge for the owner's route
 // Copie minimale des routes de commentaires (domaine news) dont FormationDetail a besoin; le compte des commentaires
 // d'un contenu (TrainingRoutes) lit Comments(state) : à la fusion, le joindre aux commentaires du domaine news.
-// Aussi le fil d'actualités, vide, que SocialMediaViewModel parcourt.
+// Aussi le fil d'actualités, vide, que SocialMediaViewModel parcourt, et les tailles de chandail de la page des données personnelles.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Pelberia.Mobile;
@@ -19,6 +19,13 @@ namespace Pelberia.Server
             {
                 context.Caller();
                 return Api.Many(new NewsFeedInformationModel[0]);
+            });
+
+            // Les tailles de chandail (domaine profile) : la page des données personnelles, où s'ajoute le courriel de la boutique, les lit.
+            app.MapGet("mobile/sweater-sizes", (HttpContext context) =>
+            {
+                context.Caller();
+                return Api.Many(new[] { "S", "M", "L", "XL" }.Select((name, i) => new SweaterSizeModel { Id = i + 1, Name = name }));
             });
 
             app.MapGet("mobile-elearning/employees", (HttpContext context) =>
