@@ -184,10 +184,13 @@ namespace Pelberia.Mobile.Tests
             Assert.True(SpinWait.SpinUntil(() => model.ResultList != null && !noResult.IsVisible, 5000));
             Assert.Equal(new[] { "Ajuster son harnais", "Fiche d'inspection du harnais" }, model.ResultList.Select(r => r.Name));
             view.Named<SfListView>("SearchListView").SendItemTapped(model.ResultList[1]);
-            Assert.Equal(1002, ((ContentViewModel)Application.Current.Shown().BindingContext).ContentModel.Id);
+            var document = Application.Current.Shown();
+            Assert.Equal(1002, ((ContentViewModel)document.BindingContext).ContentModel.Id);
+            document.Named<Label>("lblDocument").Tap(g => true);
+            Assert.Equal("https://docs.example/inspection-harnais.pdf", Xamarin.Essentials.Browser.Opened.Last().ToString());
             Assert.Equal("Harnais de sécurité", model.CurrentTraining.Name);
 
-            Application.Current.Shown().Tap(g => true);
+            document.Tap(g => true);
             entry.Text = "grue";
             Thread.Sleep(1000);
             Assert.Null(model.ResultList);
@@ -221,6 +224,7 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal((10, "Montage d'un échafaudage"), (score.TotalPoints, score.HistoricScore.Single().ContentName));
             points.Tap(g => g.Command == model.HistoricBonusPointsCommand);
             Assert.Equal(8, ((HistoricBonusPointsViewModel)Application.Current.Shown().BindingContext).TotalPoints);
+            Assert.Equal("Historique des points boni", Application.Current.Shown().Descendants().OfType<Controls.StandardPageTitle>().Single().Title);
             points.Tap(g => g.Command == model.HistoricTransactionCommand);
             Assert.Equal(5, ((HistoricTransactionViewModel)Application.Current.Shown().BindingContext).TotalPoints);
         }
@@ -262,10 +266,12 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal(new[] { "1 Julie 10", "2 Luc 6", "3 Marc 5" }, ranking.CurrentRankingList.Select(r => $"{r.Rank} {r.FirstName} {r.Points}"));
             Assert.Equal((2, 18), (ranking.MyRank, ranking.MyPoints));
 
-            ranking.SetMode(true);
+            page.Named<Label>("lblCurrentState").Tap(g => true);
             Assert.Equal(new[] { "1 Luc 20", "2 Marc 18", "3 Julie 10" }, ranking.CurrentRankingList.Select(r => $"{r.Rank} {r.FirstName} {r.Points}"));
-            ranking.SetFilter("QUE");
-            Assert.Empty(ranking.CurrentRankingList);
+            var picker = page.Named<Syncfusion.SfPicker.XForms.SfPicker>("regionPicker");
+            picker.SelectedItem = ranking.Regions.Single(r => r.Code == "MTL");
+            picker.SendOkButtonClicked();
+            Assert.Equal(3, ranking.CurrentRankingList.Count(r => r.Region == "MTL"));
         }
 
         [Fact]
