@@ -57,11 +57,11 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void Rating_and_commenting_a_content_are_stored_and_shown_again()
         {
-            var (_, detail, _) = OpenContent(0);
+            var (frame, detail, axe) = OpenContent(0);
             var model = (ContentViewModel)detail.BindingContext;
             detail.Named<Syncfusion.SfRating.XForms.SfRating>("contentRating").Value = 4;
 
-            model.CommentListCommand.Execute(null);
+            detail.Tap(g => g.Command == model.CommentListCommand);
             var input = detail.Named<ContentView>("commentsView").Descendants().OfType<Syncfusion.XForms.TextInputLayout.SfTextInputLayout>().First();
             ((Entry)input.InputView).Text = "Bien expliqué";
             input.TrailingView.Tap(g => true);
@@ -69,7 +69,8 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal(1, model.CommentCount);
             Assert.Contains(AppHost.Server.Area<Pelberia.Server.TrainingData>("training").Ratings, r => r.ContentId == 1001 && r.Username == "00123" && r.Rating == 4);
             detail.Tap(g => true);
-            var again = new FormationDetail(1001, CategoryEnum.HealthSecurity);
+            frame.Descendants().OfType<TrainingView>().Single().Named<SfListView>("ContentListView").SendItemTapped(axe.Contents[0]);
+            var again = (FormationDetail)Application.Current.Shown();
             Assert.Equal(4, again.Named<Syncfusion.SfRating.XForms.SfRating>("contentRating").Value);
             Assert.Equal(1, ((ContentViewModel)again.BindingContext).CommentCount);
             Assert.Equal("Bien expliqué", BorrowedComment());
@@ -94,7 +95,6 @@ namespace Pelberia.Mobile.Tests
 
             exam.Tap(g => true);
             detail.Tap(g => true);
-            model.ItemsSourcesRefresh();
             Assert.Equal(66, model.Axe1);
             Assert.Equal(100, model.Contents[0].Percent);
         }
@@ -115,7 +115,7 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal((false, 0), Logs(1001).Where(l => l.TestComplete).Select(l => (l.TestSuccess, l.Points)).Single());
 
             exam.Tap(g => true);
-            ((ContentViewModel)detail.BindingContext).HistoricCommand.Execute(null);
+            detail.Descendants().OfType<Button>().Single(b => b.Command == ((ContentViewModel)detail.BindingContext).HistoricCommand).SendClicked();
             var history = (UserContentHistoricViewModel)Application.Current.Shown().BindingContext;
             Assert.Equal(60, Assert.Single(history.UserContents).Result);
         }
