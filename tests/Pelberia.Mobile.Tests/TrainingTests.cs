@@ -37,7 +37,7 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void Opening_a_video_content_shows_it_and_logs_the_view_to_its_end()
         {
-            var (frame, detail, _) = OpenContent(0);
+            var (_, detail, _) = OpenContent(0);
             Assert.Equal("Ajuster son harnais", ((ContentViewModel)detail.BindingContext).ContentModel.Name);
             Assert.Contains(detail.Descendants().OfType<Label>(), l => l.Text == "Comment enfiler et ajuster un harnais antichute.");
             var player = detail.Named<UXDivers.Grial.VideoPlayer>("VideoPlayer");
@@ -79,7 +79,7 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void Passing_an_exam_shows_the_score_and_the_points_and_moves_the_progress()
         {
-            var (frame, detail, model) = OpenContent(0);
+            var (_, detail, model) = OpenContent(0);
             var exam = StartExam(detail);
             for (int i = 0; i < 5; i++)
             {
@@ -154,7 +154,7 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void Mandatory_contents_open_first_until_they_are_watched()
         {
-            var (frame, view, model) = OpenTrainings("00124", "Contremaitre1");
+            var (_, _, model) = OpenTrainings("00124", "Contremaitre1");
             var mandatory = Assert.IsType<MandatoryContentPage>(Application.Current.Shown());
             var item = Assert.Single(((MandatoryContentViewModel)mandatory.BindingContext).Contents);
             Assert.Equal("Vidéo d'accueil", item.ContentName);
@@ -364,6 +364,7 @@ namespace Pelberia.Mobile.Tests
             exam.Named<Button>("btnVerify").SendClicked();
             exam.Named<Button>("btnNext").SendClicked();
         }
+
         private static (Page frame, TrainingView view, AxeViewModel model) OpenTrainings(string username = "00123", string password = "Chantier1")
         {
             var frame = AppHost.LogIn(username, password);
