@@ -238,6 +238,7 @@ namespace Pelberia.Mobile.Tests
             var personal = Application.Current.Shown();
             personal.Named<Entry>("txtStoreEmail").Text = "marc@boutique.example";
             personal.Named<Syncfusion.XForms.Buttons.SfButton>("btnSsaveStoreEmail").SendClicked();
+            Assert.Equal("marc@boutique.example", AppHost.Server.Find("00123").StoreEmail);
             Application.Current.MainPage.Navigation.PopModalAsync();
             points.Tap(g => g.Command == model.ProductItemsCommand);
             var store = (ProductItemsPage)Application.Current.Shown();
