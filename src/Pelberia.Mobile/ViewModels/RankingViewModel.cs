@@ -108,7 +108,7 @@ namespace Pelberia.Mobile.ViewModels
             RankingAllTime = App.DranoLixApiClient.GetRankingAllTime().Data?.ToList();
             RankingCurrentMonth = App.DranoLixApiClient.GetRankingCurrentMonth().Data?.ToList();
             FilterList();
-            var currentUser = rankingAllTime.Find(x => x.Username == App.CurrentUser.Username);
+            var currentUser = rankingAllTime.Find(x => x.Username == App.CurrentUser.Username) ?? new RankingModel();
             MyRank = currentUser.Rank;
             MyPoints = currentUser.Points;
         }
