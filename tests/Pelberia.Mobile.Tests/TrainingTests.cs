@@ -73,7 +73,7 @@ namespace Pelberia.Mobile.Tests
             var again = (FormationDetail)Application.Current.Shown();
             Assert.Equal(4, again.Named<Syncfusion.SfRating.XForms.SfRating>("contentRating").Value);
             Assert.Equal(1, ((ContentViewModel)again.BindingContext).CommentCount);
-            Assert.Equal("Bien expliqué", BorrowedComment());
+            Assert.Equal("Bien expliqué", StoredComment());
         }
 
         [Fact]
@@ -351,7 +351,7 @@ namespace Pelberia.Mobile.Tests
         private static System.Collections.Generic.List<UserContentModel> Logs(int contentId)
             => AppHost.Server.Area<Pelberia.Server.TrainingData>("training").UserContents.Where(u => u.UserId == "101" && u.ContentId == contentId).ToList();
 
-        private static string BorrowedComment() => Pelberia.Server.BorrowedTraining.Comments(AppHost.Server).Single().Details[0].Detail;
+        private static string StoredComment() => AppHost.Server.Area<Pelberia.Server.NewsData>("news").Comments.Last(c => c.Type == CommentTypeEnum.Content).Text;
 
         // Coche les bonnes réponses (ou une mauvaise), vérifie, puis passe à la suite.
         private static void Answer(ExamPage exam, bool right)

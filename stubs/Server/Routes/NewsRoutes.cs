@@ -323,6 +323,7 @@ namespace Pelberia.Server
 
                 request.Username = caller.Username;
                 News().BonusPoints.Add(request);
+                state.Area<TrainingData>("training").BonusPoints.Add(new BonusPoint { Username = caller.Username, Points = request.Points, CreatedOn = DateTime.Now, Reason = request.Reason });
                 return One(News().BonusPoints.Where(b => b.Username == caller.Username).Sum(b => b.Points));
             });
 

@@ -112,7 +112,7 @@ namespace Pelberia.Server
             app.MapGet("mobile-elearning/contents/{contentId:int}/comments/count", (HttpContext context, int contentId) =>
             {
                 context.Caller();
-                return Api.One(BorrowedTraining.Comments(state).Count(c => c.CommentType == CommentTypeEnum.Content && c.RelatedId == contentId && c.IsActive));
+                return Api.One(state.Area<NewsData>("news").Comments.Count(c => c.Type == CommentTypeEnum.Content && c.RelatedId == contentId && c.IsActive));
             });
 
             app.MapGet("mobile-elearning/contents/mandatory/{username}", (HttpContext context, string username) =>
@@ -362,7 +362,6 @@ namespace Pelberia.Server
                 return Api.One(true);
             });
 
-            BorrowedTraining.Map(app, state);
         }
 
         // Les routes au nom d'un employé (par son Id) n'agissent que pour l'employé du jeton.
