@@ -506,6 +506,8 @@ namespace Pelberia.Mobile
             if (additionalData.ContainsKey(NOTIF_NEWSFEED_TRAINING_KEY))
             {
                 int trainingId = Int32.Parse(additionalData[NOTIF_NEWSFEED_TRAINING_KEY].ToString());
+                Page shown = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() ?? Application.Current.MainPage;
+                ((FramePage)((shown as NavigationPage)?.CurrentPage ?? shown)).NavigateToTrainingMenu(trainingId);
             }
             else
             {

@@ -177,6 +177,11 @@ namespace Pelberia.Mobile.Tests
             Assert.Contains("Six nouveaux compagnons", post.Descendants().OfType<XamForms.HtmlLabel.HtmlLabel>().Single().Text);
             Assert.True(news.Posts.Single(p => p.Id == 1).Views > views);
 
+            app.MainPage.Navigation.PopModalAsync();
+            OneSignal.Default.SendNotificationOpened(new Dictionary<string, object> { ["newsFeedId"] = "7", ["trainingId"] = "201" });
+            var training = app.Shown().Descendants().OfType<Views.Formations.TrainingView>().Single();
+            Assert.Equal(201, ((ViewModels.AxeViewModel)training.BindingContext).CurrentTraining.Id);
+
             OneSignal.Default.SendNotificationOpened(new Dictionary<string, object> { ["messageuserid"] = 5001 });
             var message = Assert.IsType<MessageDetailPage>(app.Shown());
             Assert.Equal("Horaire des fêtes", message.Named<Syncfusion.ListView.XForms.SfListView>("listView").ItemViews.Select(v => ((ReadMessageModel)v.BindingContext).Subject).Single());

@@ -132,7 +132,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
             if (model.TrainingId.HasValue)
             {
-                ((FramePage)Application.Current.MainPage).NavigateToTrainingMenu(model.TrainingId.Value);
+                ((FramePage)XamarinHelper.FindParentPage(this)).NavigateToTrainingMenu(model.TrainingId.Value);
                 isTapped = false;
                 return;
             }
@@ -420,7 +420,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
             if (model.TrainingId.HasValue)
             {
-                ((FramePage)Application.Current.MainPage).NavigateToTrainingMenu(model.TrainingId.Value);
+                ((FramePage)XamarinHelper.FindParentPage(this)).NavigateToTrainingMenu(model.TrainingId.Value);
                 isTapped = false;
                 return;
             }
