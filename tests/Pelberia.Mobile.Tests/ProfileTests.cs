@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Pelberia.Mobile.Helpers;
+using Pelberia.Mobile.ViewModels.Profile;
+using Pelberia.Mobile.Views.Profile;
+using Pelberia.Mobile.Views.Profile.CardsCertificates;
+using Pelberia.Server;
+using Plugin.Media;
+using SkiaSharp;
+using Syncfusion.ListView.XForms;
+using Syncfusion.SfPicker.XForms;
+using Syncfusion.XForms.Buttons;
+using Syncfusion.XForms.Pickers;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Pelberia.Mobile.Tests
+{
+    public class ProfileTests
+    {
+        private static ProfileData Data => AppHost.Server.Area<ProfileData>("profile");
+
+        [Fact]
+        public void Cards_list_their_expiry_alerts_from_today_and_open_a_card()
+        {
+            var frame = AppHost.LogIn();
+            var profile = OpenProfile(frame);
+            // CCQ échue et WAH dans ses 30 jours : deux alertes; SIMDUT à jour.
+            Assert.Equal(2, ((ProfileTestViewModel)profile.BindingContext).CardAlertCount);
+
+            profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).CardsSkillsCommand);
+            var page = Assert.IsType<CardsCertificatesPage>(Shown());
+            var cards = ((CardsCertificatesViewModel)page.BindingContext).MyCards;
+            Assert.Equal(new[] { 1, 1, 0 }, cards.Select(c => c.AlertCount));
+            Assert.Equal(new[] { "Coffrage de fondations", "Lecture de plans" }, ((CardsCertificatesViewModel)page.BindingContext).MySkills.Select(s => s.SkillName));
+
+            cards[1].Command.Execute(null);
+            var card = Assert.IsType<CardPage>(Shown());
+            var viewModel = (CardViewModel)card.BindingContext;
+            WaitUntil(() => viewModel.Model != null);
+            Assert.True(viewModel.WillExpireSoon);
+            Assert.False(viewModel.IsExpired);
+            Assert.Equal(DateTime.Today.AddDays(20), viewModel.ExpirationDate);
+        }
+
+        [Fact]
+        public void A_new_card_needs_its_photo_and_issue_date_then_is_stored_and_listed()
+        {
+            var frame = AppHost.LogIn();
+            var profile = OpenProfile(frame);
+            profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).CardsSkillsCommand);
+            var list = (CardsCertificatesPage)Shown();
+            var picker = list.Named<SfPicker>("cardPicker");
+            picker.SelectedItem = ((CardsCertificatesViewModel)list.BindingContext).AvailableCards[(int)CardTypeEnum.WHASA4];
+            picker.SendOkButtonClicked();
+            var card = Assert.IsType<CardPage>(Shown());
+            WaitUntil(() => ((CardViewModel)card.BindingContext).Model != null);
+
+            CrossMedia.PhotoPath = DrawCard("WHASA4", "No 4455-21");
+            card.Tap("0");
+            WaitUntil(() => ((CardViewModel)card.BindingContext).HasFrontPicture);
+            // Sans date d'émission, la page garde son bouton Enregistrer éteint.
+            Assert.False(card.Named<SfButton>("btnSave").IsEnabled);
+
+            var datepicker = card.Named<SfDatePicker>("datepicker");
+            TapNth(card, g => Equals(g.CommandParameter, "0"), 1);
+            Assert.True(datepicker.IsOpen);
+            datepicker.Date = DateTime.Today.AddDays(-40);
+            TapNth(datepicker.FooterView, g => true, 1);
+            Assert.True(card.Named<SfButton>("btnSave").IsEnabled);
+            card.Named<SfButton>("btnSave").SendClicked();
+
+            Assert.IsType<CardsCertificatesPage>(Shown());
+            var stored = Data.Cards.Single(c => c.Username == "00123" && c.CardType == CardTypeEnum.WHASA4);
+            Assert.Equal(DateTimeHelper.ConvertToDateKey(DateTime.Today.AddDays(-40)), stored.IssueDateKey);
+            Assert.Equal(File.ReadAllBytes(CrossMedia.PhotoPath), stored.FrontCardImage);
+            list.SendAppearing();
+            Assert.Equal(4, ((CardsCertificatesViewModel)list.BindingContext).MyCards.Count);
+        }
+
+        [Fact]
+        public void The_CCQ_card_photo_is_read_its_due_date_shown_and_the_card_saved()
+        {
+            var frame = AppHost.LogIn();
+            VisionServiceHelper.Endpoint = App.ApiBaseAddress.TrimEnd('/');
+            VisionServiceHelper.Key = "cle-de-test";
+            try
+            {
+                var profile = OpenProfile(frame);
+                profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).CardsSkillsCommand);
+                ((CardsCertificatesViewModel)Shown().BindingContext).MyCards[0].Command.Execute(null);
+                var ccq = Assert.IsType<CcqCardPage>(Shown());
+
+                CrossMedia.PhotoPath = DrawCard("CARTE CCQ", "123456789012", "ÉCHÉANCE", "*2028-06-30*");
+                ccq.Tap(g => true);
+                var page = Assert.IsType<CCQCardPicturePage>(Shown());
+                var save = page.Descendants().OfType<SfButton>().Single();
+                WaitUntil(() => save.IsEnabled, 120);
+                Assert.Equal(new DateTime(2028, 6, 30), ((CCQCardPictureViewModel)page.BindingContext).ExpirationDate);
+
+                save.SendClicked();
+                Assert.IsType<CcqCardPage>(Shown());
+                var stored = Data.Cards.Single(c => c.Username == "00123" && c.CardType == CardTypeEnum.CCQ);
+                Assert.Equal(20280630, stored.ExpirationDateKey);
+                Assert.Equal(20280630, stored.OcrExpirationDateKey);
+                Assert.Contains("123456789012", stored.OcrFrontText);
+                Assert.Equal(CardStatusEnum.NotApprove, stored.Status);
+            }
+            finally
+            {
+                VisionServiceHelper.Endpoint = null;
+                VisionServiceHelper.Key = null;
+            }
+        }
+
+        private static ProfileView OpenProfile(Page frame)
+        {
+            frame.Tap("1");
+            return frame.Descendants().OfType<ProfileView>().First();
+        }
+
+        // Touche la n-ième vue (dans l'ordre de l'arbre) dont un TapGestureRecognizer répond au filtre.
+        private static void TapNth(Element root, Func<TapGestureRecognizer, bool> which, int index)
+        {
+            var view = root.Descendants().OfType<View>().Where(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(which)).ElementAt(index);
+            view.GestureRecognizers.OfType<TapGestureRecognizer>().First(which).SendTapped(view);
+        }
+
+        private static Page Shown() => Application.Current.Shown();
+
+        // Ce que l'app lance en tâche de fond (Task.Run) finit sur le fil principal du stand-in : on attend son effet.
+        private static void WaitUntil(Func<bool> condition, int seconds = 10)
+        {
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!condition())
+            {
+                Assert.True(DateTime.UtcNow < end, "timed out");
+                Thread.Sleep(50);
+            }
+        }
+
+        // La photo que l'appareil photo stand-in rend : une carte blanche avec ses lignes de texte noir.
+        private static string DrawCard(params string[] lines)
+        {
+            using var surface = SKSurface.Create(new SKImageInfo(800, 120 + lines.Length * 90));
+            surface.Canvas.Clear(SKColors.White);
+            using var font = new SKFont(SKTypeface.Default, 36);
+            using var paint = new SKPaint { Color = SKColors.Black, IsAntialias = true };
+            for (int i = 0; i < lines.Length; i++)
+            {
+                surface.Canvas.DrawText(lines[i], 40, 80 + i * 90, font, paint);
+            }
+
+            string path = Path.Combine(Directory.CreateTempSubdirectory("pelberia-photo-").FullName, "card.png");
+            using var data = surface.Snapshot().Encode(SKEncodedImageFormat.Png, 100);
+            File.WriteAllBytes(path, data.ToArray());
+            return path;
+        }
+    }
+}
