@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Pelberia.Mobile.Helpers;
+using Pelberia.Mobile.Models;
 using Pelberia.Mobile.ViewModels.Profile;
 using Pelberia.Mobile.Views.Profile;
 using Pelberia.Mobile.Views.Profile.CardsCertificates;
@@ -14,6 +15,7 @@ using Syncfusion.ListView.XForms;
 using Syncfusion.SfPicker.XForms;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.Pickers;
+using Syncfusion.XForms.PopupLayout;
 using Xamarin.Forms;
 using Xunit;
 
@@ -116,6 +118,79 @@ namespace Pelberia.Mobile.Tests
             }
         }
 
+        [Fact]
+        public void Personal_data_changes_are_sent_and_the_sweater_size_stored()
+        {
+            var frame = AppHost.LogIn();
+            var profile = OpenProfile(frame);
+            profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).PersonalDataModificationCommand);
+            var page = Assert.IsType<PersonalDataModificationPage>(Shown());
+            Assert.Equal("12 rue des Érables", page.Named<Entry>("txtAddress").Text);
+
+            page.Named<Entry>("txtAddress").Text = "45 boul. Saint-Martin";
+            Page.AlertReply = alert => alert.Accept;
+            try
+            {
+                page.Named<SfButton>("btnSend").SendClicked();
+            }
+            finally
+            {
+                Page.AlertReply = null;
+            }
+
+            var sent = Data.PersonalDataRequests.Single();
+            Assert.Equal("00123", sent.Username);
+            Assert.Contains("<b><span style=\"color: red\">Adresse</span></b>: <b><span style=\"color: red\">45 boul. Saint-Martin</span></b>", sent.Message);
+            Assert.Contains("Ville: Laval", sent.Message);
+
+            Assert.IsType<ProfileView>(Shown().Descendants().OfType<ProfileView>().Single());
+            profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).PersonalDataModificationCommand);
+            page = (PersonalDataModificationPage)Shown();
+            TapView(page.Named<Label>("lblSweaterSize"));
+            var picker = page.Named<SfPicker>("sweaterSizePicker");
+            Assert.True(picker.IsOpen);
+            picker.SelectedItem = ((IEnumerable<SweaterSizeModel>)picker.ItemsSource).Single(s => s.Name == "G");
+            picker.SendOkButtonClicked();
+            Assert.Equal("G", page.Named<Label>("lblSweaterSize").Text);
+            page.Named<SfButton>("btnSendOther").SendClicked();
+            Assert.Equal(3, AppHost.Server.Find("00123").SweaterSizeId);
+        }
+
+        [Fact]
+        public void Emergency_contacts_are_listed_changed_and_sent()
+        {
+            var frame = AppHost.LogIn();
+            var profile = OpenProfile(frame);
+            profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).PersonalDataModificationCommand);
+            TapView(Shown().Descendants().OfType<Label>().Single(l => l.Text == Properties.Resources.ResourceManager.GetString("EmergencyContacts")));
+            var page = Assert.IsType<EmergencyContactsPage>(Shown());
+            var viewModel = (EmergencyContactsViewModel)page.BindingContext;
+            var list = page.Descendants().OfType<SfListView>().Single();
+            Assert.Equal(new[] { "Annie", "Gilles" }, viewModel.ModifiedContacts.Select(c => c.FirstName));
+
+            // Modifier Gilles : son téléphone à la maison vidé, un cellulaire ajouté; le prénom reste sans erreur.
+            list.SendSwipeStarted(1);
+            list.SendSwipeEnded(1, 100);
+            TapNth(list.SwipeView, g => true, 0);
+            var popup = page.Descendants().OfType<SfPopupLayout>().Single();
+            Assert.True(popup.IsOpen);
+            var form = (View)popup.PopupView.ContentTemplate.CreateContent();
+            var entries = form.Descendants().OfType<Entry>().ToList();
+            entries[4].Text = "5145550199";
+            entries[3].Text = "";
+            Assert.False(viewModel.FirstNameError);
+            Assert.Equal("Gilles", entries[0].Text);
+            form.Descendants().OfType<SfButton>().Single().SendClicked();
+            Assert.False(popup.IsOpen);
+
+            page.Descendants().OfType<SfButton>().Last().SendClicked();
+            var sent = Data.EmergencyContactRequests.Single();
+            Assert.Equal("00123", sent.Username);
+            Assert.Contains("MODIFI", sent.Message);
+            Assert.Contains("5145550199", sent.Message);
+            Assert.Contains(Page.Alerts, a => a.Message == Properties.Resources.YourEmergencyContactsHasBeenSentSuccessfully);
+        }
+
         private static ProfileView OpenProfile(Page frame)
         {
             frame.Tap("1");
@@ -128,6 +203,8 @@ namespace Pelberia.Mobile.Tests
             var view = root.Descendants().OfType<View>().Where(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(which)).ElementAt(index);
             view.GestureRecognizers.OfType<TapGestureRecognizer>().First(which).SendTapped(view);
         }
+
+        private static void TapView(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
 
         private static Page Shown() => Application.Current.Shown();
 
