@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Pelberia.Mobile.Helpers;
+using Pelberia.Mobile.Controls.Profile.Paystub;
 using Pelberia.Mobile.Models;
 using Pelberia.Mobile.ViewModels.Profile;
 using Pelberia.Mobile.Views.Profile;
@@ -12,6 +13,7 @@ using Pelberia.Server;
 using Plugin.Media;
 using SkiaSharp;
 using Syncfusion.ListView.XForms;
+using Syncfusion.SfPdfViewer.XForms;
 using Syncfusion.SfPicker.XForms;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.Pickers;
@@ -191,6 +193,38 @@ namespace Pelberia.Mobile.Tests
             Assert.Contains(Page.Alerts, a => a.Message == Properties.Resources.YourEmergencyContactsHasBeenSentSuccessfully);
         }
 
+        [Fact]
+        public void Pay_stubs_of_a_day_are_listed_opened_and_sent_by_email()
+        {
+            // Un employé de bureau : son calendrier s'ouvre sur les talons de paie.
+            var frame = LogInAs("00123", e => e.JobCategoryIsSite = false);
+            var profile = OpenProfile(frame);
+            profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).CalendarMenuCommand);
+            var calendar = Assert.IsType<Views.Profile.Calendar.CalendarPage>(Shown());
+            var paystub = calendar.Descendants().OfType<PaystubView>().Single();
+            var viewModel = (PayStubViewModel)paystub.BindingContext;
+            Assert.Equal(new[] { 501 }, viewModel.PayStubs.Select(p => p.Id));
+            var week = (CalendarViewModel)calendar.BindingContext;
+            Assert.Equal(new[] { DateTime.Today }, new[] { week.Sunday, week.Monday, week.Tuesday, week.Wednesday, week.Thursday, week.Friday, week.Saturday }
+                .Where(d => d.HasData).Select(d => d.Date.Date));
+
+            TapInList(paystub, g => g.CommandParameter is string);
+            Assert.True(viewModel.ShowPdf);
+            var pdf = paystub.Named<SfPdfViewer>("pdfViewerControl");
+            Assert.Equal(Convert.FromBase64String(Data.PayStubs.Single(p => p.Id == 501).StubFile), ((MemoryStream)pdf.InputFileStream).ToArray());
+
+            TapInList(paystub, g => Equals(g.CommandParameter, 501));
+            WaitUntil(() => Page.Alerts.Any(a => a.Message == Properties.Resources.YourPayStubHasBeenSentSuccessfully));
+            Assert.Contains(AppHost.Server.Outbox, m => m.StartsWith("paystub 501 ") && m.EndsWith("marc.roy@example.com"));
+
+            // Deux semaines plus tôt : le talon de ce jour-là.
+            calendar.Tap(g => IsHandler(g, "PreviousWeek_OnTapped"));
+            calendar.Tap(g => IsHandler(g, "PreviousWeek_OnTapped"));
+            calendar.Tap(g => g.CommandParameter is DayModel d && d.Date.Date == DateTime.Today.AddDays(-14));
+            paystub = calendar.Descendants().OfType<PaystubView>().Single();
+            Assert.Equal(new[] { 502 }, ((PayStubViewModel)paystub.BindingContext).PayStubs.Select(p => p.Id));
+        }
+
         private static ProfileView OpenProfile(Page frame)
         {
             frame.Tap("1");
@@ -205,6 +239,30 @@ namespace Pelberia.Mobile.Tests
         }
 
         private static void TapView(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+
+        // Comme AppHost.LogIn, avec l'employé d'abord changé sur le serveur (un rôle que le seed ne donne à personne).
+        private static Page LogInAs(string username, Action<Employee> change)
+        {
+            var app = AppHost.Start();
+            change(AppHost.Server.Find(username));
+            var login = app.Shown();
+            login.Named<Entry>("txtUserName").Text = username;
+            login.Named<Entry>("txtPassword").Text = AppHost.Server.Find(username).Password;
+            login.Named<Button>("ButLogin").SendClicked();
+            return app.Shown();
+        }
+
+        // Touche, dans les lignes qu'une liste a bâties, la vue dont un TapGestureRecognizer répond au filtre.
+        private static void TapInList(Element root, Func<TapGestureRecognizer, bool> which)
+        {
+            var view = root.Descendants().OfType<SfListView>().SelectMany(l => l.ItemViews).SelectMany(v => v.Descendants()).OfType<View>()
+                .First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(which));
+            view.GestureRecognizers.OfType<TapGestureRecognizer>().First(which).SendTapped(view);
+        }
+
+        private static bool IsHandler(TapGestureRecognizer gesture, string name)
+            => gesture.GetType().GetField("Tapped", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(gesture) is Delegate d
+               && d.GetInvocationList().Any(h => h.Method.Name == name);
 
         private static Page Shown() => Application.Current.Shown();
 
