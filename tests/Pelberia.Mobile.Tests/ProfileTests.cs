@@ -6,7 +6,9 @@ using System.Threading;
 using Pelberia.Mobile.Helpers;
 using Pelberia.Mobile.Controls.Profile.Paystub;
 using Pelberia.Mobile.Models;
+using Pelberia.Mobile.ViewModels;
 using Pelberia.Mobile.ViewModels.Profile;
+using Pelberia.Mobile.Views.Menu;
 using Pelberia.Mobile.Views.Profile;
 using Pelberia.Mobile.Views.Profile.CardsCertificates;
 using Pelberia.Server;
@@ -18,6 +20,7 @@ using Syncfusion.SfPicker.XForms;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.Pickers;
 using Syncfusion.XForms.PopupLayout;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
 
@@ -223,6 +226,62 @@ namespace Pelberia.Mobile.Tests
             calendar.Tap(g => g.CommandParameter is DayModel d && d.Date.Date == DateTime.Today.AddDays(-14));
             paystub = calendar.Descendants().OfType<PaystubView>().Single();
             Assert.Equal(new[] { 502 }, ((PayStubViewModel)paystub.BindingContext).PayStubs.Select(p => p.Id));
+        }
+
+        [Fact]
+        public void Documents_are_browsed_by_location_and_opened_from_their_link_with_the_open_logged()
+        {
+            var menu = OpenMenu(AppHost.LogIn());
+            menu.Tap(g => g.Command == ((MenuViewModel)menu.BindingContext).DocumentsCommand);
+            var page = Assert.IsType<DocumentsPage>(Shown());
+            var viewModel = (DocumentsViewModel)page.BindingContext;
+            Assert.Equal(new[] { "Santé et sécurité", "Ressources humaines" }, viewModel.Locations.Select(l => l.Name));
+
+            page.Named<SfListView>("lstLocations").SendItemTapped(viewModel.Locations[0]);
+            WaitUntil(() => viewModel.Documents != null && !viewModel.IsLocationVisible);
+            Assert.Equal(new[] { "Guide SST chantier.pdf", "Procédure de coffrage.pdf" }, viewModel.Documents.Select(d => d.FileName));
+
+            page.Named<SfListView>("listView").SendItemTapped(viewModel.Documents[1]);
+            WaitUntil(() => Shown() is Views.Profile.PayStub.PdfViewerPage);
+            Assert.Equal(Convert.FromBase64String(Data.Documents.Single(d => d.UniqueId == "doc-coffrage").File),
+                ((MemoryStream)Shown().Descendants().OfType<SfPdfViewer>().Single().InputFileStream).ToArray());
+            var log = Data.DocumentLogs.Single();
+            Assert.Equal(("00123", "doc-coffrage", "Procédure de coffrage.pdf"), (log.Username, log.DocumentUniqueId, log.DocumentName));
+        }
+
+        [Fact]
+        public void Faq_curfew_letter_and_office_contacts_open_their_links_calls_and_mails()
+        {
+            var menu = OpenMenu(AppHost.LogIn());
+            var viewModel = (MenuViewModel)menu.BindingContext;
+            menu.Tap(g => g.Command == viewModel.FaqCommand);
+            var faq = Assert.IsType<FaqPage>(Shown());
+            var categories = (IEnumerable<FaqCategoryModel>)faq.Named<SfListView>("lstCategories").ItemsSource;
+            faq.Named<SfListView>("lstCategories").SendItemTapped(categories.First());
+            var sub = Assert.IsType<FaqSubPage>(Shown());
+            TapView(sub.Descendants().OfType<Label>().Single(l => l.Text == "https://www.company.example/paie"));
+            Assert.Equal("https://www.company.example/paie", Launcher.Opened.Last());
+            Application.Current.MainPage.Navigation.PopModalAsync();
+            Application.Current.MainPage.Navigation.PopModalAsync();
+
+            menu.Tap(g => g.Command == viewModel.CurfewLetterCommand);
+            var letter = Shown().Descendants().OfType<XamForms.HtmlLabel.HtmlLabel>().Single().Text;
+            Assert.Equal(HtmlHelper.CompleteHtml(Data.CurfewLetter, 12), letter);
+            Application.Current.MainPage.Navigation.PopModalAsync();
+
+            menu.Tap(g => g.Command == viewModel.OfficeContactCommand);
+            var contacts = Assert.IsType<Views.Contact.OfficeContactPage>(Shown());
+            Assert.Equal(new[] { "BERGERON, Nathalie", "LAVOIE, Olivier", "PELLETIER, Karine" },
+                contacts.Descendants().OfType<SfListView>().Single().ItemViews.Select(v => ((ContactModel)v.BindingContext).CompleteName));
+            TapInList(contacts, g => Equals(g.CommandParameter, "514-555-0131"));
+            TapInList(contacts, g => Equals(g.CommandParameter, "rh@company.example"));
+            Assert.Equal(new[] { "tel:5145550131", "mailto:rh@company.example" }, Launcher.Opened.TakeLast(2));
+        }
+
+        private static MenuView OpenMenu(Page frame)
+        {
+            frame.Tap("5");
+            return frame.Descendants().OfType<MenuView>().First();
         }
 
         private static ProfileView OpenProfile(Page frame)
