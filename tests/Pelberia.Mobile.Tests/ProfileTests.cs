@@ -67,8 +67,7 @@ namespace Pelberia.Mobile.Tests
             WaitUntil(() => ((CardViewModel)card.BindingContext).Model != null);
 
             CrossMedia.PhotoPath = DrawCard("WHASA4", "No 4455-21");
-            card.Tap("0");
-            WaitUntil(() => ((CardViewModel)card.BindingContext).HasFrontPicture);
+            TapUntil(() => card.Tap("0"), () => ((CardViewModel)card.BindingContext).HasFrontPicture);
             // Sans date d'émission, la page garde son bouton Enregistrer éteint.
             Assert.False(card.Named<SfButton>("btnSave").IsEnabled);
 
@@ -278,6 +277,42 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal(new[] { "tel:5145550131", "mailto:rh@company.example" }, Launcher.Opened.TakeLast(2));
         }
 
+        [Fact]
+        public void A_profile_picture_from_the_camera_is_stored_and_shown()
+        {
+            var profile = OpenProfile(AppHost.LogIn());
+            var viewModel = (ProfileTestViewModel)profile.BindingContext;
+            Assert.False(viewModel.HasProfilePicture);
+            CrossMedia.PhotoPath = DrawCard("Marc Roy");
+
+            profile.Tap(g => IsHandler(g, "TapGestureRecognizer_OnTapped"));
+            var page = Assert.IsType<ProfilePicturePage>(Shown());
+            var save = page.Named<Label>("lblSave");
+            WaitUntil(() => save.IsVisible);
+            TapView(save);
+
+            Assert.IsNotType<ProfilePicturePage>(Shown());
+            Assert.Equal(File.ReadAllBytes(CrossMedia.PhotoPath), Data.ProfilePictures["00123"]);
+            Assert.True(AppHost.Server.Find("00123").HasProfilePicture);
+            Assert.True(viewModel.HasProfilePicture);
+            Assert.True(profile.Descendants().OfType<Image>().Single(i => i.Source is UriImageSource).IsVisible);
+        }
+
+        [Fact]
+        public void The_QR_code_carries_the_user_and_an_office_employee_sees_the_immediate_superior()
+        {
+            var profile = OpenProfile(LogInAs("00123", e => e.JobCategoryIsAdmin = true));
+            var viewModel = (ProfileTestViewModel)profile.BindingContext;
+            Assert.True(viewModel.ShowImmediateSuperior);
+            Assert.Equal("Julie Tremblay", viewModel.ImmediateSuperior);
+            Assert.Contains(profile.Descendants().OfType<Label>(), l => l.Text == "Julie Tremblay" && l.IsVisible);
+
+            profile.Tap(g => g.Command == viewModel.QrCodeCommand);
+            var content = Shown().Descendants().OfType<Label>().Single(l => l.AutomationId == "QrCodeContent").Text;
+            var info = Newtonsoft.Json.JsonConvert.DeserializeObject<QrCodeInfoModel>(content);
+            Assert.Equal(("00123", "Marc", "Roy"), (info.Username, info.FirstName, info.LastName));
+        }
+
         private static MenuView OpenMenu(Page frame)
         {
             frame.Tap("5");
@@ -334,6 +369,23 @@ namespace Pelberia.Mobile.Tests
                 Assert.True(DateTime.UtcNow < end, "timed out");
                 Thread.Sleep(50);
             }
+        }
+
+        // Le stand-in n'a pas de fil principal : la tâche de fond qu'un toucher lance peut courir avant que la page ne relâche
+        // son verrou isTapped, et ne rien faire. L'utilisateur retouche alors, comme ici.
+        private static void TapUntil(Action tap, Func<bool> done)
+        {
+            for (int i = 0; i < 5 && !done(); i++)
+            {
+                tap();
+                var end = DateTime.UtcNow.AddSeconds(2);
+                while (!done() && DateTime.UtcNow < end)
+                {
+                    Thread.Sleep(50);
+                }
+            }
+
+            Assert.True(done(), "timed out");
         }
 
         // La photo que l'appareil photo stand-in rend : une carte blanche avec ses lignes de texte noir.
