@@ -18,6 +18,7 @@ using Syncfusion.ListView.XForms;
 using Syncfusion.SfPdfViewer.XForms;
 using Syncfusion.SfPicker.XForms;
 using Syncfusion.XForms.Buttons;
+using Syncfusion.XForms.MaskedEdit;
 using Syncfusion.XForms.Pickers;
 using Syncfusion.XForms.PopupLayout;
 using Xamarin.Essentials;
@@ -311,6 +312,112 @@ namespace Pelberia.Mobile.Tests
             var content = Shown().Descendants().OfType<Label>().Single(l => l.AutomationId == "QrCodeContent").Text;
             var info = Newtonsoft.Json.JsonConvert.DeserializeObject<QrCodeInfoModel>(content);
             Assert.Equal(("00123", "Marc", "Roy"), (info.Username, info.FirstName, info.LastName));
+        }
+
+        [Fact]
+        public void A_rejected_card_is_an_alert_whatever_its_date_and_shows_its_reason()
+        {
+            var profile = OpenProfile(AppHost.LogIn("00124", "Contremaitre1"));
+            Assert.Equal(1, ((ProfileTestViewModel)profile.BindingContext).CardAlertCount);
+            profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).CardsSkillsCommand);
+            ((CardsCertificatesViewModel)Shown().BindingContext).MyCards.Single().Command.Execute(null);
+            var ccq = Assert.IsType<CcqCardPage>(Shown());
+            var viewModel = (CCQCardViewModel)ccq.BindingContext;
+            WaitUntil(() => viewModel.Model != null);
+            Assert.True(viewModel.IsReject);
+            Assert.True(viewModel.IsUpToDate);
+            Assert.Contains(ccq.Descendants().OfType<Label>(), l => l.Text == "Photo illisible");
+        }
+
+        [Fact]
+        public void A_CCQ_photo_without_a_due_date_label_leaves_the_date_to_the_user()
+        {
+            var frame = AppHost.LogIn();
+            VisionServiceHelper.Endpoint = App.ApiBaseAddress.TrimEnd('/');
+            VisionServiceHelper.Key = "cle-de-test";
+            try
+            {
+                var profile = OpenProfile(frame);
+                profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).CardsSkillsCommand);
+                ((CardsCertificatesViewModel)Shown().BindingContext).MyCards[0].Command.Execute(null);
+                // La date lue sans étiquette TAILLE, YEUX ou ÉCHÉANCE avant elle n'est pas prise.
+                CrossMedia.PhotoPath = DrawCard("CARTE CCQ", "*2028-06-30*", "ECHEANCE");
+                Shown().Tap(g => true);
+                var page = Assert.IsType<CCQCardPicturePage>(Shown());
+                var busy = (StackLayout)typeof(CCQCardPicturePage).GetField("aiLayout", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(page);
+                WaitUntil(() => AppHost.Server.Area<VisionData>("vision").Operations.Count == 1 && !busy.IsVisible, 120);
+                Assert.Null(((CCQCardPictureViewModel)page.BindingContext).ExpirationDate);
+                Assert.False(page.Descendants().OfType<SfButton>().Single().IsEnabled);
+                Assert.Equal(DateTimeHelper.ConvertToDateKey(DateTime.Today.AddDays(-10)), Data.Cards.Single(c => c.Username == "00123" && c.CardType == CardTypeEnum.CCQ).ExpirationDateKey);
+            }
+            finally
+            {
+                VisionServiceHelper.Endpoint = null;
+                VisionServiceHelper.Key = null;
+            }
+        }
+
+        [Fact]
+        public void Personal_data_refuses_a_bad_hiring_date_and_a_bad_store_email()
+        {
+            var profile = OpenProfile(AppHost.LogIn());
+            profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).PersonalDataModificationCommand);
+            var page = (PersonalDataModificationPage)Shown();
+
+            page.Named<SfMaskedEdit>("txtHiringDate").Text = "31-02-2015";
+            page.Named<SfButton>("btnSend").SendClicked();
+            Assert.Equal(Properties.Resources.InvalidDate, Page.Alerts.Last().Message);
+            Assert.Empty(Data.PersonalDataRequests);
+
+            page.Named<Entry>("txtStoreEmail").Text = "magasin.example.com";
+            page.Named<SfButton>("btnSsaveStoreEmail").SendClicked();
+            Assert.Equal(Properties.Resources.InvalidEmailFormat, Page.Alerts.Last().Message);
+            Assert.Null(AppHost.Server.Find("00123").StoreEmail);
+            page.Named<Entry>("txtStoreEmail").Text = "magasin@company.example";
+            page.Named<SfButton>("btnSsaveStoreEmail").SendClicked();
+            Assert.Equal("magasin@company.example", AppHost.Server.Find("00123").StoreEmail);
+        }
+
+        [Fact]
+        public void An_emergency_contact_needs_its_names_and_a_phone_and_a_pay_stub_mail_needs_a_personal_email()
+        {
+            var frame = LogInAs("00123", e =>
+            {
+                e.PersonelEmail = null;
+                e.JobCategoryIsSite = false;
+            });
+            var profile = OpenProfile(frame);
+            profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).PersonalDataModificationCommand);
+            TapView(Shown().Descendants().OfType<Label>().Single(l => l.Text == Properties.Resources.ResourceManager.GetString("EmergencyContacts")));
+            var page = (EmergencyContactsPage)Shown();
+            var viewModel = (EmergencyContactsViewModel)page.BindingContext;
+            page.Tap(g => IsHandler(g, "Adding_OnTapped"));
+            var form = (View)page.Descendants().OfType<SfPopupLayout>().Single().PopupView.ContentTemplate.CreateContent();
+            form.Descendants().OfType<Entry>().First().Text = "Lise";
+            form.Descendants().OfType<SfButton>().Single().SendClicked();
+            Assert.True(viewModel.LastNameError);
+            Assert.Equal(Properties.Resources.AtLeastOnePhoneNumberMustBeFilled, Page.Alerts.Last().Message);
+            Assert.Equal(2, viewModel.ModifiedContacts.Count);
+            Assert.False(viewModel.HasModification);
+            Application.Current.MainPage.Navigation.PopModalAsync();
+            Application.Current.MainPage.Navigation.PopModalAsync();
+
+            profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).CalendarMenuCommand);
+            var calendar = (Views.Profile.Calendar.CalendarPage)Shown();
+            var paystub = calendar.Descendants().OfType<PaystubView>().Single();
+            Page.AlertReply = alert => alert.Accept;
+            try
+            {
+                TapInList(paystub, g => Equals(g.CommandParameter, 501));
+            }
+            finally
+            {
+                Page.AlertReply = null;
+            }
+
+            Assert.Equal(Properties.Resources.YouDontHavePersonnalEmail, Page.Alerts.Last().Message);
+            Assert.IsType<PersonalDataModificationPage>(Shown());
+            Assert.DoesNotContain(AppHost.Server.Outbox, m => m.StartsWith("paystub"));
         }
 
         private static MenuView OpenMenu(Page frame)
