@@ -68,7 +68,8 @@ namespace Pelberia.Mobile.Tests
             WaitUntil(() => ((CardViewModel)card.BindingContext).Model != null);
 
             CrossMedia.PhotoPath = DrawCard("WHASA4", "No 4455-21");
-            TapUntil(() => card.Tap("0"), () => ((CardViewModel)card.BindingContext).HasFrontPicture);
+            card.Tap("0");
+            RetapUntil(() => card.Tap("0"), () => ((CardViewModel)card.BindingContext).HasFrontPicture);
             // Sans date d'émission, la page garde son bouton Enregistrer éteint.
             Assert.False(card.Named<SfButton>("btnSave").IsEnabled);
 
@@ -238,7 +239,7 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal(new[] { "Santé et sécurité", "Ressources humaines" }, viewModel.Locations.Select(l => l.Name));
 
             page.Named<SfListView>("lstLocations").SendItemTapped(viewModel.Locations[0]);
-            WaitUntil(() => viewModel.Documents != null && !viewModel.IsLocationVisible);
+            WaitUntil(() => !Application.Current.MainPage.IsBusy);
             Assert.Equal(new[] { "Guide SST chantier.pdf", "Procédure de coffrage.pdf" }, viewModel.Documents.Select(d => d.FileName));
 
             page.Named<SfListView>("listView").SendItemTapped(viewModel.Documents[1]);
@@ -289,7 +290,7 @@ namespace Pelberia.Mobile.Tests
             profile.Tap(g => IsHandler(g, "TapGestureRecognizer_OnTapped"));
             var page = Assert.IsType<ProfilePicturePage>(Shown());
             var save = page.Named<Label>("lblSave");
-            WaitUntil(() => save.IsVisible);
+            RetapUntil(() => page.Descendants().OfType<SfButton>().Single().SendClicked(), () => save.IsVisible);
             TapView(save);
 
             Assert.IsNotType<ProfilePicturePage>(Shown());
@@ -478,18 +479,25 @@ namespace Pelberia.Mobile.Tests
             }
         }
 
-        // Le stand-in n'a pas de fil principal : la tâche de fond qu'un toucher lance peut courir avant que la page ne relâche
-        // son verrou isTapped, et ne rien faire. L'utilisateur retouche alors, comme ici.
-        private static void TapUntil(Action tap, Func<bool> done)
+        // Le stand-in n'a pas de fil principal : ce qu'une page confie au fil principal (BeginInvokeOnMainThread) depuis une
+        // tâche de fond peut courir avant la fin du gestionnaire ou du constructeur qui l'a lancé (verrou isTapped encore pris,
+        // libellé remis invisible ensuite) et rester sans effet. L'utilisateur retouche alors, comme ici.
+        private static void RetapUntil(Action tap, Func<bool> done)
         {
-            for (int i = 0; i < 5 && !done(); i++)
+            for (int i = 0; i < 5; i++)
             {
-                tap();
                 var end = DateTime.UtcNow.AddSeconds(2);
                 while (!done() && DateTime.UtcNow < end)
                 {
                     Thread.Sleep(50);
                 }
+
+                if (done())
+                {
+                    return;
+                }
+
+                tap();
             }
 
             Assert.True(done(), "timed out");
