@@ -45,7 +45,7 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal(new[] { 1, 1, 0 }, cards.Select(c => c.AlertCount));
             Assert.Equal(new[] { "Coffrage de fondations", "Lecture de plans" }, ((CardsCertificatesViewModel)page.BindingContext).MySkills.Select(s => s.SkillName));
 
-            cards[1].Command.Execute(null);
+            TapInList(page, g => g.Command == cards[1].Command);
             var card = Assert.IsType<CardPage>(Shown());
             var viewModel = (CardViewModel)card.BindingContext;
             WaitUntil(() => viewModel.Model != null);
@@ -99,7 +99,7 @@ namespace Pelberia.Mobile.Tests
             {
                 var profile = OpenProfile(frame);
                 profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).CardsSkillsCommand);
-                ((CardsCertificatesViewModel)Shown().BindingContext).MyCards[0].Command.Execute(null);
+                TapInList(Shown(), g => g.Command == ((CardsCertificatesViewModel)Shown().BindingContext).MyCards[0].Command);
                 var ccq = Assert.IsType<CcqCardPage>(Shown());
 
                 CrossMedia.PhotoPath = DrawCard("CARTE CCQ", "123456789012", "ÉCHÉANCE", "*2028-06-30*");
@@ -108,6 +108,7 @@ namespace Pelberia.Mobile.Tests
                 var save = page.Descendants().OfType<SfButton>().Single();
                 WaitUntil(() => save.IsEnabled, 120);
                 Assert.Equal(new DateTime(2028, 6, 30), ((CCQCardPictureViewModel)page.BindingContext).ExpirationDate);
+                Assert.Contains(page.Descendants().OfType<Label>(), l => l.Text == "2028-06-30");
 
                 save.SendClicked();
                 Assert.IsType<CcqCardPage>(Shown());
@@ -149,7 +150,7 @@ namespace Pelberia.Mobile.Tests
             Assert.Contains("<b><span style=\"color: red\">Adresse</span></b>: <b><span style=\"color: red\">45 boul. Saint-Martin</span></b>", sent.Message);
             Assert.Contains("Ville: Laval", sent.Message);
 
-            Assert.IsType<ProfileView>(Shown().Descendants().OfType<ProfileView>().Single());
+            Assert.IsType<Views.FramePage>(Shown());
             profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).PersonalDataModificationCommand);
             page = (PersonalDataModificationPage)Shown();
             TapView(page.Named<Label>("lblSweaterSize"));
@@ -321,7 +322,7 @@ namespace Pelberia.Mobile.Tests
             var profile = OpenProfile(AppHost.LogIn("00124", "Contremaitre1"));
             Assert.Equal(1, ((ProfileTestViewModel)profile.BindingContext).CardAlertCount);
             profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).CardsSkillsCommand);
-            ((CardsCertificatesViewModel)Shown().BindingContext).MyCards.Single().Command.Execute(null);
+            TapInList(Shown(), g => g.Command == ((CardsCertificatesViewModel)Shown().BindingContext).MyCards.Single().Command);
             var ccq = Assert.IsType<CcqCardPage>(Shown());
             var viewModel = (CCQCardViewModel)ccq.BindingContext;
             WaitUntil(() => viewModel.Model != null);
@@ -340,7 +341,7 @@ namespace Pelberia.Mobile.Tests
             {
                 var profile = OpenProfile(frame);
                 profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).CardsSkillsCommand);
-                ((CardsCertificatesViewModel)Shown().BindingContext).MyCards[0].Command.Execute(null);
+                TapInList(Shown(), g => g.Command == ((CardsCertificatesViewModel)Shown().BindingContext).MyCards[0].Command);
                 // La date lue sans étiquette TAILLE, YEUX ou ÉCHÉANCE avant elle n'est pas prise.
                 CrossMedia.PhotoPath = DrawCard("CARTE CCQ", "*2028-06-30*", "ECHEANCE");
                 Shown().Tap(g => true);
