@@ -243,7 +243,12 @@ namespace Pelberia.Mobile.Tests
             WaitUntil(() => !Application.Current.MainPage.IsBusy);
             Assert.Equal(new[] { "Guide SST chantier.pdf", "Procédure de coffrage.pdf" }, viewModel.Documents.Select(d => d.FileName));
 
-            page.Named<SfListView>("listView").SendItemTapped(viewModel.Documents[1]);
+            // La recherche porte sur le nom et sur les étiquettes (« béton » n'est que dans celles du coffrage).
+            page.Named<Entry>("searchEntry").Text = "béton";
+            var shown = page.Named<SfListView>("listView").DataSource.DisplayItems.Cast<SharePointDocumentModel>().ToList();
+            Assert.Equal(new[] { "doc-coffrage" }, shown.Select(d => d.UniqueId));
+
+            page.Named<SfListView>("listView").SendItemTapped(shown[0]);
             WaitUntil(() => Shown() is Views.Profile.PayStub.PdfViewerPage);
             Assert.Equal(Convert.FromBase64String(Data.Documents.Single(d => d.UniqueId == "doc-coffrage").File),
                 ((MemoryStream)Shown().Descendants().OfType<SfPdfViewer>().Single().InputFileStream).ToArray());
