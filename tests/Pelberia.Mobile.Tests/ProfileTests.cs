@@ -43,7 +43,7 @@ namespace Pelberia.Mobile.Tests
             var page = Assert.IsType<CardsCertificatesPage>(Shown());
             var cards = ((CardsCertificatesViewModel)page.BindingContext).MyCards;
             Assert.Equal(new[] { 1, 1, 0 }, cards.Select(c => c.AlertCount));
-            Assert.Equal(new[] { "Coffrage de fondations", "Lecture de plans" }, ((CardsCertificatesViewModel)page.BindingContext).MySkills.Select(s => s.SkillName));
+            Assert.Equal(new[] { "Coffrage de murs", "Lecture de plans" }, ((CardsCertificatesViewModel)page.BindingContext).MySkills.Select(s => s.SkillName));
 
             TapInList(page, g => g.Command == cards[1].Command);
             var card = Assert.IsType<CardPage>(Shown());

@@ -66,12 +66,6 @@ namespace Pelberia.Server
                 return Api.One(true);
             });
 
-            app.MapGet("mobile/skills/{username}", (HttpContext context, string username) =>
-            {
-                ShellRoutes.Self(context, username);
-                return Api.Many(Data().Skills.Where(s => s.Username == username).Select(s => new SkillModel { SkillName = s.SkillName }));
-            });
-
             app.MapPut("mobile-elearining/employees/{username}/picture-profile", (HttpContext context, string username) =>
             {
                 var employee = ShellRoutes.Self(context, username);
@@ -112,12 +106,6 @@ namespace Pelberia.Server
                 ShellRoutes.Self(context, message.Username);
                 Data().PersonalDataRequests.Add(message);
                 state.Outbox.Add($"personal-data {message.Username}: {message.Message}");
-                return Api.One(true);
-            });
-
-            app.MapPut("mobile-elearning/users/{username}/store-email", (HttpContext context, string username) =>
-            {
-                ShellRoutes.Self(context, username).StoreEmail = context.Body<StoreEmailPutRequest>().StoreEmail;
                 return Api.One(true);
             });
 
@@ -236,7 +224,6 @@ namespace Pelberia.Server
             });
 
             VisionRoutes.Map(app, state);
-            BorrowedProfile.Map(app, state);
         }
     }
 
@@ -247,7 +234,6 @@ namespace Pelberia.Server
         // Jours d'avertissement avant l'échéance, par type de carte (défaut : Default).
         public Dictionary<string, int> Warnings { get; set; } = new Dictionary<string, int>();
 
-        public List<StoredSkill> Skills { get; set; } = new List<StoredSkill>();
 
         public List<SweaterSizeModel> SweaterSizes { get; set; } = new List<SweaterSizeModel>();
 
@@ -291,13 +277,6 @@ namespace Pelberia.Server
         public byte[] FrontCardImage { get; set; }
 
         public byte[] BackCardImage { get; set; }
-    }
-
-    public class StoredSkill
-    {
-        public string Username { get; set; }
-
-        public string SkillName { get; set; }
     }
 
     public class StoredPayStub : PayStubModel
