@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Pelberia.Mobile.Views;
+using Pelberia.Mobile.Views.Punch;
+using Pelberia.Server;
+using Syncfusion.XForms.PopupLayout;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Pelberia.Mobile.Tests
+{
+    // Domaine time : pointage, horaire, heures, disponibilités, coulées, du démarrage de l'App jusqu'au serveur.
+    public class TimeTests
+    {
+        private static TimeData Time => AppHost.Server.Area<TimeData>("time");
+
+        [Fact]
+        public void Punch_in_and_out_on_a_chosen_project_then_the_info_after_punch_out_is_saved_and_updated()
+        {
+            var frame = (FramePage)AppHost.LogIn();
+            frame.Tap("6");
+            var punch = Tree(frame).OfType<PunchView>().Single();
+            Assert.True(punch.IsVisible);
+            // Deux projets aujourd'hui : l'ouvrier en choisit un avant d'entrer.
+            var project = Tree(punch).OfType<Label>().First(l => l.Text == "Choisir un projet");
+            TapOn(project);
+            TapOn(Tree(Popup(punch, "projectPopup")).OfType<View>().First(v => v.BindingContext is SolvafenProjectInfosModel p && p.SolvafenId == 9002 && v.GestureRecognizers.Count > 0));
+            Assert.Equal("P-1002 - École des Pins", project.Text);
+
+            TapOn(Tree(punch).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "PunchInTapped"))));
+            punch.Named<SfPopupLayout>("privacyPolicyPopup").PopupView.SendAcceptClicked();
+            var slot = Time.Punches.Single(p => p.Username == "00123" && p.Date == DateTime.Today);
+            Assert.Equal((9002, (int?)null), (slot.SolvafenId.Value, slot.End));
+
+            TapOn(Tree(punch).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "PunchOutTapped"))));
+            Assert.NotNull(slot.End);
+            var questions = punch.Named<SfPopupLayout>("questionsPopup");
+            Assert.True(questions.IsOpen);
+            Popup(punch, "questionsPopup").Tap("1");
+            Popup(punch, "questionsPopup").Tap("True");
+            Tree(Popup(punch, "questionsPopup")).OfType<Button>().First(b => b.Text == "Enregistrer").SendClicked();
+            var info = Time.Infos.Single(i => i.SolvafenId == 9002);
+            Assert.Equal((1, true), (info.BreakTakenCount.Value, info.LunchTaken.Value));
+            Assert.False(questions.IsOpen);
+
+            // La plage de la journée montre ses infos; on les rouvre et change la pause.
+            TapOn(Tree(punch.Named<Syncfusion.ListView.XForms.SfListView>("timeSlotsListView")).OfType<View>()
+                .First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => Equals(g.CommandParameter, 9002))));
+            Assert.True(questions.IsOpen);
+            Popup(punch, "questionsPopup").Tap("2");
+            Tree(Popup(punch, "questionsPopup")).OfType<Button>().First(b => b.Text == "Enregistrer").SendClicked();
+            Assert.Equal(2, Time.Infos.Single(i => i.SolvafenId == 9002).BreakTakenCount);
+            Assert.True(Time.Lines.Single(l => l.Id == 9002).PmBreak);
+        }
+
+        [Fact]
+        public void Punch_view_shows_the_hours_of_the_week_from_the_closed_punches()
+        {
+            var frame = (FramePage)AppHost.LogIn();
+            frame.Tap("6");
+            var punch = Tree(frame).OfType<PunchView>().Single();
+            var days = Tree(punch.Named<StackLayout>("weekLayout")).OfType<Label>().Select(l => l.Text).ToList();
+            Assert.Contains("08:30", days);
+            Assert.Equal(7, punch.Named<StackLayout>("weekLayout").Children.Count);
+        }
+
+        // La vue construite d'un popup ouvert.
+        private static View Popup(Element root, string name) => root.Named<SfPopupLayout>(name).PopupView.ContentView;
+
+        // Tout l'arbre sous un élément : enfants, contenus, vues de gabarits et de popups ouverts.
+        private static IEnumerable<Element> Tree(Element element)
+        {
+            yield return element;
+            var children = element.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0 && p.Name != "Parent" && p.Name != "RealParent")
+                .SelectMany(p =>
+                {
+                    object value;
+                    try
+                    {
+                        value = typeof(Element).IsAssignableFrom(p.PropertyType) || typeof(System.Collections.IEnumerable).IsAssignableFrom(p.PropertyType) && p.PropertyType != typeof(string) ? p.GetValue(element) : null;
+                    }
+                    catch (Exception)
+                    {
+                        value = null;
+                    }
+
+                    return value is Element single ? new[] { single } : (value as System.Collections.IEnumerable)?.OfType<Element>() ?? Enumerable.Empty<Element>();
+                })
+                .Where(c => c.Parent == element).Distinct().ToList();
+            foreach (var child in children)
+            {
+                foreach (var descendant in Tree(child))
+                {
+                    yield return descendant;
+                }
+            }
+        }
+
+        // Le doigt sur une vue : son premier TapGestureRecognizer.
+        private static void TapOn(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+
+        private static bool IsHandler(TapGestureRecognizer gesture, string name)
+            => (typeof(TapGestureRecognizer).GetField("Tapped", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(gesture) as Delegate)?.GetInvocationList().Any(d => d.Method.Name == name) == true;
+    }
+}
