@@ -1,9 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Pelberia.Mobile.Controls.Profile.AvailabilitySaturday;
+using Pelberia.Mobile.Controls.Profile.Schedule;
+using Pelberia.Mobile.Controls.Workers;
 using Pelberia.Mobile.Views;
+using Pelberia.Mobile.Views.Profile.Calendar;
+using Pelberia.Mobile.Views.Profile.Schedule;
 using Pelberia.Mobile.Views.Punch;
 using Pelberia.Server;
+using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.PopupLayout;
 using Xamarin.Forms;
 using Xunit;
@@ -63,6 +69,89 @@ namespace Pelberia.Mobile.Tests
             var days = Tree(punch.Named<StackLayout>("weekLayout")).OfType<Label>().Select(l => l.Text).ToList();
             Assert.Contains("08:30", days);
             Assert.Equal(7, punch.Named<StackLayout>("weekLayout").Children.Count);
+        }
+
+        [Fact]
+        public void Calendar_shows_the_week_from_the_schedule_and_viewing_a_dispatch_drops_the_not_viewed_count()
+        {
+            var frame = (FramePage)AppHost.LogIn();
+            var calendar = OpenCalendar(frame);
+            Assert.Equal(3, App.ViewModel.NbDispatchNotRead);
+            var week = (CalendarViewModel)calendar.BindingContext;
+            Assert.Equal(CalendarTypeEnum.Schedule, week.CurrentMenu.Type);
+            var today = new[] { week.Sunday, week.Monday, week.Tuesday, week.Wednesday, week.Thursday, week.Friday, week.Saturday }.Single(d => d.Date == DateTime.Today);
+            Assert.True(today.HasDataNotView && today.IsSelected);
+
+            var schedule = Tree(calendar).OfType<ScheduleView>().Single();
+            var list = schedule.Named<SfListView>("dispatchListView");
+            Assert.True(list.IsVisible);
+            list.SendItemTapped(list.ItemsSource.Cast<DispatchModel>().Single(d => d.ProjectNumber == "P-1001"));
+            Assert.Contains(Tree(schedule).OfType<Label>(), l => l.IsVisible && l.Text == "Tour Saint-Laurent");
+            Assert.Contains("00123", Time.Dispatches.Single(d => d.Id == 7001).ViewedBy);
+            Assert.Equal(2, App.ViewModel.NbDispatchNotRead);
+            Assert.Equal(2, week.CalendarAlertCount - App.ViewModel.NbAvailabilitySaturday);
+        }
+
+        [Fact]
+        public void Foreman_sends_the_work_order_by_email_sees_its_workers_with_an_absence_and_compares_expected_with_assigned()
+        {
+            var frame = (FramePage)AppHost.LogIn("00124", "Contremaitre1");
+            var calendar = OpenCalendar(frame);
+            var schedule = Tree(calendar).OfType<ScheduleView>().Single();
+            var list = schedule.Named<SfListView>("dispatchListView");
+            list.SendItemTapped(list.ItemsSource.Cast<DispatchModel>().Single(d => d.ProjectNumber == "P-1001"));
+
+            TapOn(Tree(schedule).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "TapGestureRecognizer_OnTapped"))));
+            TapOn(Tree(Popup(schedule, "contextMenuPopup")).OfType<View>().Last(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "SendWorkOrderByEmail"))));
+            Wait(() => Page.Alerts.Any(a => a.Title == "Succès"));
+            Assert.Contains("work-order BT-7001 to julie.tremblay@example.com", AppHost.Server.Outbox);
+
+            TapOn(Tree(schedule).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "Worker_OnTapped"))));
+            var workers = Assert.IsType<WorkerPage>(Application.Current.Shown());
+            var workersList = Tree(workers).OfType<WorkersList>().First();
+            Assert.Equal(new[] { "Marc Roy", "Paul Bouchard" }, workersList.Workers.Select(w => w.CompleteName));
+            var paul = workersList.Workers[1];
+            Tree(workersList).OfType<Button>().First(b => b.Command == workersList.AbsenceCommand && b.CommandParameter == paul).SendClicked();
+            var absence = Tree(workersList).OfType<SfPopupLayout>().Single(p => p.IsOpen).PopupView.ContentView;
+            Assert.Equal(DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"), absence.FindByName<Label>("lblStartDateValue").Text);
+            Assert.Equal("Maladie", absence.FindByName<Label>("lblReasonAbsence").Text);
+        }
+
+        [Fact]
+        public void Saturday_availability_is_answered_and_the_answer_is_shown_again()
+        {
+            var frame = (FramePage)AppHost.LogIn();
+            var calendar = OpenCalendar(frame);
+            Assert.Equal(1, App.ViewModel.NbAvailabilitySaturday);
+            var week = (CalendarViewModel)calendar.BindingContext;
+            calendar.Tap(g => g.CommandParameter is CalendarMenuModel m && m.Type == CalendarTypeEnum.AvailabilitySaturday);
+            var view = Tree(calendar).OfType<AvailabilitySaturdayView>().Single();
+            Tree(view).OfType<Syncfusion.XForms.Buttons.SfButton>().Single(b => b.Text == "Oui").SendClicked();
+            Assert.Equal("Succès", Page.Alerts.Last().Title);
+            Assert.True(Time.SaturdayAnswers.Single(a => a.Username == "00123").Available);
+
+            week.ChangeCalendarContext(week.Menus.Single(m => m.Type == CalendarTypeEnum.Schedule));
+            calendar.Tap(g => g.CommandParameter is CalendarMenuModel m && m.Type == CalendarTypeEnum.AvailabilitySaturday);
+            view = Tree(calendar).OfType<AvailabilitySaturdayView>().Single();
+            Assert.Contains(Tree(view).OfType<Label>().SelectMany(l => l.FormattedText?.Spans.Select(x => x.Text) ?? Enumerable.Empty<string>()), t => t == "Oui");
+        }
+
+        private static CalendarPage OpenCalendar(FramePage frame)
+        {
+            frame.Tap("1");
+            var profile = Tree(frame).OfType<Views.Profile.ProfileView>().Single();
+            profile.Tap(g => g.Command != null && g.Command == ((ProfileTestViewModel)profile.BindingContext).CalendarMenuCommand);
+            return Assert.IsType<CalendarPage>(Application.Current.Shown());
+        }
+
+        private static void Wait(Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++)
+            {
+                System.Threading.Thread.Sleep(50);
+            }
+
+            Assert.True(done());
         }
 
         // La vue construite d'un popup ouvert.

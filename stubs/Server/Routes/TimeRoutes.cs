@@ -217,12 +217,14 @@ namespace Pelberia.Server
             {
                 var user = context.Caller().Username;
                 var dispatch = data().Dispatches.FirstOrDefault(d => d.Id == context.Body<DispatchLogRequest>().DispatchId) ?? throw new KeyNotFoundException("Unknown dispatch");
-                if (!dispatch.ViewedBy.Contains(user))
+                // 1 : la vue est journalisée pour la première fois; 0 : déjà vue.
+                if (dispatch.ViewedBy.Contains(user))
                 {
-                    dispatch.ViewedBy.Add(user);
+                    return Api.One(0);
                 }
 
-                return Api.One(dispatch.ViewedBy.Count);
+                dispatch.ViewedBy.Add(user);
+                return Api.One(1);
             });
 
             app.MapPost("mobile-dispatch/dispatches/workers", (HttpContext context) =>
@@ -259,7 +261,7 @@ namespace Pelberia.Server
             {
                 var employee = ShellRoutes.Self(context, username);
                 var dispatch = data().DispatchOf(context.Body<GetWorkerRequest>()) ?? throw new KeyNotFoundException("No work order");
-                state.Outbox.Add($"work-order {dispatch.DispatchNumber} to {employee.Email}");
+                state.Outbox.Add($"work-order {dispatch.DispatchNumber} to {employee.PersonelEmail ?? employee.Email}");
                 return Api.One(true);
             });
 

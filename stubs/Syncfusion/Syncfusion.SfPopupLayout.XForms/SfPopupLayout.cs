@@ -29,6 +29,10 @@ namespace Syncfusion.XForms.PopupLayout
         public PopupView PopupView { get => (PopupView)GetValue(PopupViewProperty); set => SetValue(PopupViewProperty, value); }
         public bool StaysOpen { get => (bool)GetValue(StaysOpenProperty); set => SetValue(StaysOpenProperty, value); }
 
+        // Syncfusion's platform popup, which the app reads by reflection: its field formsPopupViewContentTemplate holds the
+        // view made from the ContentTemplate, built before Opening is raised.
+        internal NativePopup NativeObject { get; } = new NativePopup();
+
         // The popups open now, in the order they opened (those shown outside any page too).
         public static IReadOnlyList<SfPopupLayout> OpenPopups => open;
 
@@ -50,6 +54,11 @@ namespace Syncfusion.XForms.PopupLayout
             if (value == IsOpen)
                 return value;
             var args = new CancelEventArgs();
+            if (value)
+            {
+                PopupView.CreateContent();
+                NativeObject.formsPopupViewContentTemplate = PopupView.ContentView;
+            }
             (value ? Opening : Closing)?.Invoke(this, args);
             return args.Cancel ? !value : value;
         }
@@ -58,7 +67,8 @@ namespace Syncfusion.XForms.PopupLayout
         {
             if (isOpen)
             {
-                PopupView.CreateContent();
+                if (PopupView.ContentView == null)
+                    PopupView.CreateContent();
                 open.Add(this);
                 Opened?.Invoke(this, EventArgs.Empty);
             }
@@ -69,6 +79,11 @@ namespace Syncfusion.XForms.PopupLayout
                 Closed?.Invoke(this, EventArgs.Empty);
             }
         }
+    }
+
+    internal class NativePopup
+    {
+        internal View formsPopupViewContentTemplate;
     }
 
     public class PopupView : View

@@ -414,7 +414,6 @@ namespace Pelberia.Mobile
                             if (Dispatch.NotViewCount != 0)
                             {
                                 Dispatch.NotViewCount = 0;
-                                App.ViewModel.NbDispatchNotRead--;
                                 ReduceAlertCount();
                             }
                 }
