@@ -115,6 +115,10 @@ namespace Pelberia.Mobile.Tests
             var absence = Tree(workersList).OfType<SfPopupLayout>().Single(p => p.IsOpen).PopupView.ContentView;
             Assert.Equal(DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"), absence.FindByName<Label>("lblStartDateValue").Text);
             Assert.Equal("Maladie", absence.FindByName<Label>("lblReasonAbsence").Text);
+
+            TapOn(Tree(schedule).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "Compare_OnTapped"))));
+            var compare = (CompareExpectedAndAssignedViewModel)Application.Current.Shown().BindingContext;
+            Assert.Equal(new[] { "Charpentier 2/1", "Manœuvre 1/1" }, compare.CompareList.Select(c => $"{c.ConstructionRoleName} {c.ExpectedCount}/{c.AssignedCount}"));
         }
 
         [Fact]

@@ -80,6 +80,9 @@ namespace Pelberia.Mobile.Controls.Workers
 			resources.Add("StringNoRoleIfEmptyConverter", new StringNoRoleIfEmptyConverter());
 			resources.Add("HasLightWorkConverter", new HasLightWorkConverter());
 			resources.Add("HasAbsenceConverter", new HasAbsenceConverter());
+			// Les polices du thème, que le gabarit du popup d'absence lit dans ce dictionnaire.
+			resources.Add("Montserrat-SemiBold", FindStaticResource("Montserrat-SemiBold"));
+			resources.Add("Montserrat-Regular", FindStaticResource("Montserrat-Regular"));
 			Resources = resources;
 
 			var searchIcon = new Label

@@ -353,7 +353,7 @@ namespace Pelberia.Mobile
         /// </summary>
         public void ItemSourceRefresh()
         {
-            var choosenDate = DateTimeHelper.ConvertFromDateKey(SelectedDateKey);
+            var choosenDate = ChoosenDate = DateTimeHelper.ConvertFromDateKey(SelectedDateKey);
             if ((App.CurrentUser.EmployeeRoleId == (int)EmployeeRoleEnum.Surintendant) || (App.CurrentUser.EmployeeRoleId == (int)EmployeeRoleEnum.HSE))
                 Dispatches = App.DranoLixApiClient.GetDispatchesFromEmployeeRoleAndDate((EmployeeRoleEnum)App.CurrentUser.EmployeeRoleId, DateTimeHelper.ConvertToDateKey(choosenDate)).Data;
             else
