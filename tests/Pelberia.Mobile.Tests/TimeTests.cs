@@ -4,12 +4,18 @@ using System.Linq;
 using Pelberia.Mobile.Controls.Profile.AvailabilitySaturday;
 using Pelberia.Mobile.Controls.Profile.Schedule;
 using Pelberia.Mobile.Controls.Workers;
+using Pelberia.Mobile.Models;
+using Pelberia.Mobile.ViewModels.Profile.HoursWorkedConfirmation;
 using Pelberia.Mobile.Views;
+using Pelberia.Mobile.Views.Profile;
+using Pelberia.Mobile.Views.Profile.HoursWorkedApprobation;
 using Pelberia.Mobile.Views.Profile.Calendar;
 using Pelberia.Mobile.Views.Profile.Schedule;
 using Pelberia.Mobile.Views.Punch;
 using Pelberia.Server;
 using Syncfusion.ListView.XForms;
+using Syncfusion.SfPicker.XForms;
+using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.PopupLayout;
 using Xamarin.Forms;
 using Xunit;
@@ -140,6 +146,97 @@ namespace Pelberia.Mobile.Tests
             Assert.Contains(Tree(view).OfType<Label>().SelectMany(l => l.FormattedText?.Spans.Select(x => x.Text) ?? Enumerable.Empty<string>()), t => t == "Oui");
         }
 
+        [Fact]
+        public void Foreman_approves_the_crew_hours_once_the_absence_has_a_reason_and_the_alert_clears()
+        {
+            var menu = OpenPersonInChargeMenu(AppHost.LogIn("00124", "Contremaitre1"));
+            var menuModel = (PersonInChargeMenuViewModel)menu.BindingContext;
+            Assert.True(menuModel.HasApprobationAlert);
+            menu.Tap(g => g.Command != null && g.Command == menuModel.HoursWorkedApprobationCommand);
+            var page = Assert.IsType<HoursWorkedApprobationPage>(Application.Current.Shown());
+            var lines = (HoursWorkedApprobationViewModel)page.BindingContext;
+            Assert.Equal(2, lines.SolvafenCount);
+            Assert.Equal(new[] { 9003, 9004 }, lines.HoursWorkedApprobations.Select(l => l.Id));
+            SfButton Button(string handler, int id) => Tree(page).OfType<SfButton>().First(b => Equals(b.CommandParameter, id) && IsHandler(b, "Clicked", handler));
+
+            Button("BtnApprove_OnClicked", 9004).SendClicked();
+            Assert.Equal("Choisissez la raison de l'absence.", Page.Alerts.Last().Message);
+            Assert.Equal(ApprobationStatusEnum.InProgress, Time.Lines.Single(l => l.Id == 9004).Status);
+            Button("BtnAbsence_OnClicked", 9004).SendClicked();
+            var picker = Tree(page).OfType<SfPicker>().Single(p => p.IsOpen);
+            picker.SelectedItem = lines.Reasons.Single(r => r.Description == "Maladie");
+            picker.SendOkButtonClicked();
+            Assert.Equal(1, Time.Lines.Single(l => l.Id == 9004).AbsenceCode);
+            Assert.Equal("Maladie", lines.HoursWorkedApprobations.Single(l => l.Id == 9004).AbsenceReasonDescription);
+
+            Button("BtnApprove_OnClicked", 9004).SendClicked();
+            Button("BtnApprove_OnClicked", 9003).SendClicked();
+            Assert.Empty(lines.HoursWorkedApprobations);
+            Assert.All(Time.Lines.Where(l => l.WorkOrder == "BT-7004"), l => Assert.Equal(ApprobationStatusEnum.Approved, l.Status));
+            menuModel.SetHasApprobationAlert();
+            Assert.False(menuModel.HasApprobationAlert);
+        }
+
+        [Fact]
+        public void Superintendent_opens_a_site_on_Saturday_and_the_site_list_shows_the_answer()
+        {
+            var menu = OpenPersonInChargeMenu(AppHost.LogIn("00125", "Surintendant1"));
+            var menuModel = (PersonInChargeMenuViewModel)menu.BindingContext;
+            menu.Tap(g => g.Command != null && g.Command == menuModel.SiteOpenSaturdayCommand);
+            var sites = Application.Current.Shown().Named<SfListView>("SiteListView");
+            var site = sites.ItemsSource.Cast<SiteOpenSaturdayModel>().Single(s => s.ProjectCode == "P-1002");
+            Assert.Null(site.IsOpen);
+            sites.SendItemTapped(site);
+            var status = Application.Current.Shown();
+            Tree(status).OfType<SfButton>().First(b => IsHandler(b, "Clicked", "ButtonYes_Clicked")).SendClicked();
+            var saturday = DateTime.Today.AddDays(((int)DayOfWeek.Saturday - (int)DateTime.Today.DayOfWeek + 7) % 7);
+            Assert.True(Time.SitesOpen.Single(s => s.ProjectCode == "P-1002" && s.SaturdayDate == saturday).IsOpen);
+            Assert.NotSame(status, Application.Current.Shown());
+        }
+
+        [Fact]
+        public void Concrete_pourings_of_the_week_in_the_user_region_and_the_crew_from_the_actions_popup()
+        {
+            var menu = OpenPersonInChargeMenu(AppHost.LogIn("00124", "Contremaitre1"));
+            menu.Tap(g => g.Command != null && g.Command == ((PersonInChargeMenuViewModel)menu.BindingContext).ConcretePouringPlanningCommand);
+            var page = Application.Current.Shown();
+            var pourings = (ConcretePouringViewModel)page.BindingContext;
+            Wait(() => pourings.FilteredModels != null);
+            Assert.Equal(8, pourings.FilteredModels.Count);
+            Assert.Equal(new[] { 301, 302 }, pourings.FilteredModels.SelectMany(d => d.Models).Select(p => p.Id));
+            Assert.Equal("P-1001-Tour Saint-Laurent", pourings.FilteredModels[1].Models.Single().CompleteProjectInfos);
+
+            TapOn(Tree(page).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => g.CommandParameter is ConcretePouringModel p && p.Id == 301)));
+            var actions = Tree(page).OfType<SfPopupLayout>().Single(p => p.IsOpen && p.PopupView.ContentView?.FindByName<View>("phoneGrid") != null);
+            TapOn(Tree(actions.PopupView.ContentView.FindByName<View>("phoneGrid")).OfType<View>().First(v => v.GestureRecognizers.Count > 0));
+            var crew = (ConcretePouringUsersViewModel)Application.Current.Shown().BindingContext;
+            Assert.Equal(new[] { "00124", "00123" }, crew.Users.Select(u => u.Username));
+        }
+
+        [Fact]
+        public void Profile_shows_the_absence_of_today_with_its_dates_and_reason()
+        {
+            var frame = (FramePage)AppHost.LogIn("00124", "Contremaitre1");
+            frame.Tap("1");
+            var profile = Tree(frame).OfType<Views.Profile.ProfileView>().Single();
+            var model = (ProfileTestViewModel)profile.BindingContext;
+            Assert.True(model.AbsenceVisible);
+            profile.Tap(g => g.Command != null && g.Command == model.AbsenceCommand);
+            var texts = Tree(Popup(profile, "absencePopup")).OfType<Label>().Select(l => l.Text).ToList();
+            Assert.Contains(DateTime.Today.ToString("yyyy-MM-dd"), texts);
+            Assert.Contains(DateTime.Today.AddDays(2).ToString("yyyy-MM-dd"), texts);
+            Assert.Contains("Formation SST", texts);
+        }
+
+        private static PersonInChargeMenuPage OpenPersonInChargeMenu(Page shown)
+        {
+            var frame = (FramePage)shown;
+            frame.Tap("1");
+            var profile = Tree(frame).OfType<Views.Profile.ProfileView>().Single();
+            profile.Tap(g => g.Command != null && g.Command == ((ProfileTestViewModel)profile.BindingContext).PersonInChargeMenuCommand);
+            return Assert.IsType<PersonInChargeMenuPage>(Application.Current.Shown());
+        }
+
         private static CalendarPage OpenCalendar(FramePage frame)
         {
             frame.Tap("1");
@@ -193,7 +290,21 @@ namespace Pelberia.Mobile.Tests
         // Le doigt sur une vue : son premier TapGestureRecognizer.
         private static void TapOn(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
 
-        private static bool IsHandler(TapGestureRecognizer gesture, string name)
-            => (typeof(TapGestureRecognizer).GetField("Tapped", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(gesture) as Delegate)?.GetInvocationList().Any(d => d.Method.Name == name) == true;
+        private static bool IsHandler(object source, string name) => IsHandler(source, "Tapped", name);
+
+        // Le gestionnaire qu'un événement de l'élément appelle, nommé comme dans le code de la page.
+        private static bool IsHandler(object source, string eventName, string name)
+        {
+            for (var type = source.GetType(); type != null; type = type.BaseType)
+            {
+                var field = type.GetField(eventName, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly);
+                if (field != null)
+                {
+                    return (field.GetValue(source) as Delegate)?.GetInvocationList().Any(d => d.Method.Name == name) == true;
+                }
+            }
+
+            return false;
+        }
     }
 }

@@ -469,7 +469,7 @@ namespace Pelberia.Server
                 var request = context.Body<GetConcretePouringRequest>();
                 var time = data();
                 return Api.Many(time.Pourings.Where(p => p.Pouring.DateKey >= request.StartDateKey && p.Pouring.DateKey <= request.EndDateKey
-                    && time.Projects.Any(x => x.ProjectCode == p.Pouring.ProjectNumber && x.Region == request.Region)).Select(p => p.Pouring).OrderBy(p => p.DateKey).ThenBy(p => p.PouringTime));
+                    && time.Projects.Any(x => x.ProjectCode == p.Pouring.ProjectNumber && (x.Region == request.Region || x.RegionName == request.Region))).Select(p => p.Pouring).OrderBy(p => p.DateKey).ThenBy(p => p.PouringTime));
             });
 
             app.MapGet("mobile-elearning/concrete-pouring/{id:int}/users", (HttpContext context, int id) =>
@@ -536,7 +536,7 @@ namespace Pelberia.Server
         }
 
         public IEnumerable<HoursWorkedApprobationModel> ToApprove(string user)
-            => Lines.Where(l => l.Status == ApprobationStatusEnum.InProgress && l.ProjectDate.Date < DateTime.Today.AddDays(1)
+            => Lines.Where(l => l.Status == ApprobationStatusEnum.InProgress && l.ProjectDate.Date < DateTime.Today
                 && Dispatches.Any(d => d.DispatchNumber == l.WorkOrder && d.PersonsInCharge.Contains(user)));
 
         public TimeDispatch DispatchOf(GetWorkerRequest request)
@@ -605,7 +605,10 @@ namespace Pelberia.Server
 
         public string City { get; set; }
 
+        // Le code de la région (MTL, OTT, QUE) et son nom, celui que porte la fiche d'un employé.
         public string Region { get; set; }
+
+        public string RegionName { get; set; }
 
         public string Superintendent { get; set; }
     }

@@ -145,6 +145,7 @@ namespace Pelberia.Mobile.Views.Profile.ConcretePouring
                 return;
             isTapped = true;
             viewModel.SelectedConcretePouring = data;
+            actionsPopup.IsOpen = true;
             isTapped = false;
         }
 
