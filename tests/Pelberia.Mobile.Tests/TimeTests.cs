@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelberia.Mobile.Controls.Profile.AvailabilitySaturday;
 using Pelberia.Mobile.Controls.Profile.Schedule;
+using Pelberia.Mobile.Controls.Profile.Timesheet;
 using Pelberia.Mobile.Controls.Workers;
 using Pelberia.Mobile.Models;
 using Pelberia.Mobile.ViewModels.Profile.HoursWorkedConfirmation;
+using Pelberia.Mobile.ViewModels.Profile.Timesheet;
 using Pelberia.Mobile.Views;
 using Pelberia.Mobile.Views.Profile;
 using Pelberia.Mobile.Views.Profile.HoursWorkedApprobation;
@@ -226,6 +228,51 @@ namespace Pelberia.Mobile.Tests
             Assert.Contains(DateTime.Today.ToString("yyyy-MM-dd"), texts);
             Assert.Contains(DateTime.Today.AddDays(2).ToString("yyyy-MM-dd"), texts);
             Assert.Contains("Formation SST", texts);
+        }
+
+        [Fact]
+        public void Timesheet_slots_are_entered_on_the_pad_saved_deleted_and_the_week_is_sent_to_payroll()
+        {
+            var calendar = OpenCalendar((FramePage)AppHost.LogIn("00124", "Contremaitre1"));
+            calendar.Tap(g => g.CommandParameter is CalendarMenuModel m && m.Type == CalendarTypeEnum.Timesheet);
+            var view = Tree(calendar).OfType<TimesheetView>().Single();
+            var sheet = (TimesheetViewModel)view.BindingContext;
+            Assert.Equal("04:30", sheet.WorkedTime);
+
+            Tree(view).OfType<Button>().Single(b => IsHandler(b, "Clicked", "Add_Clicked")).SendClicked();
+            var entry = Popup(view, "entryPopup");
+            var pad = Tree(entry).OfType<NumericPadView>().Single();
+            foreach (var (handler, digits) in new[] { ("TimePickerInTapped", "1200"), ("TimePickerOutTapped", "1530") })
+            {
+                TapOn(Tree(entry).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, handler))));
+                digits.ToList().ForEach(d => pad.Tap(d.ToString()));
+                pad.Tap("D");
+            }
+
+            Tree(entry).OfType<Button>().Single(b => IsHandler(b, "Clicked", "Save_Clicked")).SendClicked();
+            Assert.Contains(Time.TimesheetDetails, d => d.Username == "00124" && d.TimeAltKeyIn == 120000 && d.TimeAltKeyOut == 153000);
+            Assert.Equal("08:00", sheet.WorkedTime);
+
+            view.Named<SfListView>("detailsListView").SendItemTapped(sheet.Details.Single(d => d.Id == 8001));
+            Page.AlertReply = a => a.Accept;
+            try
+            {
+                TapOn(Tree(Popup(view, "entryPopup")).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "DeleteDetail_Tapped"))));
+                Assert.DoesNotContain(Time.TimesheetDetails, d => d.Id == 8001);
+                Assert.Equal("03:30", sheet.WorkedTime);
+
+                Tree(view).OfType<Button>().Single(b => IsHandler(b, "Clicked", "View_Clicked")).SendClicked();
+                Assert.Equal("03:30", sheet.GlobalWeek.TotalWorked);
+                Tree(Popup(view, "popupLayout")).OfType<SfButton>().Single(b => IsHandler(b, "Clicked", "SendApprobation_Clicked")).SendClicked();
+            }
+            finally
+            {
+                Page.AlertReply = null;
+            }
+
+            var week = Time.Timesheets.Single(t => t.Username == "00124");
+            Assert.Equal((ApprobationStatusEnum.NotApproved, 3.5m), (week.Status, week.TotalPayable.Value));
+            Assert.False(sheet.CanEdit);
         }
 
         private static PersonInChargeMenuPage OpenPersonInChargeMenu(Page shown)

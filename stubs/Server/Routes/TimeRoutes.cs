@@ -21,6 +21,7 @@ namespace Pelberia.Server
             MapApprobation(app, state, Data);
             MapSaturday(app, state, Data);
             MapConcretePouring(app, state, Data);
+            MapTimesheet(app, state, Data);
         }
 
         public static int Key(DateTime date) => int.Parse(date.ToString("yyyyMMdd"));
@@ -460,6 +461,125 @@ namespace Pelberia.Server
             });
         }
 
+        // Feuille de temps hebdomadaire : les plages de chaque jour, les totaux, la banque d'heures, l'envoi à la paie.
+        private static void MapTimesheet(WebApplication app, ServerState state, Func<TimeData> data)
+        {
+            app.MapGet("mobile-payroll/timesheets/{username}/{dateKey:int}", (HttpContext context, string username, int dateKey)
+                => Api.One(data().WeekOf(state, ShellRoutes.Self(context, username).Username, dateKey)));
+
+            app.MapGet("mobile-payroll/timesheets/details/{username}/{dateKey:int}", (HttpContext context, string username, int dateKey) =>
+            {
+                var user = ShellRoutes.Self(context, username).Username;
+                var time = data();
+                return Api.Many(time.TimesheetDetails.Where(d => d.Username == user && d.DateKey == dateKey).OrderBy(d => d.TimeAltKeyIn).Select(d => new TimesheetDetailModel
+                {
+                    Id = d.Id,
+                    DateKey = d.DateKey,
+                    ProjectCode = d.ProjectCode,
+                    ProjectName = time.Projects.FirstOrDefault(p => p.ProjectCode == d.ProjectCode)?.Name,
+                    Task = d.Task,
+                    Telework = d.Telework,
+                    TimeAltKeyIn = d.TimeAltKeyIn,
+                    TimeAltKeyOut = d.TimeAltKeyOut
+                }));
+            });
+
+            // Le total de chaque jour travaillé de la semaine, en « HH:mm ».
+            app.MapGet("mobile-payroll/timesheets/week/{dateKey:int}/{username}", (HttpContext context, int dateKey, string username) =>
+            {
+                var user = ShellRoutes.Self(context, username).Username;
+                var sunday = Sunday(FromKey(dateKey));
+                return Api.Many(data().TimesheetDetails.Where(d => d.Username == user && FromKey(d.DateKey) >= sunday && FromKey(d.DateKey) < sunday.AddDays(7))
+                    .GroupBy(d => d.DateKey).OrderBy(g => g.Key).Select(g =>
+                    {
+                        int minutes = g.Sum(d => Minutes(d.TimeAltKeyOut) - Minutes(d.TimeAltKeyIn));
+                        return new TimesheetWeekModel { DateKey = g.Key, Total = $"{minutes / 60:00}:{minutes % 60:00}" };
+                    }));
+            });
+
+            app.MapGet("mobile-payroll/timesheets/all-projects", (HttpContext context) =>
+            {
+                context.Caller();
+                return Api.Many(data().Projects.Select(p => new ProjectModel { Id = p.Id, ProjectCode = p.ProjectCode, Name = p.Name }));
+            });
+
+            app.MapPut("mobile-payroll/timesheets/{username}", (HttpContext context, string username) =>
+            {
+                var user = ShellRoutes.Self(context, username).Username;
+                var time = data();
+                var detail = context.Body<TimesheetDetailModel>();
+                var week = time.WeekOf(state, user, detail.DateKey);
+                var others = time.TimesheetDetails.Where(d => d.Username == user && d.DateKey == detail.DateKey && d.Id != detail.Id).ToList();
+                if (week.Status != ApprobationStatusEnum.InProgress || week.DateTimeBlockEdit <= DateTime.Now || detail.TimeAltKeyIn >= detail.TimeAltKeyOut
+                    || others.Any(d => detail.TimeAltKeyIn < d.TimeAltKeyOut && d.TimeAltKeyIn < detail.TimeAltKeyOut)
+                    || (detail.ProjectCode != null && !time.Projects.Any(p => p.ProjectCode == detail.ProjectCode)))
+                {
+                    return Api.Fail<bool>("Invalid time slot");
+                }
+
+                var saved = detail.Id == 0 ? new TimesheetDetailRecord { Id = state.NextId(), Username = user } : time.TimesheetDetails.FirstOrDefault(d => d.Id == detail.Id && d.Username == user);
+                if (saved == null)
+                {
+                    throw new KeyNotFoundException("Unknown time slot " + detail.Id);
+                }
+
+                (saved.DateKey, saved.ProjectCode, saved.Task, saved.Telework, saved.TimeAltKeyIn, saved.TimeAltKeyOut)
+                    = (detail.DateKey, detail.ProjectCode, detail.Task, detail.Telework, detail.TimeAltKeyIn, detail.TimeAltKeyOut);
+                if (detail.Id == 0)
+                {
+                    time.TimesheetDetails.Add(saved);
+                }
+
+                return Api.One(true);
+            });
+
+            app.MapDelete("mobile-payroll/timesheets/details/{id:int}", (HttpContext context, int id) =>
+            {
+                var time = data();
+                var detail = time.TimesheetDetails.FirstOrDefault(d => d.Id == id && d.Username == context.Caller().Username);
+                if (detail == null || time.WeekOf(state, detail.Username, detail.DateKey).Status != ApprobationStatusEnum.InProgress)
+                {
+                    return Api.Fail<bool>("Cannot delete this time slot");
+                }
+
+                time.TimesheetDetails.Remove(detail);
+                return Api.One(true);
+            });
+
+            app.MapPut("mobile-payroll/timesheets/{timesheetId:int}/payroll-notes", (HttpContext context, int timesheetId) =>
+            {
+                var week = data().Timesheets.FirstOrDefault(t => t.Id == timesheetId && t.Username == context.Caller().Username) ?? throw new KeyNotFoundException("Unknown timesheet");
+                week.Note = context.Body<SavePayrollNotesRequest>().PayrollNotes;
+                return Api.One(true);
+            });
+
+            // L'envoi à la paie : la semaine passe en approbation avec son total payable et ce qu'elle verse à la banque.
+            app.MapPut("mobile-payroll/timesheets/{username}/{dateKey:int}/send", (HttpContext context, string username, int dateKey) =>
+            {
+                var user = ShellRoutes.Self(context, username).Username;
+                var week = data().WeekOf(state, user, dateKey);
+                if (week.Status != ApprobationStatusEnum.InProgress)
+                {
+                    return Api.Fail<bool>("Already sent");
+                }
+
+                var request = context.Body<PayrollTimesheetSendRequest>();
+                week.Status = ApprobationStatusEnum.NotApproved;
+                week.TotalPayable = (decimal)request.TotalPayable;
+                week.TotalBank = (decimal)request.BankedTime;
+                return Api.One(true);
+            });
+
+            app.MapGet("mobile-payroll/timesheets/banked-time/{username}", (HttpContext context, string username) =>
+            {
+                var user = ShellRoutes.Self(context, username).Username;
+                var time = data();
+                return Api.One((double)(time.BankedTime.TryGetValue(user, out var start) ? start : 0m) + (double)time.Timesheets.Where(t => t.Username == user).Sum(t => t.TotalBank ?? 0m));
+            });
+        }
+
+        private static int Minutes(int timeAltKey) => timeAltKey / 10000 * 60 + timeAltKey / 100 % 100;
+
         // Coulées de béton de la région entre deux dates, et leur équipe.
         private static void MapConcretePouring(WebApplication app, ServerState state, Func<TimeData> data)
         {
@@ -514,6 +634,27 @@ namespace Pelberia.Server
         public List<PouringRecord> Pourings { get; set; } = new List<PouringRecord>();
 
         public List<HolidayPayableModel> Holidays { get; set; } = new List<HolidayPayableModel>();
+
+        public List<TimesheetRecord> Timesheets { get; set; } = new List<TimesheetRecord>();
+
+        public List<TimesheetDetailRecord> TimesheetDetails { get; set; } = new List<TimesheetDetailRecord>();
+
+        // La banque d'heures de départ de chaque employé; chaque semaine envoyée y ajoute la sienne.
+        public Dictionary<string, decimal> BankedTime { get; set; } = new Dictionary<string, decimal>();
+
+        // La feuille de la semaine de la date, créée en cours à la première lecture; modifiable jusqu'au lundi suivant midi.
+        public TimesheetRecord WeekOf(ServerState state, string user, int dateKey)
+        {
+            int sundayKey = TimeRoutes.Key(TimeRoutes.Sunday(TimeRoutes.FromKey(dateKey)));
+            var week = Timesheets.FirstOrDefault(t => t.Username == user && t.DateKey == sundayKey);
+            if (week == null)
+            {
+                week = new TimesheetRecord { Id = state.NextId(), Username = user, DateKey = sundayKey, Status = ApprobationStatusEnum.InProgress, DateTimeBlockEdit = TimeRoutes.FromKey(sundayKey).AddDays(8).AddHours(12) };
+                Timesheets.Add(week);
+            }
+
+            return week;
+        }
 
         public PunchModel PunchOf(string user, DateTime date)
         {
@@ -693,6 +834,16 @@ namespace Pelberia.Server
         public DateTime SaturdayDate { get; set; }
 
         public bool IsOpen { get; set; }
+    }
+
+    public class TimesheetRecord : TimesheetModel
+    {
+        public string Username { get; set; }
+    }
+
+    public class TimesheetDetailRecord : TimesheetDetailModel
+    {
+        public string Username { get; set; }
     }
 
     public class PouringRecord

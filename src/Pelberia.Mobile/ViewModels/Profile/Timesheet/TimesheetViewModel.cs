@@ -621,6 +621,7 @@ namespace Pelberia.Mobile.ViewModels.Profile.Timesheet
         public void DeleteTimesheetDetail(TimesheetDetailModel detail)
         {
             Details.Remove(detail);
+            CalculateHoursWorked();
         }
 
         public TimesheetDetailModel GetTimesheetDetailModelToSave()
