@@ -275,6 +275,74 @@ namespace Pelberia.Mobile.Tests
             Assert.False(sheet.CanEdit);
         }
 
+        [Fact]
+        public void Foreman_modifies_a_line_in_its_detail_and_saving_approves_it_with_the_recomputed_hours()
+        {
+            var menu = OpenPersonInChargeMenu(AppHost.LogIn("00124", "Contremaitre1"));
+            menu.Tap(g => g.Command != null && g.Command == ((PersonInChargeMenuViewModel)menu.BindingContext).HoursWorkedApprobationCommand);
+            var page = (HoursWorkedApprobationPage)Application.Current.Shown();
+            Tree(page).OfType<SfButton>().First(b => Equals(b.CommandParameter, 9003) && IsHandler(b, "Clicked", "Update_OnClicked")).SendClicked();
+            var detail = Assert.IsType<HoursWorkedApprobationDetailPage>(Application.Current.Shown());
+            var line = ((HoursWorkedApprobationDetailViewModel)detail.BindingContext).HoursWorkedApprobation;
+            Assert.Equal(("Marc", "07:00:00", "15:30:00"), (line.FirstName, line.TimeStartAM, line.TimeEndPM));
+
+            var lunch = Tree(detail).OfType<SfSwitch>().Single(s => IsHandler(s, "StateChanged", "SfSwitchLunch_OnStateChanged"));
+            lunch.SendToggled();
+            Assert.Equal(8.5m, line.WorkedTime);
+            Tree(detail).OfType<Button>().Single(b => IsHandler(b, "Clicked", "Approve_Clicked")).SendClicked();
+
+            var saved = Time.Lines.Single(l => l.Id == 9003);
+            Assert.Equal((ApprobationStatusEnum.Approved, false, 8.5m), (saved.Status, saved.LunchBreak, saved.WorkedTime.Value));
+            Assert.Same(page, Application.Current.Shown());
+            Assert.Equal(new[] { 9004 }, ((HoursWorkedApprobationViewModel)page.BindingContext).HoursWorkedApprobations.Select(l => l.Id));
+        }
+
+        [Fact]
+        public void Holidays_payable_mark_the_calendar_week_and_adding_time_on_one_asks_first()
+        {
+            var holiday = DateTime.Today.AddDays(2);
+            var calendar = OpenCalendar((FramePage)AppHost.LogIn("00124", "Contremaitre1"));
+            calendar.Tap(g => g.CommandParameter is CalendarMenuModel m && m.Type == CalendarTypeEnum.Timesheet);
+            var week = (CalendarViewModel)calendar.BindingContext;
+            if (holiday.DayOfWeek < DateTime.Today.DayOfWeek)
+            {
+                TapOn(Tree(calendar).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "NextWeek_OnTapped"))));
+            }
+
+            var days = new[] { week.Sunday, week.Monday, week.Tuesday, week.Wednesday, week.Thursday, week.Friday, week.Saturday };
+            Assert.Equal(new[] { holiday }, days.Where(d => d.IsHoliday).Select(d => d.Date));
+            calendar.Tap(g => g.CommandParameter is DayModel d && d.Date == holiday);
+            Assert.True(week.IsSelectedDateHoliday);
+
+            var view = Tree(calendar).OfType<TimesheetView>().Single();
+            Tree(view).OfType<Button>().Single(b => IsHandler(b, "Clicked", "Add_Clicked")).SendClicked();
+            Assert.Contains("Fête du chantier", Page.Alerts.Last().Message);
+            Assert.False(view.Named<SfPopupLayout>("entryPopup").IsOpen);
+        }
+
+        [Fact]
+        public void Refused_actions_leave_the_server_unchanged_a_punch_without_project_and_an_overlapping_slot()
+        {
+            var frame = (FramePage)AppHost.LogIn();
+            App.GlobalOptions.HasAcceptLocationPrivacyPolicy = true;
+            frame.Tap("6");
+            var punch = Tree(frame).OfType<PunchView>().Single();
+            TapOn(Tree(punch).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "PunchInTapped"))));
+            Assert.Equal("Veuillez choisir un projet.", Page.Alerts.Last().Message);
+            Assert.DoesNotContain(Time.Punches, p => p.Date == DateTime.Today);
+
+            frame = (FramePage)AppHost.LogIn("00124", "Contremaitre1");
+            var calendar = OpenCalendar(frame);
+            calendar.Tap(g => g.CommandParameter is CalendarMenuModel m && m.Type == CalendarTypeEnum.Timesheet);
+            var view = Tree(calendar).OfType<TimesheetView>().Single();
+            var sheet = (TimesheetViewModel)view.BindingContext;
+            Tree(view).OfType<Button>().Single(b => IsHandler(b, "Clicked", "Add_Clicked")).SendClicked();
+            (sheet.EntryIn, sheet.EntryOut) = ("11:00", "12:00");
+            Tree(Popup(view, "entryPopup")).OfType<Button>().Single(b => IsHandler(b, "Clicked", "Save_Clicked")).SendClicked();
+            Assert.Equal("Des plages horaires se chevauchent.", Page.Alerts.Last().Message);
+            Assert.Single(Time.TimesheetDetails, d => d.Username == "00124");
+        }
+
         private static PersonInChargeMenuPage OpenPersonInChargeMenu(Page shown)
         {
             var frame = (FramePage)shown;
