@@ -22,6 +22,7 @@ namespace Pelberia.Server
             MapSaturday(app, state, Data);
             MapConcretePouring(app, state, Data);
             MapTimesheet(app, state, Data);
+            BorrowedTime.Map(app, state, Data);
         }
 
         public static int Key(DateTime date) => int.Parse(date.ToString("yyyyMMdd"));
@@ -125,6 +126,13 @@ namespace Pelberia.Server
                     AmountParkingGain = l.AmountParkingGain,
                     IsPension = l.IsPension
                 }));
+            });
+
+            app.MapGet("mobile/employees/{username}/paystub/calendar/{dateKey:int}", (HttpContext context, string username, int dateKey) =>
+            {
+                var user = ShellRoutes.Self(context, username).Username;
+                var stubs = data().PayStubs.Where(p => p.Username == user).ToList();
+                return Api.Many(Week(dateKey, d => (stubs.Any(p => p.DateKey == Key(d)), false)));
             });
 
             app.MapGet("mobile-dispatch/hours-worked/{username}/calendar/{dateKey:int}", (HttpContext context, string username, int dateKey) =>
@@ -635,6 +643,9 @@ namespace Pelberia.Server
 
         public List<HolidayPayableModel> Holidays { get; set; } = new List<HolidayPayableModel>();
 
+        // Les talons de paie, que le calendrier marque (les jours de paie).
+        public List<PayStubRecord> PayStubs { get; set; } = new List<PayStubRecord>();
+
         public List<TimesheetRecord> Timesheets { get; set; } = new List<TimesheetRecord>();
 
         public List<TimesheetDetailRecord> TimesheetDetails { get; set; } = new List<TimesheetDetailRecord>();
@@ -834,6 +845,11 @@ namespace Pelberia.Server
         public DateTime SaturdayDate { get; set; }
 
         public bool IsOpen { get; set; }
+    }
+
+    public class PayStubRecord : PayStubModel
+    {
+        public string Username { get; set; }
     }
 
     public class TimesheetRecord : TimesheetModel
