@@ -69,11 +69,17 @@ namespace Pelberia.Mobile.Tests
         }
 
         [Fact]
-        public void Punch_view_shows_the_hours_of_the_week_from_the_closed_punches()
+        public void Punch_view_shows_the_hours_of_the_chosen_week_from_the_closed_punches()
         {
             var frame = (FramePage)AppHost.LogIn();
             frame.Tap("6");
             var punch = Tree(frame).OfType<PunchView>().Single();
+            // La semaine d'hier, choisie dans la liste des semaines.
+            TapOn(Tree(punch).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "WeekTapGestureRecognizer_OnTapped"))));
+            var picker = punch.Named<SfPicker>("weekPicker");
+            var sunday = DateTime.Today.AddDays(-1).AddDays(-(int)DateTime.Today.AddDays(-1).DayOfWeek);
+            picker.SelectedItem = ((PunchViewModel)punch.BindingContext).Weeks.Single(w => w.SundayDate.Date == sunday);
+            picker.SendOkButtonClicked();
             var days = Tree(punch.Named<StackLayout>("weekLayout")).OfType<Label>().Select(l => l.Text).ToList();
             Assert.Contains("08:30", days);
             Assert.Equal(7, punch.Named<StackLayout>("weekLayout").Children.Count);
@@ -146,6 +152,15 @@ namespace Pelberia.Mobile.Tests
             var absence = Tree(workersList).OfType<SfPopupLayout>().Single(p => p.IsOpen).PopupView.ContentView;
             Assert.Equal(DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"), absence.FindByName<Label>("lblStartDateValue").Text);
             Assert.Equal("Maladie", absence.FindByName<Label>("lblReasonAbsence").Text);
+
+            // La dernière affectation d'un ouvrier ouvre son bon de travail.
+            Tree(workersList).OfType<Button>().First(b => b.Command == workersList.LastAssignationCommand && b.CommandParameter == workersList.Workers[0]).SendClicked();
+            var last = (ScheduleViewModel)Application.Current.Shown().BindingContext;
+            Assert.Equal(("BT-7001", "Tour Saint-Laurent"), (last.Dispatch.DispatchNumber, last.Dispatch.ProjectName));
+
+            TapOn(Tree(schedule).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "PersonInCharge_OnTapped"))));
+            var inCharge = (PersonInChargeViewModel)Application.Current.Shown().BindingContext;
+            Assert.Equal("Julie Tremblay", inCharge.PersonInCharges.Single().CompleteName);
 
             TapOn(Tree(schedule).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "Compare_OnTapped"))));
             var compare = (CompareExpectedAndAssignedViewModel)Application.Current.Shown().BindingContext;
