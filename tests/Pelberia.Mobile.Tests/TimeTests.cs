@@ -359,7 +359,7 @@ namespace Pelberia.Mobile.Tests
         }
 
         [Fact]
-        public void Refused_actions_leave_the_server_unchanged_a_punch_without_project_and_an_overlapping_slot()
+        public void Refused_actions_leave_the_server_unchanged_a_punch_without_project_and_a_slot_overlapping_or_reversed()
         {
             var frame = (FramePage)AppHost.LogIn();
             App.GlobalOptions.HasAcceptLocationPrivacyPolicy = true;
@@ -378,6 +378,9 @@ namespace Pelberia.Mobile.Tests
             (sheet.EntryIn, sheet.EntryOut) = ("11:00", "12:00");
             Tree(Popup(view, "entryPopup")).OfType<Button>().Single(b => IsHandler(b, "Clicked", "Save_Clicked")).SendClicked();
             Assert.Equal("Des plages horaires se chevauchent.", Page.Alerts.Last().Message);
+            (sheet.EntryIn, sheet.EntryOut) = ("15:00", "14:00");
+            Tree(Popup(view, "entryPopup")).OfType<Button>().Single(b => IsHandler(b, "Clicked", "Save_Clicked")).SendClicked();
+            Assert.Equal(Properties.Resources.EntryInIsGreaterOrEqualToOutMessage, Page.Alerts.Last().Message);
             Assert.Single(Time.TimesheetDetails, d => d.Username == "00124");
         }
 

@@ -65,7 +65,7 @@ namespace Pelberia.Mobile.Views.Profile
 
         public void ItemSourceRefresh()
         {
-            var weekStart = DateTimeHelper.GetFirstDateOfWeekFromDate(DateTime.Now);
+            var weekStart = DateTimeHelper.GetFirstDateOfWeekFromDate(DateTime.Today);
             var weekEnd = weekStart.AddDays(6);
 
             if (this.selectedDate.Date < weekStart || this.selectedDate.Date > weekEnd)
