@@ -168,6 +168,19 @@ namespace Pelberia.Mobile.Tests
         }
 
         [Fact]
+        public void Superintendent_sees_the_work_orders_of_his_sites_without_marking_them_viewed()
+        {
+            var calendar = OpenCalendar((FramePage)AppHost.LogIn("00125", "Surintendant1"));
+            var week = (CalendarViewModel)calendar.BindingContext;
+            var days = new[] { week.Sunday, week.Monday, week.Tuesday, week.Wednesday, week.Thursday, week.Friday, week.Saturday };
+            Assert.True(days.Single(d => d.Date == DateTime.Today).HasData);
+            var list = Tree(calendar).OfType<ScheduleView>().Single().Named<SfListView>("dispatchListView");
+            Assert.Equal(new[] { "P-1001", "P-1002" }, list.ItemsSource.Cast<DispatchModel>().Select(d => d.ProjectNumber));
+            list.SendItemTapped(list.ItemsSource.Cast<DispatchModel>().First());
+            Assert.DoesNotContain("00125", Time.Dispatches.Single(d => d.Id == 7001).ViewedBy);
+        }
+
+        [Fact]
         public void Saturday_availability_is_answered_and_the_answer_is_shown_again()
         {
             var frame = (FramePage)AppHost.LogIn();
@@ -241,12 +254,14 @@ namespace Pelberia.Mobile.Tests
             menu.Tap(g => g.Command != null && g.Command == ((PersonInChargeMenuViewModel)menu.BindingContext).ConcretePouringPlanningCommand);
             var page = Application.Current.Shown();
             var pourings = (ConcretePouringViewModel)page.BindingContext;
-            Wait(() => pourings.FilteredModels != null);
+            // La page charge les coulées en arrière-plan : on attend que leurs cartes soient construites.
+            Func<View> card = () => Tree(page).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => g.CommandParameter is ConcretePouringModel p && p.Id == 301));
+            Wait(() => card() != null);
             Assert.Equal(8, pourings.FilteredModels.Count);
             Assert.Equal(new[] { 301, 302 }, pourings.FilteredModels.SelectMany(d => d.Models).Select(p => p.Id));
             Assert.Equal("P-1001-Tour Saint-Laurent", pourings.FilteredModels[1].Models.Single().CompleteProjectInfos);
 
-            TapOn(Tree(page).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => g.CommandParameter is ConcretePouringModel p && p.Id == 301)));
+            TapOn(card());
             var actions = Tree(page).OfType<SfPopupLayout>().Single(p => p.IsOpen && p.PopupView.ContentView?.FindByName<View>("phoneGrid") != null);
             TapOn(Tree(actions.PopupView.ContentView.FindByName<View>("phoneGrid")).OfType<View>().First(v => v.GestureRecognizers.Count > 0));
             var crew = (ConcretePouringUsersViewModel)Application.Current.Shown().BindingContext;
@@ -401,14 +416,27 @@ namespace Pelberia.Mobile.Tests
             return Assert.IsType<CalendarPage>(Application.Current.Shown());
         }
 
+        // Attend ce qu'une tâche de fond de la page finit (l'arbre peut changer pendant qu'on le lit : on relit).
         private static void Wait(Func<bool> done)
         {
-            for (int i = 0; i < 100 && !done(); i++)
+            bool Done()
+            {
+                try
+                {
+                    return done();
+                }
+                catch (InvalidOperationException)
+                {
+                    return false;
+                }
+            }
+
+            for (int i = 0; i < 100 && !Done(); i++)
             {
                 System.Threading.Thread.Sleep(50);
             }
 
-            Assert.True(done());
+            Assert.True(Done());
         }
 
         // La vue construite d'un popup ouvert.
