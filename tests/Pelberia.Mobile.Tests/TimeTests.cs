@@ -284,7 +284,7 @@ namespace Pelberia.Mobile.Tests
         }
 
         [Fact]
-        public void Timesheet_slots_are_entered_on_the_pad_saved_deleted_and_the_week_is_sent_to_payroll()
+        public void Timesheet_slots_are_entered_on_the_pad_saved_deleted_then_a_payroll_note_and_the_week_go_to_payroll()
         {
             var calendar = OpenCalendar((FramePage)AppHost.LogIn("00124", "Contremaitre1"));
             calendar.Tap(g => g.CommandParameter is CalendarMenuModel m && m.Type == CalendarTypeEnum.Timesheet);
@@ -316,6 +316,11 @@ namespace Pelberia.Mobile.Tests
 
                 Tree(view).OfType<Button>().Single(b => IsHandler(b, "Clicked", "View_Clicked")).SendClicked();
                 Assert.Equal("03:30", sheet.GlobalWeek.TotalWorked);
+                Assert.Equal(12.5, sheet.TotalHoursBanked);
+                TapOn(Tree(Popup(view, "popupLayout")).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "AddNote_OnTapped"))));
+                Tree(Popup(view, "payrollNotePopup")).OfType<Entry>().Single().Text = "Formation SST jeudi";
+                Tree(Popup(view, "payrollNotePopup")).OfType<SfButton>().Single(b => IsHandler(b, "Clicked", "SavePayrollNote_Clicked")).SendClicked();
+                Assert.Equal("Formation SST jeudi", Time.Timesheets.Single(t => t.Username == "00124").Note);
                 Tree(Popup(view, "popupLayout")).OfType<SfButton>().Single(b => IsHandler(b, "Clicked", "SendApprobation_Clicked")).SendClicked();
             }
             finally
