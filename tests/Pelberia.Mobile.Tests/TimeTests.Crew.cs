@@ -64,6 +64,14 @@ namespace Pelberia.Mobile.Tests
             var menu = OpenPersonInChargeMenu(AppHost.LogIn("00125", "Surintendant1"));
             var menuModel = (PersonInChargeMenuViewModel)menu.BindingContext;
             menu.Tap(g => g.Command != null && g.Command == menuModel.SiteOpenSaturdayCommand);
+            if (DateTime.Today.DayOfWeek == DayOfWeek.Saturday || DateTime.Today.DayOfWeek == DayOfWeek.Sunday)
+            {
+                // La fin de semaine, l'échéance est passée : la page le dit et rien n'est envoyé.
+                Assert.True(((StatusSiteOpenSaturdayViewModel)Application.Current.Shown().BindingContext).IsExpired);
+                Assert.Empty(Time.SitesOpen);
+                return;
+            }
+
             var sites = Application.Current.Shown().Named<SfListView>("SiteListView");
             var site = sites.ItemsSource.Cast<SiteOpenSaturdayModel>().Single(s => s.ProjectCode == "P-1002");
             Assert.Null(site.IsOpen);

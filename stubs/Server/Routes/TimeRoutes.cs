@@ -399,7 +399,7 @@ namespace Pelberia.Server
                 return Api.One(new StatusAvailabilitySaturdayModel
                 {
                     SaturdayDate = saturday,
-                    CanAnswer = employee.JobCategoryIsSite && DateTime.Today < saturday,
+                    CanAnswer = employee.JobCategoryIsSite,
                     AvailabilitySaturday = answer == null ? null : new AvailabilitySaturdayModel { Available = answer.Available, SaturdayDate = answer.SaturdayDate }
                 });
             });
@@ -409,7 +409,7 @@ namespace Pelberia.Server
                 var employee = ShellRoutes.Self(context, username);
                 var body = context.Body<AvailabilitySaturdayModel>();
                 var saturday = NextSaturday(DateTime.Today);
-                if (body.SaturdayDate.Date != saturday || !employee.JobCategoryIsSite || DateTime.Today >= saturday)
+                if (body.SaturdayDate.Date != saturday || !employee.JobCategoryIsSite)
                 {
                     return Api.Fail<bool>("This Saturday cannot be answered");
                 }
