@@ -186,7 +186,7 @@ namespace Pelberia.Server
             {
                 var request = context.Body<DispatchScheduleFromEmployeeRoleRequest>();
                 var user = ShellRoutes.Self(context, request.Username).Username;
-                var mine = data().OfRole(state, user).ToList();
+                var mine = data().OfRole(user).ToList();
                 return Api.Many(Week(request.SelectedDateKey, day => (mine.Any(d => d.Date == day), false)));
             });
 
@@ -203,7 +203,7 @@ namespace Pelberia.Server
                 var request = context.Body<DispatchScheduleFromEmployeeRoleRequest>();
                 var user = ShellRoutes.Self(context, request.Username).Username;
                 var time = data();
-                return Api.Many(time.OfRole(state, user).Where(d => d.Date == FromKey(request.SelectedDateKey)).Select(d => time.ToModel(d, user)));
+                return Api.Many(time.OfRole(user).Where(d => d.Date == FromKey(request.SelectedDateKey)).Select(d => time.ToModel(d, user)));
             });
 
             app.MapGet("dispatches/{dispatchNumber}", (HttpContext context, string dispatchNumber) =>
@@ -695,7 +695,7 @@ namespace Pelberia.Server
             => Dispatches.FirstOrDefault(d => d.ProjectNumber == request.ProjectNumber && d.Date == request.ProjectDate.Date);
 
         // Les bons de travail des chantiers du surintendant.
-        public IEnumerable<TimeDispatch> OfRole(ServerState state, string user)
+        public IEnumerable<TimeDispatch> OfRole(string user)
             => Dispatches.Where(d => Projects.Any(p => p.ProjectCode == d.ProjectNumber && p.Superintendent == user));
 
         public DispatchModel ToModel(TimeDispatch dispatch, string user)
