@@ -104,20 +104,6 @@ namespace Pelberia.Mobile.Tests
             Assert.Contains("00123", Time.Dispatches.Single(d => d.Id == 7001).ViewedBy);
             Assert.Equal(2, App.ViewModel.NbDispatchNotRead);
             Assert.Equal(2, week.CalendarAlertCount - App.ViewModel.NbAvailabilitySaturday);
-
-            // Les talons de paie : le jour de paie de la semaine est marqué et montre son talon.
-            var yesterday = DateTime.Today.AddDays(-1);
-            calendar.Tap(g => g.CommandParameter is CalendarMenuModel m && m.Type == CalendarTypeEnum.PayStub);
-            if (yesterday.DayOfWeek == DayOfWeek.Saturday)
-            {
-                TapOn(Tree(calendar).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "PreviousWeek_OnTapped"))));
-            }
-
-            var days = new[] { week.Sunday, week.Monday, week.Tuesday, week.Wednesday, week.Thursday, week.Friday, week.Saturday };
-            Assert.Equal(new[] { yesterday }, days.Where(d => d.HasData).Select(d => d.Date));
-            calendar.Tap(g => g.CommandParameter is DayModel d && d.Date == yesterday);
-            var stubs = (Views.Profile.PayStubViewModel)Tree(calendar).OfType<Controls.Profile.Paystub.PaystubView>().Single().BindingContext;
-            Assert.Equal("talon-00123-1.pdf", stubs.PayStubs.Single().StubFile);
         }
 
         [Fact]

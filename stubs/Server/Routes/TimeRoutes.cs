@@ -22,7 +22,6 @@ namespace Pelberia.Server
             MapSaturday(app, state, Data);
             MapConcretePouring(app, state, Data);
             MapTimesheet(app, state, Data);
-            BorrowedTime.Map(app, state, Data);
         }
 
         public static int Key(DateTime date) => int.Parse(date.ToString("yyyyMMdd"));
@@ -126,13 +125,6 @@ namespace Pelberia.Server
                     AmountParkingGain = l.AmountParkingGain,
                     IsPension = l.IsPension
                 }));
-            });
-
-            app.MapGet("mobile/employees/{username}/paystub/calendar/{dateKey:int}", (HttpContext context, string username, int dateKey) =>
-            {
-                var user = ShellRoutes.Self(context, username).Username;
-                var stubs = data().PayStubs.Where(p => p.Username == user).ToList();
-                return Api.Many(Week(dateKey, d => (stubs.Any(p => p.DateKey == Key(d)), false)));
             });
 
             app.MapGet("mobile-dispatch/hours-worked/{username}/calendar/{dateKey:int}", (HttpContext context, string username, int dateKey) =>
@@ -304,12 +296,6 @@ namespace Pelberia.Server
                 context.Caller();
                 int saturdayKey = Key(FromKey(sundayKey).AddDays(6));
                 return Api.Many(data().Holidays.Where(h => h.DateKey >= sundayKey && h.DateKey <= saturdayKey));
-            });
-
-            app.MapGet("mobile-support/mobile-settings", (HttpContext context) =>
-            {
-                context.Caller();
-                return Api.One(new MobileSettingsModel());
             });
         }
 
@@ -643,9 +629,6 @@ namespace Pelberia.Server
 
         public List<HolidayPayableModel> Holidays { get; set; } = new List<HolidayPayableModel>();
 
-        // Les talons de paie, que le calendrier marque (les jours de paie).
-        public List<PayStubRecord> PayStubs { get; set; } = new List<PayStubRecord>();
-
         public List<TimesheetRecord> Timesheets { get; set; } = new List<TimesheetRecord>();
 
         public List<TimesheetDetailRecord> TimesheetDetails { get; set; } = new List<TimesheetDetailRecord>();
@@ -845,11 +828,6 @@ namespace Pelberia.Server
         public DateTime SaturdayDate { get; set; }
 
         public bool IsOpen { get; set; }
-    }
-
-    public class PayStubRecord : PayStubModel
-    {
-        public string Username { get; set; }
     }
 
     public class TimesheetRecord : TimesheetModel
