@@ -185,6 +185,34 @@ namespace Pelberia.Mobile.Tests
             OneSignal.Default.SendNotificationOpened(new Dictionary<string, object> { ["messageuserid"] = 5001 });
             var message = Assert.IsType<MessageDetailPage>(app.Shown());
             Assert.Equal("Horaire des fêtes", message.Named<Syncfusion.ListView.XForms.SfListView>("listView").ItemViews.Select(v => ((ReadMessageModel)v.BindingContext).Subject).Single());
+
+            OneSignal.Default.SendNotificationOpened(new Dictionary<string, object> { ["dispatchnumber"] = "BT-7003" });
+            var calendar = Assert.IsType<Views.Profile.Calendar.CalendarPage>(app.Shown());
+            var viewModel = (CalendarViewModel)calendar.BindingContext;
+            Assert.Equal(CalendarTypeEnum.Schedule, viewModel.CurrentMenu.Type);
+            Assert.Equal(DateTime.Today.AddDays(1), viewModel.SelectedDate.Date);
+        }
+
+        [Fact]
+        public void Menu_and_profile_badges_count_what_the_server_holds()
+        {
+            var frame = (FramePage)AppHost.LogIn();
+            var news = AppHost.Server.Area<Server.NewsData>("news");
+            var time = AppHost.Server.Area<Server.TimeData>("time");
+            frame.Tap("1");
+            Assert.Equal(news.Notifications.Count(n => n.Username == "00123" && !n.IsView).ToString(), App.ViewModel.NbMenuAlert);
+            int dispatches = App.ViewModel.NbDispatchNotRead;
+            int alerts = int.Parse(App.ViewModel.NbAlert);
+            Assert.True(dispatches > 0);
+
+            news.Notifications.First(n => n.Username == "00123" && !n.IsView).IsView = true;
+            time.Dispatches.First(d => d.Workers.Contains("00123") && d.Date >= DateTime.Today && !d.ViewedBy.Contains("00123")).ViewedBy.Add("00123");
+            frame.Tap("5");
+            frame.Tap("1");
+
+            Assert.Equal(news.Notifications.Count(n => n.Username == "00123" && !n.IsView).ToString(), App.ViewModel.NbMenuAlert);
+            Assert.Equal(dispatches - 1, App.ViewModel.NbDispatchNotRead);
+            Assert.Equal((alerts - 1).ToString(), App.ViewModel.NbAlert);
         }
 
         private static ParametersPage OpenParameters()
