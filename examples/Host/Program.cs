@@ -16,6 +16,9 @@ if (string.IsNullOrEmpty(App.ApiBaseAddress))
     return 1;
 }
 
+// Le service Computer Vision (lecture de la carte CCQ, analyse des photos) : le stand-in du backend y répond aussi.
+VisionServiceHelper.Endpoint = App.ApiBaseAddress.TrimEnd('/');
+VisionServiceHelper.Key = "host";
 Application.PropertiesFolder = Setting(1, "PELBERIA_PROPERTIES_FOLDER") ?? Path.Combine(Path.GetTempPath(), "pelberia-host");
 Device.RuntimePlatform = Setting(2, "PELBERIA_PLATFORM") ?? Device.Android;
 

@@ -54,6 +54,25 @@ namespace Pelberia.Server
 
                 return Results.Text(JsonConvert.SerializeObject(result), "application/json");
             });
+
+            // Analyse d'image (contenu adulte, visages) que CameraHelper demande : aucun paquet servi ne sait en juger. Stand-in
+            // simple qui laisse l'app continuer : l'image est décodée (illisible : refusée comme par le service), sans contenu
+            // adulte, et son visage est l'image entière.
+            app.MapPost("vision/v3.2/analyze", (HttpContext context) =>
+            {
+                using var body = new MemoryStream();
+                context.Request.Body.CopyTo(body);
+                using var bitmap = SKBitmap.Decode(body.ToArray());
+                if (string.IsNullOrEmpty(context.Request.Headers["Ocp-Apim-Subscription-Key"]) || bitmap == null)
+                {
+                    return Results.Json(new { error = new { code = "InvalidRequest", message = "Missing key or invalid image." } }, statusCode: 400);
+                }
+
+                var face = new FaceDescription(faceRectangle: new FaceRectangle(0, 0, bitmap.Width, bitmap.Height));
+                var analysis = new ImageAnalysis(adult: new AdultInfo(false, false, false, 0, 0, 0), faces: new List<FaceDescription> { face },
+                    metadata: new ImageMetadata(bitmap.Width, bitmap.Height, "Jpeg"));
+                return Results.Text(JsonConvert.SerializeObject(analysis), "application/json");
+            });
         }
 
         // Une page : une ligne par bloc de texte trouvé, de haut en bas, avec sa boîte (x,y des 4 coins) et ses mots.
