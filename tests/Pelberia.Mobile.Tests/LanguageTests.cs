@@ -11,9 +11,13 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void Choosing_a_language_asks_then_saves_it_and_restarts_in_that_language()
         {
-            var app = AppHost.Start();
-            App.DranoLixApiClient.User = new UserWithSettings { Username = "00123", FirstName = "Marc", LastName = "Roy" };
-            var page = new LanguagePage();
+            var frame = (Views.FramePage)AppHost.LogIn();
+            var app = Application.Current;
+            var menu = frame.Descendants().OfType<Views.Menu.MenuView>().Single();
+            menu.Tap(g => g.Command == ((ViewModels.MenuViewModel)menu.BindingContext).SettingsCommand);
+            var parameters = (ParametersPage)app.Shown();
+            parameters.Tap(g => g.Command == ((SettingsViewModel)parameters.BindingContext).LanguageCommand);
+            var page = Assert.IsType<LanguagePage>(app.Shown());
             var list = page.Named<SfListView>("lstLanguages");
             var english = ((LanguageModel[])list.ItemsSource).Single(l => l.Code == "en-US");
 
@@ -21,7 +25,7 @@ namespace Pelberia.Mobile.Tests
             list.SendItemTapped(english);
             Assert.Equal("Voulez-vous vraiment changer la langue de l'application?", Page.Alerts.Last().Message);
             Assert.Equal("fr-CA", App.GlobalOptions.UserLanguage);
-            Assert.IsNotType<NavigationPage>(app.MainPage);
+            Assert.Same(page, app.Shown());
 
             Page.AlertReply = alert => alert.Accept;
             try
@@ -35,8 +39,10 @@ namespace Pelberia.Mobile.Tests
 
             Assert.Equal("en-US", App.GlobalOptions.UserLanguage);
             Assert.IsType<NavigationPage>(app.MainPage);
+            Assert.IsType<Views.FramePage>(app.Shown());
             app = AppHost.Start(Application.PropertiesFolder);
-            Assert.Equal("Log in", app.Shown().Named<Button>("ButLogin").Text);
+            Assert.Equal("en-US", Properties.Resources.Culture.Name);
+            Assert.Contains(app.Shown().Descendants().OfType<Label>(), l => l.Text == "Settings");
         }
     }
 }

@@ -11,9 +11,8 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void Data_with_preview_switch_is_offered_to_preview_users_and_saves_the_choice()
         {
-            var app = AppHost.Start();
-            App.DranoLixApiClient.User = new UserWithSettings { Username = "00123", DataWithPreview = true };
-            var page = new ParametersPage();
+            var page = Open("00123", "Chantier1");
+            var app = Application.Current;
             var layout = page.Named<StackLayout>("LayoutDataWithPreview");
             Assert.True(layout.IsVisible);
             var previewSwitch = layout.Descendants().OfType<SfSwitch>().Single();
@@ -26,8 +25,14 @@ namespace Pelberia.Mobile.Tests
             AppHost.Start(Application.PropertiesFolder);
             Assert.True(App.GlobalOptions.DataWithPreview);
 
-            App.DranoLixApiClient.User = new UserWithSettings { Username = "00124", DataWithPreview = false };
-            Assert.False(new ParametersPage().Named<StackLayout>("LayoutDataWithPreview").IsVisible);
+            Assert.False(Open("00124", "Contremaitre1").Named<StackLayout>("LayoutDataWithPreview").IsVisible);
+        }
+
+        private static ParametersPage Open(string username, string password)
+        {
+            var menu = AppHost.LogIn(username, password).Descendants().OfType<Views.Menu.MenuView>().Single();
+            menu.Tap(g => g.Command == ((ViewModels.MenuViewModel)menu.BindingContext).SettingsCommand);
+            return (ParametersPage)Application.Current.Shown();
         }
     }
 }
