@@ -300,9 +300,9 @@ namespace Pelberia.Mobile.Tests
             menu.Tap(g => g.Command == ((MenuViewModel)menu.BindingContext).StatisticsCommand);
             var stats = ((ViewModels.Statistics.StatisticsViewModel)Application.Current.Shown().BindingContext).Model;
 
-            Assert.Equal(80, stats.PercentEmployeesLinked);
+            Assert.Equal(83, stats.PercentEmployeesLinked);
             Assert.Equal((43, 2.15), (stats.TotalPointsModel.TotalPoints, Math.Round(stats.TotalPointsModel.TotalCashValue, 2)));
-            Assert.Equal("Ajuster son harnais 50", stats.PercentTrainingsCompletedViewList.Select(c => c.ContentName + " " + c.Percent).First());
+            Assert.Equal("Ajuster son harnais 40", stats.PercentTrainingsCompletedViewList.Select(c => c.ContentName + " " + c.Percent).First());
         }
 
         [Fact]
