@@ -127,6 +127,8 @@ namespace Pelberia.Mobile.Tests
             write.Named<Editor>("txtEditor").Text = "Apportez vos harnais.";
             write.Named<SfButton>("btnSend").SendClicked();
             Assert.Equal("Message envoyé", Page.Alerts.Last().Title);
+            var sent = AppHost.Server.Area<Pelberia.Server.NewsData>("news").Messages.Last();
+            Assert.Equal(new[] { "00123", "00127" }, sent.Recipients.Select(r => r.Username));
             Assert.NotSame(write, Application.Current.Shown());
 
             TapOn(Tree(schedule).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "Worker_OnTapped"))));

@@ -665,9 +665,15 @@ namespace Pelberia.Server
                 Id = id, ThreadId = original?.ThreadId ?? id, From = caller.Username, Subject = original?.Subject ?? body.Subject, Text = body.Message,
                 CreatedOn = DateTime.Now, DispatchId = body.DispatchId, CanReply = true
             };
+            // Un message d'un bon de travail va à ses ouvriers.
+            var dispatch = state.Area<TimeData>("time").Dispatches.FirstOrDefault(d => original == null && d.Id == body.DispatchId);
             if (original?.From != null)
             {
                 message.Recipients.Add(new MessageRecipient { Id = state.NextId(), Username = original.From, IsActive = true });
+            }
+            else if (dispatch != null)
+            {
+                message.Recipients.AddRange(dispatch.Workers.Select(worker => new MessageRecipient { Id = state.NextId(), Username = worker, IsActive = true }));
             }
             else
             {
