@@ -161,7 +161,17 @@ namespace Pelberia.Mobile.Tests
             var prompt = Assert.IsType<NewVersionPage>(app.Shown());
 
             prompt.Tap(g => g.Command == null);
-            Assert.IsType<LoginPage>(app.Shown());
+            var login = Assert.IsType<LoginPage>(app.Shown());
+
+            // Connecté, le menu annonce la nouvelle version et la compte dans son badge.
+            login.Named<Entry>("txtUserName").Text = "00123";
+            login.Named<Entry>("txtPassword").Text = "Chantier1";
+            login.Named<Button>("ButLogin").SendClicked();
+            var frame = Assert.IsType<FramePage>(app.Shown());
+            frame.Tap("5");
+            var menu = frame.Descendants().OfType<MenuView>().Single();
+            Assert.Equal(Properties.Resources.NewVersionAvailable, menu.Named<Label>("lblNewVersion").Text);
+            Assert.Equal("10", App.ViewModel.NbMenuAlert);
         }
 
         [Fact]
