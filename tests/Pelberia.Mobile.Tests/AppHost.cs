@@ -48,14 +48,24 @@ namespace Pelberia.Mobile.Tests
         }
 
         // Démarre l'App et se connecte sur LoginPage comme l'utilisateur; rend la page montrée ensuite (FramePage ou T4Page).
-        public static Page LogIn(string username = "00123", string password = "Chantier1", string platform = "Android")
+        // change : l'employé d'abord changé sur le serveur (un état que le seed ne lui donne pas).
+        public static Page LogIn(string username = "00123", string password = "Chantier1", string platform = "Android", Action<Pelberia.Server.Employee> change = null)
         {
             var app = Start(platform: platform);
+            change?.Invoke(Server.Find(username));
             var login = (Views.LoginPage)app.Shown();
             login.Named<Entry>("txtUserName").Text = username;
             login.Named<Entry>("txtPassword").Text = password;
             login.Named<Button>("ButLogin").SendClicked();
             return app.Shown();
+        }
+
+        // Se connecte puis ouvre les paramètres par le menu, comme l'utilisateur.
+        public static Views.Profile.ParametersPage OpenParameters(string username = "00123", string password = "Chantier1")
+        {
+            var menu = LogIn(username, password).Descendants().OfType<Views.Menu.MenuView>().Single();
+            menu.Tap(g => g.Command == ((ViewModels.MenuViewModel)menu.BindingContext).SettingsCommand);
+            return (Views.Profile.ParametersPage)Application.Current.Shown();
         }
 
         public static Page Shown(this Application app)
@@ -86,6 +96,26 @@ namespace Pelberia.Mobile.Tests
                     yield return descendant;
                 }
             }
+        }
+
+        // Le doigt sur une vue : son premier TapGestureRecognizer.
+        public static void TapOn(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+
+        public static bool IsHandler(object source, string name) => IsHandler(source, "Tapped", name);
+
+        // Le gestionnaire qu'un événement de l'élément appelle, nommé comme dans le code de la page.
+        public static bool IsHandler(object source, string eventName, string name)
+        {
+            for (var type = source.GetType(); type != null; type = type.BaseType)
+            {
+                var field = type.GetField(eventName, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                if (field != null)
+                {
+                    return (field.GetValue(source) as Delegate)?.GetInvocationList().Any(d => d.Method.Name == name) == true;
+                }
+            }
+
+            return false;
         }
 
         public static T Named<T>(this Element element, string name) where T : class

@@ -11,11 +11,8 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void Choosing_a_language_asks_then_saves_it_and_restarts_in_that_language()
         {
-            var frame = (Views.FramePage)AppHost.LogIn();
+            var parameters = AppHost.OpenParameters();
             var app = Application.Current;
-            var menu = frame.Descendants().OfType<Views.Menu.MenuView>().Single();
-            menu.Tap(g => g.Command == ((ViewModels.MenuViewModel)menu.BindingContext).SettingsCommand);
-            var parameters = (ParametersPage)app.Shown();
             parameters.Tap(g => g.Command == ((SettingsViewModel)parameters.BindingContext).LanguageCommand);
             var page = Assert.IsType<LanguagePage>(app.Shown());
             var list = page.Named<SfListView>("lstLanguages");

@@ -11,7 +11,7 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void Data_with_preview_switch_is_offered_to_preview_users_and_saves_the_choice()
         {
-            var page = Open("00123", "Chantier1");
+            var page = AppHost.OpenParameters();
             var app = Application.Current;
             var layout = page.Named<StackLayout>("LayoutDataWithPreview");
             Assert.True(layout.IsVisible);
@@ -25,14 +25,7 @@ namespace Pelberia.Mobile.Tests
             AppHost.Start(Application.PropertiesFolder);
             Assert.True(App.GlobalOptions.DataWithPreview);
 
-            Assert.False(Open("00124", "Contremaitre1").Named<StackLayout>("LayoutDataWithPreview").IsVisible);
-        }
-
-        private static ParametersPage Open(string username, string password)
-        {
-            var menu = AppHost.LogIn(username, password).Descendants().OfType<Views.Menu.MenuView>().Single();
-            menu.Tap(g => g.Command == ((ViewModels.MenuViewModel)menu.BindingContext).SettingsCommand);
-            return (ParametersPage)Application.Current.Shown();
+            Assert.False(AppHost.OpenParameters("00124", "Contremaitre1").Named<StackLayout>("LayoutDataWithPreview").IsVisible);
         }
     }
 }

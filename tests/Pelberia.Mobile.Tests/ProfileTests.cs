@@ -24,6 +24,7 @@ using Syncfusion.XForms.PopupLayout;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
+using static Pelberia.Mobile.Tests.AppHost;
 
 namespace Pelberia.Mobile.Tests
 {
@@ -153,7 +154,7 @@ namespace Pelberia.Mobile.Tests
             Assert.IsType<Views.FramePage>(Shown());
             profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).PersonalDataModificationCommand);
             page = (PersonalDataModificationPage)Shown();
-            TapView(page.Named<Label>("lblSweaterSize"));
+            TapOn(page.Named<Label>("lblSweaterSize"));
             var picker = page.Named<SfPicker>("sweaterSizePicker");
             Assert.True(picker.IsOpen);
             picker.SelectedItem = ((IEnumerable<SweaterSizeModel>)picker.ItemsSource).Single(s => s.Name == "G");
@@ -169,7 +170,7 @@ namespace Pelberia.Mobile.Tests
             var frame = AppHost.LogIn();
             var profile = OpenProfile(frame);
             profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).PersonalDataModificationCommand);
-            TapView(Shown().Descendants().OfType<Label>().Single(l => l.Text == Properties.Resources.ResourceManager.GetString("EmergencyContacts")));
+            TapOn(Shown().Descendants().OfType<Label>().Single(l => l.Text == Properties.Resources.ResourceManager.GetString("EmergencyContacts")));
             var page = Assert.IsType<EmergencyContactsPage>(Shown());
             var viewModel = (EmergencyContactsViewModel)page.BindingContext;
             var list = page.Descendants().OfType<SfListView>().Single();
@@ -202,7 +203,7 @@ namespace Pelberia.Mobile.Tests
         public void Pay_stubs_of_a_day_are_listed_opened_and_sent_by_email()
         {
             // Un employé de bureau : son calendrier s'ouvre sur les talons de paie.
-            var frame = LogInAs("00123", e => e.JobCategoryIsSite = false);
+            var frame = LogIn(change: e => e.JobCategoryIsSite = false);
             var profile = OpenProfile(frame);
             profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).CalendarMenuCommand);
             var calendar = Assert.IsType<Views.Profile.Calendar.CalendarPage>(Shown());
@@ -266,7 +267,7 @@ namespace Pelberia.Mobile.Tests
             var categories = (IEnumerable<FaqCategoryModel>)faq.Named<SfListView>("lstCategories").ItemsSource;
             faq.Named<SfListView>("lstCategories").SendItemTapped(categories.First());
             var sub = Assert.IsType<FaqSubPage>(Shown());
-            TapView(sub.Descendants().OfType<Label>().Single(l => l.Text == "https://www.company.example/paie"));
+            TapOn(sub.Descendants().OfType<Label>().Single(l => l.Text == "https://www.company.example/paie"));
             Assert.Equal("https://www.company.example/paie", Launcher.Opened.Last());
             Application.Current.MainPage.Navigation.PopModalAsync();
             Application.Current.MainPage.Navigation.PopModalAsync();
@@ -297,7 +298,7 @@ namespace Pelberia.Mobile.Tests
             var page = Assert.IsType<ProfilePicturePage>(Shown());
             var save = page.Named<Label>("lblSave");
             RetapUntil(() => page.Descendants().OfType<SfButton>().Single().SendClicked(), () => save.IsVisible);
-            TapView(save);
+            TapOn(save);
 
             Assert.IsNotType<ProfilePicturePage>(Shown());
             Assert.Equal(File.ReadAllBytes(CrossMedia.PhotoPath), Data.ProfilePictures["00123"]);
@@ -309,7 +310,7 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void The_QR_code_carries_the_user_and_an_office_employee_sees_the_immediate_superior()
         {
-            var profile = OpenProfile(LogInAs("00123", e => e.JobCategoryIsAdmin = true));
+            var profile = OpenProfile(LogIn(change: e => e.JobCategoryIsAdmin = true));
             var viewModel = (ProfileTestViewModel)profile.BindingContext;
             Assert.True(viewModel.ShowImmediateSuperior);
             Assert.Equal("Julie Tremblay", viewModel.ImmediateSuperior);
@@ -388,14 +389,14 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void An_emergency_contact_needs_its_names_and_a_phone_and_a_pay_stub_mail_needs_a_personal_email()
         {
-            var frame = LogInAs("00123", e =>
+            var frame = LogIn(change: e =>
             {
                 e.PersonelEmail = null;
                 e.JobCategoryIsSite = false;
             });
             var profile = OpenProfile(frame);
             profile.Tap(g => g.Command == ((ProfileTestViewModel)profile.BindingContext).PersonalDataModificationCommand);
-            TapView(Shown().Descendants().OfType<Label>().Single(l => l.Text == Properties.Resources.ResourceManager.GetString("EmergencyContacts")));
+            TapOn(Shown().Descendants().OfType<Label>().Single(l => l.Text == Properties.Resources.ResourceManager.GetString("EmergencyContacts")));
             var page = (EmergencyContactsPage)Shown();
             var viewModel = (EmergencyContactsViewModel)page.BindingContext;
             page.Tap(g => IsHandler(g, "Adding_OnTapped"));
@@ -446,20 +447,6 @@ namespace Pelberia.Mobile.Tests
             view.GestureRecognizers.OfType<TapGestureRecognizer>().First(which).SendTapped(view);
         }
 
-        private static void TapView(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
-
-        // Comme AppHost.LogIn, avec l'employé d'abord changé sur le serveur (un rôle que le seed ne donne à personne).
-        private static Page LogInAs(string username, Action<Employee> change)
-        {
-            var app = AppHost.Start();
-            change(AppHost.Server.Find(username));
-            var login = app.Shown();
-            login.Named<Entry>("txtUserName").Text = username;
-            login.Named<Entry>("txtPassword").Text = AppHost.Server.Find(username).Password;
-            login.Named<Button>("ButLogin").SendClicked();
-            return app.Shown();
-        }
-
         // Touche, dans les lignes qu'une liste a bâties, la vue dont un TapGestureRecognizer répond au filtre.
         private static void TapInList(Element root, Func<TapGestureRecognizer, bool> which)
         {
@@ -467,10 +454,6 @@ namespace Pelberia.Mobile.Tests
                 .First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(which));
             view.GestureRecognizers.OfType<TapGestureRecognizer>().First(which).SendTapped(view);
         }
-
-        private static bool IsHandler(TapGestureRecognizer gesture, string name)
-            => gesture.GetType().GetField("Tapped", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(gesture) is Delegate d
-               && d.GetInvocationList().Any(h => h.Method.Name == name);
 
         private static Page Shown() => Application.Current.Shown();
 

@@ -65,7 +65,7 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void Logout_from_the_parameters_returns_to_LoginPage()
         {
-            var parameters = OpenParameters();
+            var parameters = AppHost.OpenParameters();
             Page.AlertReply = alert => alert.Accept;
             parameters.Tap(g => g.Command == ((SettingsViewModel)parameters.BindingContext).LogoutCommand);
             Assert.IsType<LoginPage>(Application.Current.MainPage);
@@ -114,13 +114,7 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void A_forgotten_password_is_changed_at_login_and_the_next_login_needs_the_new_one()
         {
-            var app = AppHost.Start();
-            AppHost.Server.Find("00123").IsForgotPassword = true;
-            var login = (LoginPage)app.Shown();
-            login.Named<Entry>("txtUserName").Text = "00123";
-            login.Named<Entry>("txtPassword").Text = "Chantier1";
-            login.Named<Button>("ButLogin").SendClicked();
-            var change = Assert.IsType<ChangePasswordPage>(app.Shown());
+            var change = Assert.IsType<ChangePasswordPage>(AppHost.LogIn(change: e => e.IsForgotPassword = true));
             var entries = change.Descendants().OfType<Entry>().ToList();
             entries[0].Text = entries[1].Text = "Nouveau2025";
 
@@ -134,7 +128,7 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void Birthday_consent_is_read_and_changed_on_the_server_and_the_deletion_link_opens()
         {
-            var parameters = OpenParameters();
+            var parameters = AppHost.OpenParameters();
             var consent = parameters.Named<SfSwitch>("switchNewsFeedBirthdayConsent");
             Assert.True(consent.IsOn);
 
@@ -223,14 +217,6 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal(news.Notifications.Count(n => n.Username == "00123" && !n.IsView).ToString(), App.ViewModel.NbMenuAlert);
             Assert.Equal(dispatches - 1, App.ViewModel.NbDispatchNotRead);
             Assert.Equal((alerts - 1).ToString(), App.ViewModel.NbAlert);
-        }
-
-        private static ParametersPage OpenParameters()
-        {
-            var frame = (FramePage)AppHost.LogIn();
-            var menu = frame.Descendants().OfType<MenuView>().Single();
-            menu.Tap(g => g.Command == ((ViewModels.MenuViewModel)menu.BindingContext).SettingsCommand);
-            return Assert.IsType<ParametersPage>(Application.Current.Shown());
         }
     }
 }

@@ -21,6 +21,7 @@ using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.PopupLayout;
 using Xamarin.Forms;
 using Xunit;
+using static Pelberia.Mobile.Tests.AppHost;
 
 namespace Pelberia.Mobile.Tests
 {

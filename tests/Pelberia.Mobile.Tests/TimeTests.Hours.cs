@@ -10,6 +10,7 @@ using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xunit;
+using static Pelberia.Mobile.Tests.AppHost;
 
 namespace Pelberia.Mobile.Tests
 {

@@ -21,6 +21,7 @@ using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.PopupLayout;
 using Xamarin.Forms;
 using Xunit;
+using static Pelberia.Mobile.Tests.AppHost;
 
 namespace Pelberia.Mobile.Tests
 {
@@ -265,24 +266,5 @@ namespace Pelberia.Mobile.Tests
             }
         }
 
-        // Le doigt sur une vue : son premier TapGestureRecognizer.
-        private static void TapOn(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
-
-        private static bool IsHandler(object source, string name) => IsHandler(source, "Tapped", name);
-
-        // Le gestionnaire qu'un événement de l'élément appelle, nommé comme dans le code de la page.
-        private static bool IsHandler(object source, string eventName, string name)
-        {
-            for (var type = source.GetType(); type != null; type = type.BaseType)
-            {
-                var field = type.GetField(eventName, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly);
-                if (field != null)
-                {
-                    return (field.GetValue(source) as Delegate)?.GetInvocationList().Any(d => d.Method.Name == name) == true;
-                }
-            }
-
-            return false;
-        }
     }
 }
