@@ -45,7 +45,6 @@ namespace Pelberia.Server
                 }
                 catch (KeyNotFoundException ex)
                 {
-                    context.Response.StatusCode = StatusCodes.Status200OK;
                     await context.Response.WriteAsync(Newtonsoft.Json.JsonConvert.SerializeObject(new Pelberia.Mobile.ResultData<object>(ex.Message)));
                 }
                 finally

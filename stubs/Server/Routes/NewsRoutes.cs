@@ -666,7 +666,7 @@ namespace Pelberia.Server
                 CreatedOn = DateTime.Now, DispatchId = body.DispatchId, CanReply = true
             };
             // Un message d'un bon de travail va à ses ouvriers.
-            var dispatch = state.Area<TimeData>("time").Dispatches.FirstOrDefault(d => original == null && d.Id == body.DispatchId);
+            var dispatch = original == null ? state.Area<TimeData>("time").Dispatches.FirstOrDefault(d => d.Id == body.DispatchId) : null;
             if (original?.From != null)
             {
                 message.Recipients.Add(new MessageRecipient { Id = state.NextId(), Username = original.From, IsActive = true });
