@@ -88,6 +88,7 @@ namespace Pelberia.Mobile.Views
                 App.GlobalOptions.LastEmployeeCode = txtEmployeeCode.Text;
 
                 App.SaveGlobalOptions();
+                OneSignalHelper.Init();
 
                 var logResult = App.DranoLixApiClient.Login(
                     new User()

@@ -82,7 +82,7 @@ namespace Pelberia.Mobile.ViewModels
                     : RankingCurrentMonth.FindAll(x => !string.IsNullOrEmpty(x.Region) && x.Region.Equals(filter));
             try
             {
-                for (var i = 0; i < tmpList.Count - 1; i++)
+                for (var i = 0; i < tmpList.Count; i++)
                 {
                     if (tmpList[i].Points == 0)
                         break;

@@ -176,7 +176,7 @@ namespace Pelberia.Mobile.ViewModels
                 currentPosition = 0;
                 keyType = newValue;
             }
-            else if (newValue.Length == 0)
+            else if (string.IsNullOrEmpty(newValue))
             {
                 lastPosition = currentPosition;
                 currentPosition = 0;

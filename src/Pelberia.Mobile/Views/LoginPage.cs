@@ -75,9 +75,10 @@ namespace Pelberia.Mobile.Views
             ActivitySpinner.IsRunning = true;
             ActivitySpinner.IsVisible = true;
 
+            string username = (txtUserName.Text ?? string.Empty).Trim().ToLower();
             string errMsg = App.DranoLixApiClient.Login(new User()
             {
-                Username = (txtUserName.Text ?? string.Empty).Trim().ToLower(),
+                Username = username,
                 Password = txtPassword.Text
             }
             ).ErrorMessage;
@@ -91,13 +92,14 @@ namespace Pelberia.Mobile.Views
 
                 if (App.GlobalOptions.RememberLastUser)
                 {
-                    App.GlobalOptions.LastEmployeeCode = txtUserName.Text;
-                    App.GlobalOptions.LastUsername = txtUserName.Text;
+                    App.GlobalOptions.LastEmployeeCode = username;
+                    App.GlobalOptions.LastUsername = username;
                     App.GlobalOptions.LastPassword = txtPassword.Text;
 
                     App.SaveGlobalOptions();
                 }
 
+                OneSignalHelper.Init();
                 //****BackGroundService****
                 Matcha.BackgroundService.BackgroundAggregatorService.StartBackgroundService();
                 if (!App.CurrentUser.T4Read.HasValue)

@@ -43,7 +43,8 @@ namespace Pelberia.Mobile.Views.Profile
             this.viewModel.SetMode(!this.currentMonthMode);
 
             var value = this.rankingListView.ItemsSource as System.Collections.Generic.List<RankingModel>;
-            this.rankingListView.ScrollTo(value?[0], Syncfusion.ListView.XForms.ScrollToPosition.Start, false);
+            if (value?.Count > 0)
+                this.rankingListView.ScrollTo(value[0], Syncfusion.ListView.XForms.ScrollToPosition.Start, false);
         }
 
         private void ComboBox_OnValueChanged(object sender, Syncfusion.XForms.ComboBox.ValueChangedEventArgs e)
@@ -93,7 +94,8 @@ namespace Pelberia.Mobile.Views.Profile
                 this.rankingListView.RefreshView();
 
                 var value = this.rankingListView.ItemsSource as System.Collections.Generic.List<RankingModel>;
-                this.rankingListView.ScrollTo(value?[0], Syncfusion.ListView.XForms.ScrollToPosition.Start, false);
+                if (value?.Count > 0)
+                    this.rankingListView.ScrollTo(value[0], Syncfusion.ListView.XForms.ScrollToPosition.Start, false);
             }
         }
 

@@ -149,37 +149,43 @@ namespace Pelberia.Mobile
                         if (!result.AreEqual)
                         {
                             body = body + string.Format(redBoldTag, "** CONTACT MODIFIÉ**") + "<br><br>";
+                            string firstNameShown = firstNameLabel;
+                            string lastNameShown = lastNameLabel;
+                            string relationShown = relationLabel;
+                            string homePhoneShown = homePhoneLabel;
+                            string cellPhoneShown = cellPhoneLabel;
+                            string otherPhoneShown = otherPhoneLabel;
                             if (x.FirstName != original.FirstName)
                             {
-                                firstNameLabel = string.Format(redBoldTag, firstNameLabel);
+                                firstNameShown = string.Format(redBoldTag, firstNameLabel);
                                 firsNameValue = string.Format(redBoldTag, firsNameValue);
                             }
                             if (x.LastName != original.LastName)
                             {
-                                lastNameLabel = string.Format(redBoldTag, lastNameLabel);
+                                lastNameShown = string.Format(redBoldTag, lastNameLabel);
                                 lastNameValue = string.Format(redBoldTag, lastNameValue);
                             }
                             if (x.RelationShip != original.RelationShip)
                             {
-                                relationLabel = string.Format(redBoldTag, relationLabel);
+                                relationShown = string.Format(redBoldTag, relationLabel);
                                 relationValue = string.Format(redBoldTag, relationValue);
                             }
                             if (x.HomePhone != original.HomePhone)
                             {
-                                homePhoneLabel = string.Format(redBoldTag, homePhoneLabel);
+                                homePhoneShown = string.Format(redBoldTag, homePhoneLabel);
                                 homePhoneValue = string.Format(redBoldTag, homePhoneValue);
                             }
                             if (x.CellPhone != original.CellPhone)
                             {
-                                cellPhoneLabel = string.Format(redBoldTag, cellPhoneLabel);
+                                cellPhoneShown = string.Format(redBoldTag, cellPhoneLabel);
                                 cellPhoneValue = string.Format(redBoldTag, cellPhoneValue);
                             }
                             if (x.OtherPhone != original.OtherPhone)
                             {
-                                otherPhoneLabel = string.Format(redBoldTag, otherPhoneLabel);
+                                otherPhoneShown = string.Format(redBoldTag, otherPhoneLabel);
                                 otherPhoneValue = string.Format(redBoldTag, otherPhoneValue);
                             }
-                            body = body + firstNameLabel + ": " + firsNameValue + "<br>\r\n                                " + lastNameLabel + ": " + lastNameValue + "<br>\r\n                                " + relationLabel + ": " + relationValue + "<br>\r\n                                " + homePhoneLabel + ": " + homePhoneValue + "<br>\r\n                                " + cellPhoneLabel + ": " + cellPhoneValue + "<br>\r\n                                " + otherPhoneLabel + ": " + otherPhoneValue + "<br><br>";
+                            body = body + firstNameShown + ": " + firsNameValue + "<br>\r\n                                " + lastNameShown + ": " + lastNameValue + "<br>\r\n                                " + relationShown + ": " + relationValue + "<br>\r\n                                " + homePhoneShown + ": " + homePhoneValue + "<br>\r\n                                " + cellPhoneShown + ": " + cellPhoneValue + "<br>\r\n                                " + otherPhoneShown + ": " + otherPhoneValue + "<br><br>";
                         }
                     }
                 });

@@ -8,7 +8,7 @@ namespace Pelberia.Mobile.Views.Profile.ConcretePouring
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ConcretePouringUsersPage : ContentPage
     {
-        private string currentPhoneNumber;
+        private readonly ConcretePouringUsersViewModel viewModel;
 
         private bool isTapped;
 
@@ -16,7 +16,7 @@ namespace Pelberia.Mobile.Views.Profile.ConcretePouring
         {
             var vm = new ConcretePouringUsersViewModel(concretePouringId);
             InitializeComponent();
-            BindingContext = vm;
+            BindingContext = viewModel = vm;
 
             vm.PhoneCallCommand = new Command(PhoneCallClicked);
             vm.SmsCallCommand = new Command(SmsCallClicked);
@@ -36,7 +36,7 @@ namespace Pelberia.Mobile.Views.Profile.ConcretePouring
 
             if (!string.IsNullOrEmpty(result))
             {
-                currentPhoneNumber = result;
+                viewModel.CurrentPhoneNumber = result;
                 callPopup.IsOpen = true;
             }
 
@@ -52,7 +52,7 @@ namespace Pelberia.Mobile.Views.Profile.ConcretePouring
 
             isTapped = true;
 
-            PhoneCall.PhoneCallClicked(currentPhoneNumber);
+            PhoneCall.PhoneCallClicked(viewModel.CurrentPhoneNumber);
 
             isTapped = false;
         }
@@ -66,7 +66,7 @@ namespace Pelberia.Mobile.Views.Profile.ConcretePouring
 
             isTapped = true;
 
-            SmsCallHelper.SmsCallClicked(currentPhoneNumber);
+            SmsCallHelper.SmsCallClicked(viewModel.CurrentPhoneNumber);
 
             isTapped = false;
         }

@@ -219,7 +219,7 @@ namespace Pelberia.Mobile.Views.Profile.HoursWorkedApprobation
 
             if (t == null) return;
 
-            var time = string.IsNullOrEmpty(t.Parameter.ToString()) ? "00:00:00" : t.Parameter.ToString();
+            var time = string.IsNullOrEmpty(t.Parameter?.ToString()) ? "00:00:00" : t.Parameter.ToString();
 
             isTapped = true;
             timePicker.MinuteInterval = currentTime == (int)Enums.WorkSchedule.transporttimegain ? 1 : 15;

@@ -8,7 +8,6 @@ namespace Pelberia.Mobile.Views.Profile.Schedule
     public partial class PersonInChargePage : ContentPage
     {
         private readonly PersonInChargeViewModel viewModel;
-        private string currentPhoneNumber;
         private bool isTapped = false;
 
         public PersonInChargePage(string projectNumber, System.DateTime projectDate)
@@ -31,7 +30,7 @@ namespace Pelberia.Mobile.Views.Profile.Schedule
 
             if (!string.IsNullOrEmpty(sender))
             {
-                currentPhoneNumber = sender;
+                viewModel.CurrentPhoneNumber = sender;
                 callPopup.IsOpen = true;
             }
 
@@ -42,7 +41,7 @@ namespace Pelberia.Mobile.Views.Profile.Schedule
         {
             if (isTapped) return;
             isTapped = true;
-            PhoneCall.PhoneCallClicked(currentPhoneNumber);
+            PhoneCall.PhoneCallClicked(viewModel.CurrentPhoneNumber);
             isTapped = false;
         }
 
@@ -50,7 +49,7 @@ namespace Pelberia.Mobile.Views.Profile.Schedule
         {
             if (isTapped) return;
             isTapped = true;
-            SmsCallHelper.SmsCallClicked(currentPhoneNumber);
+            SmsCallHelper.SmsCallClicked(viewModel.CurrentPhoneNumber);
             isTapped = false;
         }
     }

@@ -490,7 +490,7 @@ namespace Pelberia.Mobile
 
         private async void MapClicked(object obj)
         {
-            var currentScheduleModel = obj as ScheduleViewModel;
+            var currentScheduleModel = obj as ScheduleContentViewModel;
             if (currentScheduleModel == null)
                 return;
 
