@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms.PlatformConfiguration;
 
@@ -16,7 +17,13 @@ namespace Xamarin.Forms
         IDictionary<string, object> properties;
         internal readonly List<Page> modalStack = new List<Page>();
 
-        public Application() => Current = this;
+        // A phone's UI thread has a synchronization context; the thread that creates the app gets one here if it has none.
+        public Application()
+        {
+            Current = this;
+            if (SynchronizationContext.Current == null)
+                SynchronizationContext.SetSynchronizationContext(new MainThreadSynchronizationContext());
+        }
 
         public static Application Current { get; set; }
 

@@ -66,6 +66,14 @@ namespace Xamarin.Forms
         }
     }
 
+    // The main thread's context: posted work runs as BeginInvokeOnMainThread runs it.
+    internal sealed class MainThreadSynchronizationContext : SynchronizationContext
+    {
+        public override void Post(SendOrPostCallback d, object state) => Device.BeginInvokeOnMainThread(() => d(state));
+
+        public override SynchronizationContext CreateCopy() => this;
+    }
+
     public enum TargetIdiom { Unsupported, Phone, Tablet, Desktop, TV, Watch }
 
     public enum DependencyFetchTarget { GlobalInstance, NewInstance }

@@ -38,10 +38,13 @@ namespace Pelberia.Mobile.Tests
             DependencyService.Register<ICloseApplication, Host.CloseApplication>();
             DependencyService.Register<IKeyboardHelper, Host.KeyboardHelper>();
             DependencyService.Register<UXDivers.Grial.IDeviceOrientationServiceLocator, UXDivers.Grial.DeviceOrientationService>();
-            // Un téléphone démarre un processus neuf : les options gardées en mémoire par l'App précédente sont oubliées.
+            // Un téléphone démarre un processus neuf : les options gardées en mémoire par l'App précédente et ses abonnements aux notifications sont oubliés.
             typeof(App).GetField("options", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(OneSignalSDK.Xamarin.OneSignal).GetField("NotificationOpened", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(OneSignalSDK.Xamarin.OneSignal.Default, null);
             Page.Alerts.Clear();
             Page.AlertReply = null;
+            // Le fil de la tête hôte n'a pas de contexte de synchronisation à lui : celui du lanceur de tests est retiré.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
             var app = new App();
             app.SendStart();
             return app;

@@ -79,6 +79,11 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal(13, News.Posts.Single(p => p.Id == 1).Views);
             Assert.Equal(13, hiring.ViewCount);
             Assert.Contains("00123", News.Posts.Single(p => p.Id == 1).OpenedBy);
+
+            // Un post lié à un contenu de formation ouvre ce contenu.
+            app.MainPage.Navigation.PopModalAsync();
+            Tap(feed, g => g.CommandParameter == Posts(feed).Single(p => p.Id == 9), v => v is Image);
+            Assert.Equal(1001, ((ViewModels.ContentViewModel)Assert.IsType<FormationDetail>(app.Shown()).BindingContext).ContentModel.Id);
         }
 
         [Fact]
@@ -168,6 +173,14 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal(new[] { null, "00124" }, social.Comments.Last().Details.Select(d => d.Username));
             Assert.Equal(3, bridge.CommentCount);
             Assert.Contains(News.Notifications, n => n.Username == "00124" && n.Type == NotificationCenterEnum.CommentNewsFeed && (int)n.Raw["Id"] == comment.Id);
+
+            // Un commentaire d'espaces est refusé; les commentaires d'un autre post s'ouvrent ensuite.
+            entry.Text = "   ";
+            Tap(feed, g => g.Command == social.CreateCommentCommand);
+            Assert.Equal(stored + 1, News.Comments.Count);
+            Tap(feed, g => g.CommandParameter == Posts(feed).Single(p => p.Id == 1), v => v is Label { Text: "\uf075" });
+            var other = ((ViewModels.NewsFeedViewModel)feed.BindingContext).SocialMediaViewModel;
+            Assert.Equal((1, 0), (other.SelectedIndexSocialTab, other.Comments.Count));
         }
 
         [Fact]
@@ -286,7 +299,17 @@ namespace Pelberia.Mobile.Tests
             list.SendItemTapped(notifications.Single(n => n.Type == NotificationCenterEnum.Survey));
             Assert.IsType<SurveyDetailPage>(app.Shown());
             app.MainPage.Navigation.PopModalAsync();
-            Assert.Equal(6, App.DranoLixApiClient.GetNotificationNotViewCount().Data);
+            list.SendItemTapped(notifications.Single(n => n.Type == NotificationCenterEnum.Content));
+            Assert.Equal(1001, ((ViewModels.ContentViewModel)Assert.IsType<FormationDetail>(app.Shown()).BindingContext).ContentModel.Id);
+            app.MainPage.Navigation.PopModalAsync();
+            list.SendItemTapped(notifications.Single(n => n.Type == NotificationCenterEnum.CommentContent));
+            var commented = (ViewModels.ContentViewModel)Assert.IsType<FormationDetail>(app.Shown()).BindingContext;
+            Assert.Equal((1003, 1), (commented.ContentModel.Id, commented.CommentCount));
+            app.MainPage.Navigation.PopModalAsync();
+            list.SendItemTapped(notifications.Single(n => n.Type == NotificationCenterEnum.NewAssignation));
+            Assert.Equal(DateTime.Today.AddDays(1), ((CalendarViewModel)Assert.IsType<Views.Profile.Calendar.CalendarPage>(app.Shown()).BindingContext).SelectedDate.Date);
+            app.MainPage.Navigation.PopModalAsync();
+            Assert.Equal(5, App.DranoLixApiClient.GetNotificationNotViewCount().Data);
 
             Page.AlertReply = alert => alert.Accept;
             try
@@ -303,7 +326,7 @@ namespace Pelberia.Mobile.Tests
 
             Assert.DoesNotContain(News.Notifications, n => n.Username == "00123" && n.Type == NotificationCenterEnum.Event);
             Assert.Equal(10, list.ItemViews.Count);
-            Assert.Equal(5, App.DranoLixApiClient.GetNotificationNotViewCount().Data);
+            Assert.Equal(4, App.DranoLixApiClient.GetNotificationNotViewCount().Data);
         }
 
         [Fact]
@@ -348,6 +371,11 @@ namespace Pelberia.Mobile.Tests
 
             Assert.False(News.Messages.Single(m => m.Id == 601).Recipients.Single(r => r.Username == "00123").IsActive);
             Assert.Equal(new[] { "Coffrage des piles", "Formation obligatoire" }, list.ItemViews.Select(v => ((ReadMessageModel)v.BindingContext).Subject));
+
+            // Le lien d'un message de formation ouvre son contenu.
+            list.SendItemTapped(messages[2]);
+            Tap(app.Shown(), g => AppHost.IsHandler(g, "TrainingContent_OnTapped"), v => v.IsVisible);
+            Assert.Equal(1001, ((ViewModels.ContentViewModel)Assert.IsType<FormationDetail>(app.Shown()).BindingContext).ContentModel.Id);
         }
 
         [Fact]

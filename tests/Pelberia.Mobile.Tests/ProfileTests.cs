@@ -191,11 +191,26 @@ namespace Pelberia.Mobile.Tests
             form.Descendants().OfType<SfButton>().Single().SendClicked();
             Assert.False(popup.IsOpen);
 
+            // Lise ajoutée, Annie supprimée : leurs blocs gardent les libellés simples.
+            page.Tap(g => IsHandler(g, "Adding_OnTapped"));
+            form = (View)popup.PopupView.ContentTemplate.CreateContent();
+            entries = form.Descendants().OfType<Entry>().ToList();
+            (entries[0].Text, entries[1].Text, entries[4].Text) = ("Lise", "Roy", "5145550177");
+            form.Descendants().OfType<SfButton>().Single().SendClicked();
+            list.SendSwipeStarted(0);
+            list.SendSwipeEnded(0, 100);
+            Page.AlertReply = alert => alert.Accept;
+            TapNth(list.SwipeView, g => true, 1);
+            Page.AlertReply = null;
+            Assert.Equal(new[] { "Gilles", "Lise" }, viewModel.ModifiedContacts.Select(c => c.FirstName));
+
             page.Descendants().OfType<SfButton>().Last().SendClicked();
             var sent = Data.EmergencyContactRequests.Single();
             Assert.Equal("00123", sent.Username);
             Assert.Contains("MODIFI", sent.Message);
-            Assert.Contains("5145550199", sent.Message);
+            Assert.Contains("<b><span style=\"color: red\">Cellulaire</span></b>: <b><span style=\"color: red\">5145550199</span></b>", sent.Message);
+            Assert.Contains("Cellulaire: 5145550177", sent.Message);
+            Assert.Contains("Cellulaire: 5145550190", sent.Message);
             Assert.Contains(Page.Alerts, a => a.Message == Properties.Resources.YourEmergencyContactsHasBeenSentSuccessfully);
         }
 

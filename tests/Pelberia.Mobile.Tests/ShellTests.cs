@@ -18,8 +18,9 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void Login_with_good_credentials_opens_FramePage_and_saves_the_last_user()
         {
-            var frame = Assert.IsType<FramePage>(AppHost.LogIn());
-            Assert.Equal("00123", App.GlobalOptions.LastEmployeeCode);
+            // Le code tapé avec des espaces est gardé tel qu'il est envoyé.
+            var frame = Assert.IsType<FramePage>(AppHost.LogIn(" 00123 "));
+            Assert.Equal(("00123", "00123"), (App.GlobalOptions.LastEmployeeCode, App.GlobalOptions.LastUsername));
             Assert.Equal("Chantier1", App.GlobalOptions.LastPassword);
             Assert.Equal("Marc", App.CurrentUser.FirstName);
         }
@@ -90,7 +91,11 @@ namespace Pelberia.Mobile.Tests
             register.Named<Button>("ButLogin").SendClicked();
             Assert.True(AppHost.Server.Find("00126").Linked);
             Assert.Equal("Coffrage2024", AppHost.Server.Find("00126").Password);
-            Assert.IsType<T4Page>(app.Shown());
+            var t4 = Assert.IsType<T4Page>(app.Shown());
+            t4.Named<SfCheckBox>("confirmCheckbox").SendClicked();
+            t4.Named<SfButton>("btnConfirm").SendClicked();
+            OneSignal.Default.SendNotificationOpened(new Dictionary<string, object> { ["newsFeedId"] = "1" });
+            Assert.IsType<NewsFeedDetailPage>(app.Shown());
         }
 
         [Fact]
@@ -171,17 +176,17 @@ namespace Pelberia.Mobile.Tests
         [Fact]
         public void An_opened_push_notification_opens_the_post_or_the_message_it_names()
         {
+            // Une session ouverte sur LoginPage, puis un démarrage avec l'utilisateur gardé : les deux suivent les notifications.
             AppHost.LogIn();
-            var app = AppHost.Start(Application.PropertiesFolder);
             var news = AppHost.Server.Area<Server.NewsData>("news");
             int views = news.Posts.Single(p => p.Id == 1).Views;
 
             OneSignal.Default.SendNotificationOpened(new Dictionary<string, object> { ["newsFeedId"] = "1" });
-            var post = Assert.IsType<NewsFeedDetailPage>(app.Shown());
+            var post = Assert.IsType<NewsFeedDetailPage>(Application.Current.Shown());
             Assert.Contains("Six nouveaux compagnons", post.Descendants().OfType<XamForms.HtmlLabel.HtmlLabel>().Single().Text);
             Assert.True(news.Posts.Single(p => p.Id == 1).Views > views);
 
-            app.MainPage.Navigation.PopModalAsync();
+            var app = AppHost.Start(Application.PropertiesFolder);
             OneSignal.Default.SendNotificationOpened(new Dictionary<string, object> { ["newsFeedId"] = "7", ["trainingId"] = "201" });
             var training = app.Shown().Descendants().OfType<Views.Formations.TrainingView>().Single();
             Assert.Equal(201, ((ViewModels.AxeViewModel)training.BindingContext).CurrentTraining.Id);

@@ -46,10 +46,10 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal(ApprobationStatusEnum.InProgress, Time.Lines.Single(l => l.Id == 9004).Status);
             Button("BtnAbsence_OnClicked", 9004).SendClicked();
             var picker = Tree(page).OfType<SfPicker>().Single(p => p.IsOpen);
-            picker.SelectedItem = lines.Reasons.Single(r => r.Description == "Maladie");
+            picker.SelectedItem = lines.Reasons.Single(r => r.Description == "Congé personnel");
             picker.SendOkButtonClicked();
-            Assert.Equal(1, Time.Lines.Single(l => l.Id == 9004).AbsenceCode);
-            Assert.Equal("Maladie", lines.HoursWorkedApprobations.Single(l => l.Id == 9004).AbsenceReasonDescription);
+            Assert.Equal(2, Time.Lines.Single(l => l.Id == 9004).AbsenceCode);
+            Assert.Equal("Congé personnel", lines.HoursWorkedApprobations.Single(l => l.Id == 9004).AbsenceReasonDescription);
 
             Button("BtnApprove_OnClicked", 9004).SendClicked();
             Button("BtnApprove_OnClicked", 9003).SendClicked();
@@ -101,8 +101,16 @@ namespace Pelberia.Mobile.Tests
             TapOn(card());
             var actions = Tree(page).OfType<SfPopupLayout>().Single(p => p.IsOpen && p.PopupView.ContentView?.FindByName<View>("phoneGrid") != null);
             TapOn(Tree(actions.PopupView.ContentView.FindByName<View>("phoneGrid")).OfType<View>().First(v => v.GestureRecognizers.Count > 0));
-            var crew = (ConcretePouringUsersViewModel)Application.Current.Shown().BindingContext;
+            var crewPage = Application.Current.Shown();
+            var crew = (ConcretePouringUsersViewModel)crewPage.BindingContext;
             Assert.Equal(new[] { "00124", "00123" }, crew.Users.Select(u => u.Username));
+            TapOn(Tree(crewPage).OfType<Label>().First(l => l.Text == "5145550123"));
+            Assert.Equal("5145550123", Tree(Popup(crewPage, "callPopup")).OfType<Label>().First().Text);
+
+            // La recherche filtre les coulées par projet.
+            page.Named<Entry>("searchEntry").Text = "tour";
+            Wait(() => pourings.FilteredModels.Count == 1);
+            Assert.Equal(301, pourings.FilteredModels.Single().Models.Single().Id);
         }
 
         [Fact]
@@ -165,6 +173,10 @@ namespace Pelberia.Mobile.Tests
             var detail = Assert.IsType<HoursWorkedApprobationDetailPage>(Application.Current.Shown());
             var line = ((HoursWorkedApprobationDetailViewModel)detail.BindingContext).HoursWorkedApprobation;
             Assert.Equal(("Marc", "07:00:00", "15:30:00"), (line.FirstName, line.TimeStartAM, line.TimeEndPM));
+            // Une heure vide (la fin de l'avant-midi) ouvre le sélecteur à 00:00.
+            TapOn(Tree(detail).OfType<Label>().First(l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "TimePickerEndAMTapped"))));
+            var timePicker = detail.Named<Syncfusion.XForms.Pickers.SfTimePicker>("timePicker");
+            Assert.Equal((true, TimeSpan.Zero), (timePicker.IsOpen, timePicker.Time));
 
             var lunch = Tree(detail).OfType<SfSwitch>().Single(s => IsHandler(s, "StateChanged", "SfSwitchLunch_OnStateChanged"));
             lunch.SendToggled();

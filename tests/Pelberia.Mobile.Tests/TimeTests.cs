@@ -105,6 +105,13 @@ namespace Pelberia.Mobile.Tests
             Assert.Contains("00123", Time.Dispatches.Single(d => d.Id == 7001).ViewedBy);
             Assert.Equal(2, App.ViewModel.NbDispatchNotRead);
             Assert.Equal(2, week.CalendarAlertCount - App.ViewModel.NbAvailabilitySaturday);
+            list.SendItemTapped(list.ItemsSource.Cast<DispatchModel>().Single(d => d.ProjectNumber == "P-1002"));
+            Assert.Contains("00123", Time.Dispatches.Single(d => d.Id == 7002).ViewedBy);
+            Assert.Equal(1, App.ViewModel.NbDispatchNotRead);
+
+            // L'adresse du chantier ouvre la carte.
+            TapOn(Tree(schedule).OfType<Label>().First(l => l.Text == "45 rue des Pins, Laval"));
+            Assert.Equal("http://maps.google.com/?daddr=45 rue des Pins, Laval", Xamarin.Essentials.Launcher.Opened.Last());
         }
 
         [Fact]
@@ -134,6 +141,7 @@ namespace Pelberia.Mobile.Tests
 
             TapOn(Tree(schedule).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "Worker_OnTapped"))));
             var workers = Assert.IsType<WorkerPage>(Application.Current.Shown());
+            Assert.Equal(new[] { "Coffrage de murs", "Lecture de plans" }, ((WorkerViewModel)workers.BindingContext).Skills.Keys);
             var workersList = Tree(workers).OfType<WorkersList>().First();
             Assert.Equal(new[] { "Marc Roy", "Paul Bouchard" }, workersList.Workers.Select(w => w.CompleteName));
             var paul = workersList.Workers[1];
@@ -148,8 +156,11 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal(("BT-7001", "Tour Saint-Laurent"), (last.Dispatch.DispatchNumber, last.Dispatch.ProjectName));
 
             TapOn(Tree(schedule).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "PersonInCharge_OnTapped"))));
-            var inCharge = (PersonInChargeViewModel)Application.Current.Shown().BindingContext;
+            var inChargePage = Application.Current.Shown();
+            var inCharge = (PersonInChargeViewModel)inChargePage.BindingContext;
             Assert.Equal("Julie Tremblay", inCharge.PersonInCharges.Single().CompleteName);
+            TapOn(Tree(inChargePage).OfType<Label>().First(l => l.Text == "5145550124"));
+            Assert.Equal("5145550124", Tree(Popup(inChargePage, "callPopup")).OfType<Label>().First().Text);
 
             TapOn(Tree(schedule).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => IsHandler(g, "Compare_OnTapped"))));
             var compare = (CompareExpectedAndAssignedViewModel)Application.Current.Shown().BindingContext;

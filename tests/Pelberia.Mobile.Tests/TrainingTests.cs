@@ -243,6 +243,8 @@ namespace Pelberia.Mobile.Tests
             points.Tap(g => g.Command == model.ProductItemsCommand);
             var store = (ProductItemsPage)Application.Current.Shown();
             var buttons = store.Descendants().OfType<SfListView>().First().ItemViews.SelectMany(v => v.Descendants().OfType<Syncfusion.XForms.Buttons.SfButton>()).ToList();
+            // Le coton ouaté n'est offert qu'à Ottawa : pas à un ouvrier de Montréal.
+            Assert.DoesNotContain(buttons, b => ((TransactionPointTypeModel)b.CommandParameter).Name == "Coton ouaté");
             buttons.First(b => ((TransactionPointTypeModel)b.CommandParameter).Name == "Tuque Pelberia").SendClicked();
             buttons.First(b => ((TransactionPointTypeModel)b.CommandParameter).Name == "Gourde isotherme").SendClicked();
             Assert.Equal(Properties.Resources.InsufficientPoints, Page.Alerts.Last().Message);
@@ -261,6 +263,8 @@ namespace Pelberia.Mobile.Tests
         public void Rankings_show_the_month_then_all_time_with_the_users_own_rank()
         {
             var (_, view, model) = OpenTrainings();
+            // Luc travaille à Québec : le classement de Montréal se refait sans lui.
+            AppHost.Server.Find("00125").Region = "QUE";
             view.Tap(g => g.Command == model.RankingCommand);
             var page = (RankingPage)Application.Current.Shown();
             var ranking = (RankingViewModel)page.BindingContext;
@@ -272,7 +276,13 @@ namespace Pelberia.Mobile.Tests
             var picker = page.Named<Syncfusion.SfPicker.XForms.SfPicker>("regionPicker");
             picker.SelectedItem = ranking.Regions.Single(r => r.Code == "MTL");
             picker.SendOkButtonClicked();
-            Assert.Equal(3, ranking.CurrentRankingList.Count(r => r.Region == "MTL"));
+            Assert.Equal(new[] { "1 Marc 18 MTL", "2 Julie 10 MTL" }, ranking.CurrentRankingList.Select(r => $"{r.Rank} {r.FirstName} {r.Points} {r.Region}"));
+
+            // Une région où personne n'a de points : la liste est vide, aussi en changeant de période.
+            picker.SelectedItem = ranking.Regions.Single(r => r.Code == "OTT");
+            picker.SendOkButtonClicked();
+            page.Named<Label>("lblCurrentState").Tap(g => true);
+            Assert.Empty(ranking.CurrentRankingList);
         }
 
         [Fact]
@@ -301,6 +311,11 @@ namespace Pelberia.Mobile.Tests
             var stats = ((ViewModels.Statistics.StatisticsViewModel)Application.Current.Shown().BindingContext).Model;
 
             Assert.Equal(83, stats.PercentEmployeesLinked);
+            // La page montre la part du serveur, pas le texte d'attente.
+            var content = Application.Current.Shown().Descendants().OfType<Syncfusion.SfPullToRefresh.XForms.SfPullToRefresh>().Single().PullableContent;
+            var shown = content.Descendants().OfType<Label>().Select(l => l.Text ?? string.Concat(l.FormattedText?.Spans.Select(x => x.Text) ?? new string[0])).ToList();
+            Assert.Contains("83%", shown);
+            Assert.DoesNotContain("67%", shown);
             Assert.Equal((43, 2.15), (stats.TotalPointsModel.TotalPoints, Math.Round(stats.TotalPointsModel.TotalCashValue, 2)));
             Assert.Equal("Ajuster son harnais 40", stats.PercentTrainingsCompletedViewList.Select(c => c.ContentName + " " + c.Percent).First());
         }

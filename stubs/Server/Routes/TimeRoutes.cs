@@ -217,7 +217,8 @@ namespace Pelberia.Server
             app.MapPost("dispatches/log", (HttpContext context) =>
             {
                 var user = context.Caller().Username;
-                var dispatch = data().Dispatches.FirstOrDefault(d => d.Id == context.Body<DispatchLogRequest>().DispatchId) ?? throw new KeyNotFoundException("Unknown dispatch");
+                var dispatchId = context.Body<DispatchLogRequest>().DispatchId;
+                var dispatch = data().Dispatches.FirstOrDefault(d => d.Id == dispatchId) ?? throw new KeyNotFoundException("Unknown dispatch");
                 // 1 : la vue est journalisée pour la première fois; 0 : déjà vue.
                 if (dispatch.ViewedBy.Contains(user))
                 {
@@ -345,7 +346,8 @@ namespace Pelberia.Server
             {
                 var time = data();
                 var line = time.LineOf(context.Caller(), id, true);
-                var reason = time.AbsenceReasons.FirstOrDefault(r => r.ReasonCode == context.Body<int>()) ?? throw new KeyNotFoundException("Unknown reason");
+                var code = context.Body<int>();
+                var reason = time.AbsenceReasons.FirstOrDefault(r => r.ReasonCode == code) ?? throw new KeyNotFoundException("Unknown reason");
                 line.AbsenceCode = reason.ReasonCode;
                 line.AbsenceReasonDescription = reason.Description;
                 return Api.One(true);
@@ -583,7 +585,7 @@ namespace Pelberia.Server
                 var request = context.Body<GetConcretePouringRequest>();
                 var time = data();
                 return Api.Many(time.Pourings.Where(p => p.Pouring.DateKey >= request.StartDateKey && p.Pouring.DateKey <= request.EndDateKey
-                    && time.Projects.Any(x => x.ProjectCode == p.Pouring.ProjectNumber && (x.Region == request.Region || x.RegionName == request.Region))).Select(p => p.Pouring).OrderBy(p => p.DateKey).ThenBy(p => p.PouringTime));
+                    && time.Projects.Any(x => x.ProjectCode == p.Pouring.ProjectNumber && x.Region == request.Region)).Select(p => p.Pouring).OrderBy(p => p.DateKey).ThenBy(p => p.PouringTime));
             });
 
             app.MapGet("mobile-elearning/concrete-pouring/{id:int}/users", (HttpContext context, int id) =>
@@ -723,7 +725,7 @@ namespace Pelberia.Server
                 AbsenceDateKeyStart = absence?.DateKeyStart,
                 AbsenceDateKeyEnd = absence?.DateKeyEnd,
                 AbsenceReason = absence?.Reason,
-                Skills = new List<SkillModel>()
+                Skills = state.Area<TrainingData>("training").SkillsOf(username)
             };
         }
     }
@@ -740,10 +742,8 @@ namespace Pelberia.Server
 
         public string City { get; set; }
 
-        // Le code de la région (MTL, OTT, QUE) et son nom, celui que porte la fiche d'un employé.
+        // Le code de la région (MTL, OTT, QUE), comme sur la fiche d'un employé.
         public string Region { get; set; }
-
-        public string RegionName { get; set; }
 
         public string Superintendent { get; set; }
     }

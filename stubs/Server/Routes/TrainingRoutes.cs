@@ -345,7 +345,7 @@ namespace Pelberia.Server
             app.MapGet("mobile/skills/{username}", (HttpContext context, string username) =>
             {
                 ShellRoutes.Self(context, username);
-                return Api.Many(Data().Skills.Where(s => s.Username == username).Select(s => new SkillModel { SkillName = s.SkillName }));
+                return Api.Many(Data().SkillsOf(username));
             });
 
             app.MapGet("mobile-dispatch/experiences/{username}", (HttpContext context, string username) =>
@@ -386,7 +386,7 @@ namespace Pelberia.Server
             var data = state.Area<TrainingData>("training");
             var rows = state.Employees.Select(e => new RankingModel
             {
-                Username = e.Username, FirstName = e.FirstName, LastName = e.LastName, DefaultJob = e.JobName, Region = RegionCode(e.Region),
+                Username = e.Username, FirstName = e.FirstName, LastName = e.LastName, DefaultJob = e.JobName, Region = e.Region,
                 Points = data.UserContents.Where(u => u.UserId == e.Id && inPeriod(u.LogDate)).Sum(u => u.Points ?? 0)
                     + data.BonusPoints.Where(b => b.Username == e.Username && inPeriod(b.CreatedOn)).Sum(b => b.Points)
             }).Where(r => r.Points > 0).OrderByDescending(r => r.Points).ThenBy(r => r.LastName).ToList();
@@ -397,14 +397,6 @@ namespace Pelberia.Server
 
             return rows;
         }
-
-        private static string RegionCode(string region) => region switch
-        {
-            "Montréal" => "MTL",
-            "Ottawa" => "OTT",
-            "Québec" => "QUE",
-            _ => null
-        };
     }
 
     // Les données du domaine training (section "training" du seed).
@@ -431,6 +423,10 @@ namespace Pelberia.Server
         public List<EmployeeExperience> Experiences { get; set; } = new List<EmployeeExperience>();
 
         public double PointCashValue { get; set; }
+
+        // Les compétences d'un employé : sa fiche et la fiche d'ouvrier d'un bon de travail les montrent.
+        public List<SkillModel> SkillsOf(string username)
+            => Skills.Where(s => s.Username == username).Select(s => new SkillModel { SkillName = s.SkillName }).ToList();
 
         public TrainingModel Training(int trainingId)
             => Trainings.FirstOrDefault(t => t.Id == trainingId) ?? throw new KeyNotFoundException("Unknown training " + trainingId);
