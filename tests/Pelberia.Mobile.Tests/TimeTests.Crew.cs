@@ -40,6 +40,9 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal(2, lines.SolvafenCount);
             Assert.Equal(new[] { 9003, 9004 }, lines.HoursWorkedApprobations.Select(l => l.Id));
             SfButton Button(string handler, int id) => Tree(page).OfType<SfButton>().First(b => Equals(b.CommandParameter, id) && IsHandler(b, "Clicked", handler));
+            string[] TextsOf(int id) => Tree(page).OfType<Label>().Where(l => l.IsVisible && (l.BindingContext as HoursWorkedApprobationModel)?.Id == id).Select(l => l.Text).ToArray();
+            Assert.Contains("Absence non définie", TextsOf(9004));
+            Assert.DoesNotContain("Absence non définie", TextsOf(9003));
 
             Button("BtnApprove_OnClicked", 9004).SendClicked();
             Assert.Equal("Choisissez la raison de l'absence.", Page.Alerts.Last().Message);
@@ -49,7 +52,7 @@ namespace Pelberia.Mobile.Tests
             picker.SelectedItem = lines.Reasons.Single(r => r.Description == "Congé personnel");
             picker.SendOkButtonClicked();
             Assert.Equal(2, Time.Lines.Single(l => l.Id == 9004).AbsenceCode);
-            Assert.Equal("Congé personnel", lines.HoursWorkedApprobations.Single(l => l.Id == 9004).AbsenceReasonDescription);
+            Assert.Contains("Congé personnel", TextsOf(9004));
 
             Button("BtnApprove_OnClicked", 9004).SendClicked();
             Button("BtnApprove_OnClicked", 9003).SendClicked();

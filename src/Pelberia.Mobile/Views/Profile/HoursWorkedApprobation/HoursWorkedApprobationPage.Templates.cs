@@ -8,7 +8,7 @@ namespace Pelberia.Mobile.Views.Profile.HoursWorkedApprobation
     {
         private SfPicker reasonPicker;
 
-        // Fiche d'heures à approuver: employé, rôle, activité, heures, transport, avertissements SOLVAFEN et boutons.
+        // Fiche d'heures à approuver: employé, rôle, activité, heures, transport, raison d'absence, avertissements SOLVAFEN et boutons.
         private sealed class ItemTemplateLoader
         {
             internal object[] parentValues;
@@ -28,6 +28,12 @@ namespace Pelberia.Mobile.Views.Profile.HoursWorkedApprobation
                 layout.Children.Add(Times("TimeStartAM", "TimeEndAM"));
                 layout.Children.Add(Times("TimeStartPM", "TimeEndPM"));
                 layout.Children.Add(Line("TransportTimeGainStr", "TimeTransportDisplayConverter"));
+
+                var absence = new Label();
+                absence.SetBinding(Label.TextProperty, "AbsenceReasonDescription");
+                absence.SetBinding(VisualElement.IsVisibleProperty, "IsAbsence");
+                absence.SetDynamicResource(Label.TextColorProperty, "LabelItemColor");
+                layout.Children.Add(absence);
 
                 var warning = new Label { FontAttributes = FontAttributes.Bold };
                 warning.SetBinding(Label.TextProperty, new Binding(".", converter: Converter("SOLVAFENRulesLabelConverter")));
