@@ -29,10 +29,8 @@ namespace Pelberia.Mobile.Views.Profile.HoursWorkedApprobation
                 layout.Children.Add(Times("TimeStartPM", "TimeEndPM"));
                 layout.Children.Add(Line("TransportTimeGainStr", "TimeTransportDisplayConverter"));
 
-                var absence = new Label();
-                absence.SetBinding(Label.TextProperty, "AbsenceReasonDescription");
+                var absence = Line("AbsenceReasonDescription");
                 absence.SetBinding(VisualElement.IsVisibleProperty, "IsAbsence");
-                absence.SetDynamicResource(Label.TextColorProperty, "LabelItemColor");
                 layout.Children.Add(absence);
 
                 var warning = new Label { FontAttributes = FontAttributes.Bold };
@@ -50,10 +48,10 @@ namespace Pelberia.Mobile.Views.Profile.HoursWorkedApprobation
 
             private IValueConverter Converter(string key) => (IValueConverter)root.FindStaticResource(key);
 
-            private Label Line(string path, string converterKey)
+            private Label Line(string path, string converterKey = null)
             {
                 var label = new Label();
-                label.SetBinding(Label.TextProperty, new Binding(path, converter: Converter(converterKey)));
+                label.SetBinding(Label.TextProperty, new Binding(path, converter: converterKey == null ? null : Converter(converterKey)));
                 label.SetDynamicResource(Label.TextColorProperty, "LabelItemColor");
                 return label;
             }
