@@ -526,6 +526,8 @@ namespace Pelberia.Mobile.Views.NewsFeed
         }
         #endregion
 
+        private bool _isSyncingCommand;
+
         public NewsFeedListView()
         {
             InitializeComponent();
@@ -578,7 +580,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
         /// <param name="newValue">The new event hanlder.</param>
         static void OnPostClickedCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(bindable as NewsFeedListView)._isSyncingCommand)
             {
                 (bindable as NewsFeedListView).PostClickEventHandler = new EventHandler((sender, e) =>
                 {
@@ -614,7 +616,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnOpenReactionsCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(bindable as NewsFeedListView)._isSyncingCommand)
             {
                 (bindable as NewsFeedListView).OpenReactionsHandler = new EventHandler((sender, e) =>
                 {
@@ -625,7 +627,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnAddReactionCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(bindable as NewsFeedListView)._isSyncingCommand)
             {
                 (bindable as NewsFeedListView).AddReactionHandler = new EventHandler((sender, e) =>
                 {
@@ -678,7 +680,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnGetPostReactionsCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(newValue is Command))
             {
                 (bindable as NewsFeedListView).GetPostReactionsCommand = new Command((sender) =>
                 {
@@ -705,7 +707,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnEditCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(newValue is Command))
             {
                 (bindable as NewsFeedListView).EditCommand = new Command((sender) =>
                 {
@@ -730,7 +732,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnShareCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(newValue is Command))
             {
                 (bindable as NewsFeedListView).ShareCommand = new Command((sender) =>
                 {
@@ -742,7 +744,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnDeleteCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(newValue is Command))
             {
                 (bindable as NewsFeedListView).DeleteCommand = new Command((sender) =>
                 {
@@ -778,7 +780,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnReplyCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(newValue is Command))
             {
                 (bindable as NewsFeedListView).ReplyCommand = new Command((sender) =>
                 {
@@ -801,7 +803,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnConfirmAttendingCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(newValue is Command))
             {
                 (bindable as NewsFeedListView).ConfirmAttendingCommand = new Command((sender) =>
                 {
@@ -841,11 +843,13 @@ namespace Pelberia.Mobile.Views.NewsFeed
         /// <param name="newValue">The new event hanlder.</param>
         static void OnPostClicked(BindableObject bindable, object oldValue, object newValue)
         {
-            (bindable as NewsFeedListView).OpenReactionsCommand = new Command((post) =>
+            (bindable as NewsFeedListView)._isSyncingCommand = true;
+            (bindable as NewsFeedListView).PostClickedCommand = new Command((post) =>
             {
                 var control = (bindable as NewsFeedListView);
                 control.PostClickEventHandler?.Invoke(post, EventArgs.Empty);
             });
+            (bindable as NewsFeedListView)._isSyncingCommand = false;
         }
 
         static void OnPostDoubleClicked(BindableObject bindable, object oldValue, object newValue)
@@ -891,20 +895,24 @@ namespace Pelberia.Mobile.Views.NewsFeed
         /// <param name="newValue">The new event hanlder.</param>
         static void OnOpenReactions(BindableObject bindable, object oldValue, object newValue)
         {
+            (bindable as NewsFeedListView)._isSyncingCommand = true;
             (bindable as NewsFeedListView).OpenReactionsCommand = new Command((post) =>
             {
                 var control = (bindable as NewsFeedListView);
                 control.OpenReactionsHandler?.Invoke(post, EventArgs.Empty);
             });
+            (bindable as NewsFeedListView)._isSyncingCommand = false;
         }
 
         static void OnAddReaction(BindableObject bindable, object oldValue, object newValue)
         {
+            (bindable as NewsFeedListView)._isSyncingCommand = true;
             (bindable as NewsFeedListView).AddReactionCommand = new Command((sender) =>
             {
                 var control = (bindable as NewsFeedListView);
                 control.AddReactionHandler?.Invoke(sender, EventArgs.Empty);
             });
+            (bindable as NewsFeedListView)._isSyncingCommand = false;
         }
 
         static void OnViewReaction(BindableObject bindable, object oldValue, object newValue)
