@@ -21,7 +21,11 @@ namespace Pelberia.Mobile.Controls.Workers
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class WorkersList : ContentView
     {
-        public List<WorkerModel> Workers { get; set; }
+        public List<WorkerModel> Workers
+        {
+            get => (List<WorkerModel>)GetValue(WorkersProperty);
+            set => SetValue(WorkersProperty, value);
+        }
 
         public static readonly BindableProperty WorkersProperty =
             BindableProperty.Create(nameof(Workers), typeof(List<WorkerModel>), typeof(WorkersList), new List<WorkerModel>());
