@@ -7,6 +7,7 @@ namespace Pelberia.Mobile
     {
         private int dataRowIndex;
         private bool numberMode;
+        private bool isRefreshing;
         private int tabMenuRowIndex;
         private int tabMenuSelected;
 
@@ -36,7 +37,15 @@ namespace Pelberia.Mobile
 
         public List<string>Details { get; set; }
 
-        public bool IsRefreshing { get; set; }
+        public bool IsRefreshing
+        {
+            get => this.isRefreshing;
+            set
+            {
+                this.isRefreshing = value;
+                this.NotifyPropertyChanged();
+            }
+        }
 
         public ICommand RefreshCommand { get; set; }
 
@@ -71,6 +80,8 @@ namespace Pelberia.Mobile
             {
                 Details.Add((this.numberMode ? "" : "TEXT") + i.ToString());
             }
+
+            this.NotifyPropertyChanged(nameof(this.Details));
 
             this.IsRefreshing = false;
         }
