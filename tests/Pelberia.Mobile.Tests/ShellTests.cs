@@ -195,6 +195,10 @@ namespace Pelberia.Mobile.Tests
             var message = Assert.IsType<MessageDetailPage>(app.Shown());
             Assert.Equal("Horaire des fêtes", message.Named<Syncfusion.ListView.XForms.SfListView>("listView").ItemViews.Select(v => ((ReadMessageModel)v.BindingContext).Subject).Single());
 
+            // Un événement retiré depuis : sa page dit qu'il n'existe plus.
+            OneSignal.Default.SendNotificationOpened(new Dictionary<string, object> { ["newsFeedId"] = "7", ["eventIdLink"] = "999" });
+            Assert.True(((ViewModels.EventDetailViewModel)Assert.IsType<EventDetail>(app.Shown()).BindingContext).NotFound);
+
             OneSignal.Default.SendNotificationOpened(new Dictionary<string, object> { ["dispatchnumber"] = "BT-7003" });
             var calendar = Assert.IsType<Views.Profile.Calendar.CalendarPage>(app.Shown());
             var viewModel = (CalendarViewModel)calendar.BindingContext;

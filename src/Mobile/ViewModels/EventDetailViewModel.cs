@@ -26,9 +26,8 @@ namespace Pelberia.Mobile.ViewModels
         public EventDetailViewModel(int id)
         {
             var result = App.DranoLixApiClient.GetEvent(id);
-            if (result.Result != Result.Success)
-                return;
-            EventModel = result.Data;
+            if (result.Result == Result.Success)
+                EventModel = result.Data;
 
             Initialize();
 
@@ -367,7 +366,8 @@ namespace Pelberia.Mobile.ViewModels
                         if (question.Answer.AnswerScale.HasValue)
                         {
                             var itemIndex = question.QuestionScale.Items.ToList().FindIndex(i => i.Value == question.Answer.AnswerScale);
-                            question.QuestionScale.Items[itemIndex].IsSelected = true;
+                            if (itemIndex > -1)
+                                question.QuestionScale.Items[itemIndex].IsSelected = true;
                         }
                         break;
 
