@@ -192,7 +192,10 @@ namespace Pelberia.Mobile.ViewModels
                 Position = 5;
             }
 
-            CurrentQuestion = Questions[Position - 1];
+            if (Position > 0 && Position <= Questions.Count)
+            {
+                CurrentQuestion = Questions[Position - 1];
+            }
         }
     }
 }
