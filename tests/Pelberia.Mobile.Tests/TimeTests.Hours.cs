@@ -74,6 +74,12 @@ namespace Pelberia.Mobile.Tests
             Assert.False(view.Named<Syncfusion.XForms.PopupLayout.SfPopupLayout>("bankedTimePopup").IsOpen);
             Assert.Contains(Tree(Popup(view, "popupLayout")).OfType<Label>(), l => l.Text == "07:30");
 
+            // Quitter la semaine sans l'envoyer : la question, et « Non » la garde ouverte.
+            var weekPopup = view.Named<Syncfusion.XForms.PopupLayout.SfPopupLayout>("popupLayout");
+            weekPopup.IsOpen = false;
+            Assert.Equal(Properties.Resources.LeavingTimesheetWithoutSending, Page.Alerts.Last().Message);
+            Assert.True(weekPopup.IsOpen);
+
             Page.AlertReply = a => a.Accept;
             try
             {

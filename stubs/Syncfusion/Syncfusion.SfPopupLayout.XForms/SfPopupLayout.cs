@@ -60,7 +60,8 @@ namespace Syncfusion.XForms.PopupLayout
                 NativeObject.formsPopupViewContentTemplate = PopupView.ContentView;
             }
             (value ? Opening : Closing)?.Invoke(this, args);
-            return args.Cancel ? !value : value;
+            // A handler that cancels, then opens or closes the popup itself (once its question is answered), has the last word.
+            return args.Cancel && IsOpen != value ? !value : value;
         }
 
         private void OpenChanged(bool isOpen)

@@ -24,6 +24,7 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
         private bool _isEntryIn;
         private bool _isTapped;
         private CancellationTokenSource throttleCts = new CancellationTokenSource();
+        private bool _isClosingConfirmed;
 
         public TimesheetView(DateTime selectedDate, CalendarPage calendarPage)
         {
@@ -206,13 +207,23 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
 
         private async void PopupLayout_OnClosing(object sender, CancelEventArgs e)
         {
+            if (_isClosingConfirmed)
+            {
+                _isClosingConfirmed = false;
+                return;
+            }
+
             if (_viewModel.HasSaveBankedTime && !_viewModel.HasSentToPayroll)
             {
+                e.Cancel = true;
                 var response = await Application.Current.MainPage.DisplayAlert(Properties.Resources.Warning,
                     Properties.Resources.LeavingTimesheetWithoutSending, Properties.Resources.Yes, Properties.Resources.No);
 
-                if (!response)
-                    e.Cancel = false;
+                if (response)
+                {
+                    _isClosingConfirmed = true;
+                    ((SfPopupLayout) sender).IsOpen = false;
+                }
             }
         }
 
