@@ -289,6 +289,10 @@ namespace Pelberia.Mobile
         {
             base.OnResume();
             SetTheme(Application.Current.RequestedTheme);
+            if (CurrentUser != null)
+            {
+                BackgroundAggregatorService.StartBackgroundService();
+            }
         }
 
         protected override void OnSleep()
@@ -423,6 +427,11 @@ namespace Pelberia.Mobile
                         DranoLixApiClient.AddNewsFeedBirthdayViewCount(comment.RelatedId);
                         NewsFeedInformationModel newsFeedBirthday = DranoLixApiClient.GetNewsFeedBirthdayLocalizedByDate(comment.RelatedId).Data;
 
+                        if (newsFeedBirthday == null)
+                        {
+                            return;
+                        }
+
                         int anniversaryIndex = ViewModel.NewsFeedViewModel.NewsFeedInformationModels.ToList().FindIndex(x => x.Type == NewsFeedType.Anniversary && x.ReleaseDate == newsFeedBirthday.ReleaseDate);
 
                         if (anniversaryIndex > -1)
@@ -451,6 +460,12 @@ namespace Pelberia.Mobile
                 {
                     int contentId = int.Parse(additionalData[NOTIF_CONTENT_KEY].ToString());
                     ContentModel content = DranoLixApiClient.GetContentById(contentId).Data;
+
+                    if (content == null)
+                    {
+                        return;
+                    }
+
                     CategoryEnum parentCategoryEnum = (CategoryEnum)DranoLixApiClient.GetParentCategoryIdFromTrainingId(content.TrainingId).Data;
 
                     await Application.Current.MainPage.Navigation.PushModalAsync(new FormationDetail(contentId, parentCategoryEnum));
@@ -507,7 +522,7 @@ namespace Pelberia.Mobile
             {
                 int trainingId = Int32.Parse(additionalData[NOTIF_NEWSFEED_TRAINING_KEY].ToString());
                 Page shown = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() ?? Application.Current.MainPage;
-                ((FramePage)((shown as NavigationPage)?.CurrentPage ?? shown)).NavigateToTrainingMenu(trainingId);
+                (((shown as NavigationPage)?.CurrentPage ?? shown) as FramePage)?.NavigateToTrainingMenu(trainingId);
             }
             else
             {
