@@ -15,7 +15,7 @@ namespace Pelberia.Mobile
             }
             else
             {
-                return ((Color)Application.Current.Resources["LabelItemColor"]).ToString();
+                return ((Color)Application.Current.Resources["LabelItemColor"]).ToHex();
             }
 
         }
