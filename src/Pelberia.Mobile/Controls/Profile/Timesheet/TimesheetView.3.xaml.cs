@@ -11,6 +11,7 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
     {
         public TimesheetView()
         {
+			InitializeComponent();
 			TimesheetViewModel viewModel=(TimesheetViewModel)this.BindingContext;
         }
 
