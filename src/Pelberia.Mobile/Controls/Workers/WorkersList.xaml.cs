@@ -91,8 +91,11 @@ namespace Pelberia.Mobile.Controls.Workers
             if (!string.IsNullOrEmpty(worker.LastDispatchNumber))
             {
                 var dispatchResult = App.DranoLixApiClient.GetDispatch(worker.LastDispatchNumber);
-                lastDate = dispatchResult.Data.ProjectDate;
-                dispatch = dispatchResult.Data;
+                if (dispatchResult?.Data != null)
+                {
+                    lastDate = dispatchResult.Data.ProjectDate;
+                    dispatch = dispatchResult.Data;
+                }
             }
 
             await Navigation.PushModalAsync(new SchedulePage(dispatch, lastDate), true);
