@@ -29,6 +29,7 @@ namespace Pelberia.Mobile.Tests
             Assert.Equal("1:01", DateTimeHelper.ConvertSecondsToString(3665, false, false));
             Assert.Equal("07:30", DateTimeHelper.DecimalToTimeString(7.5m));
             Assert.Equal("-01:30", DateTimeHelper.ConvertDoubleToString(-1.5));
+            Assert.Equal("07:12", DateTimeHelper.ConvertDoubleToString(7.2));
             Assert.Equal(7.5m, DateTimeHelper.ConvertTimeStringToDecimal("07:30"));
         }
 

@@ -26,7 +26,7 @@ namespace Pelberia.Mobile.Helpers
             return
                 (time < 0 ? "-" : "") +
                 ((int)Math.Abs(time)).ToString().PadLeft(2, '0') + ":" +
-                (Math.Abs(time % 1) * 60).ToString(CultureInfo.InvariantCulture).PadLeft(2, '0');
+                ((int)Math.Round(Math.Abs(time % 1) * 60)).ToString(CultureInfo.InvariantCulture).PadLeft(2, '0');
         }
 
         public static DateTime ConvertFromDateKey(this int dateKey)
