@@ -5,7 +5,7 @@ using Pelberia.Mobile.Helpers;
 
 namespace Pelberia.Mobile
 {
-    public class ReadMessageModel
+    public class ReadMessageModel : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
