@@ -30,7 +30,9 @@ namespace Pelberia.Mobile.ViewModels.Profile.Timesheet
 			"ResetTime",
 			typeof(bool),
 			typeof(NumericPadView),
-			false);
+			false,
+			defaultBindingMode: BindingMode.TwoWay,
+			propertyChanged: OnResetTimeChanged);
 
 		public static readonly BindableProperty TimeProperty = BindableProperty.Create(
 			"Time",
@@ -131,6 +133,16 @@ namespace Pelberia.Mobile.ViewModels.Profile.Timesheet
 			}
 
 			this.isTapped = false;
+		}
+
+		private static void OnResetTimeChanged(BindableObject bindable, object oldValue, object newValue)
+		{
+			if ((bool) newValue)
+			{
+				var view = (NumericPadView) bindable;
+				view.Time      = "00:00";
+				view.ResetTime = false;
+			}
 		}
 
 		private bool ValidTime(string time)
