@@ -9,7 +9,7 @@ using Xamarin.Forms;
 
 namespace Pelberia.Mobile
 {
-    public class ScheduleViewModel
+    public class ScheduleViewModel : INotifyPropertyChanged
     {
         #region Fields
 
