@@ -96,11 +96,14 @@ namespace Pelberia.Mobile.Views.Profile
             if (result)
             {
                 ReduceAlertCount();
-                Status.AvailabilitySaturday = new AvailabilitySaturdayModel
+                if (Status != null)
                 {
-                    Available = answer,
-                    SaturdayDate = SaturdayDate.Date
-                };
+                    Status.AvailabilitySaturday = new AvailabilitySaturdayModel
+                    {
+                        Available = answer,
+                        SaturdayDate = SaturdayDate.Date
+                    };
+                }
                 HasHistoric = true;
             }
             
