@@ -102,7 +102,7 @@ namespace Pelberia.Mobile.Views.Profile
             Site = App.DranoLixApiClient
                 .GetAllProjectsFromSurintendant(App.CurrentUser.Username, DateTimeHelper
                     .GetNextWeekday(DateTime.SpecifyKind(DateTime.Today, DateTimeKind.Utc), DayOfWeek.Saturday))
-                .Data.ToList().SingleOrDefault(s => s.ProjectCode.Equals(Site.ProjectCode));
+                .Data.ToList().SingleOrDefault(s => s.ProjectCode.Equals(Site?.ProjectCode));
 
             HasAnswer = Site != null && Site.IsOpen.HasValue;
         }
