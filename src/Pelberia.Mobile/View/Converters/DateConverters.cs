@@ -49,7 +49,7 @@ namespace Pelberia.Mobile
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            string val = value.ToString();
+            string val = value?.ToString();
             if (string.IsNullOrEmpty(val))
             {
                 return String.Empty;
@@ -81,7 +81,7 @@ namespace Pelberia.Mobile
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            string val = value.ToString();
+            string val = value?.ToString();
             if (string.IsNullOrEmpty(val))
             {
                 return String.Empty;
