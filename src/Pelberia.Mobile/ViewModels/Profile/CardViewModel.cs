@@ -268,6 +268,8 @@ namespace Pelberia.Mobile.ViewModels.Profile
             WillExpireSoon = false;
             IsUpToDate = false;
             ExpirationNotFound = false;
+            IsReject = false;
+            IssueDateNotFound = false;
         }
     }
 }
