@@ -105,12 +105,12 @@ namespace Pelberia.Mobile.ViewModels
 
         public void ItemsSourcesRefresh()
         {
-            RankingAllTime = App.DranoLixApiClient.GetRankingAllTime().Data?.ToList();
-            RankingCurrentMonth = App.DranoLixApiClient.GetRankingCurrentMonth().Data?.ToList();
-            FilterList();
+            RankingAllTime = App.DranoLixApiClient.GetRankingAllTime().Data?.ToList() ?? new List<RankingModel>();
+            RankingCurrentMonth = App.DranoLixApiClient.GetRankingCurrentMonth().Data?.ToList() ?? new List<RankingModel>();
             var currentUser = rankingAllTime.Find(x => x.Username == App.CurrentUser.Username) ?? new RankingModel();
             MyRank = currentUser.Rank;
             MyPoints = currentUser.Points;
+            FilterList();
         }
 
         public void SetFilter(string filter)
