@@ -38,6 +38,7 @@ if (page is LoginPage login && args.Length > 4)
     login.FindByName<Entry>("txtUserName").Text = args[3];
     login.FindByName<Entry>("txtPassword").Text = args[4];
     login.FindByName<Button>("ButLogin").SendClicked();
+    Device.WaitForIdle();
     page = Shown();
 }
 

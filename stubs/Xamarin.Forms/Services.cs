@@ -23,6 +23,11 @@ namespace Xamarin.Forms
         // There is no UI thread: the action runs at once on the caller's thread.
         public static void BeginInvokeOnMainThread(Action action) => action();
 
+        // For the host and tests, on the main thread: waits until the async handlers that it started (a click whose work goes
+        // on in the background) have ended, as a user waits for the screen; false when the timeout passes first.
+        public static bool WaitForIdle(int millisecondsTimeout = 10000)
+            => !(SynchronizationContext.Current is MainThreadSynchronizationContext context) || SpinWait.SpinUntil(() => context.Idle, millisecondsTimeout);
+
         public static Task InvokeOnMainThreadAsync(Action action)
         {
             action();
@@ -66,9 +71,18 @@ namespace Xamarin.Forms
         }
     }
 
-    // The main thread's context: posted work runs as BeginInvokeOnMainThread runs it.
+    // The main thread's context: posted work runs as BeginInvokeOnMainThread runs it. It counts the async handlers (async void)
+    // started on the main thread that have not ended yet.
     internal sealed class MainThreadSynchronizationContext : SynchronizationContext
     {
+        private int running;
+
+        public bool Idle => Volatile.Read(ref running) == 0;
+
+        public override void OperationStarted() => Interlocked.Increment(ref running);
+
+        public override void OperationCompleted() => Interlocked.Decrement(ref running);
+
         public override void Post(SendOrPostCallback d, object state) => Device.BeginInvokeOnMainThread(() => d(state));
 
         public override SynchronizationContext CreateCopy() => this;

@@ -60,6 +60,7 @@ namespace Pelberia.Mobile.Tests
             login.Named<Entry>("txtUserName").Text = username;
             login.Named<Entry>("txtPassword").Text = password;
             login.Named<Button>("ButLogin").SendClicked();
+            Assert.True(Device.WaitForIdle());
             return app.Shown();
         }
 

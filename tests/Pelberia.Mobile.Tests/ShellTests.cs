@@ -166,6 +166,7 @@ namespace Pelberia.Mobile.Tests
             login.Named<Entry>("txtUserName").Text = "00123";
             login.Named<Entry>("txtPassword").Text = "Chantier1";
             login.Named<Button>("ButLogin").SendClicked();
+            Assert.True(Device.WaitForIdle());
             var frame = Assert.IsType<FramePage>(app.Shown());
             frame.Tap("5");
             var menu = frame.Descendants().OfType<MenuView>().Single();

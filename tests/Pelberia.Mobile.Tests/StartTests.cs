@@ -32,6 +32,7 @@ namespace Pelberia.Mobile.Tests
             login.Named<Entry>("txtPassword").Text = "secret";
 
             login.Named<Button>("ButLogin").SendClicked();
+            Assert.True(Device.WaitForIdle());
 
             var alert = Page.Alerts.Last();
             Assert.Equal("Désolé", alert.Title);

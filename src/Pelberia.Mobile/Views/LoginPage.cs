@@ -76,12 +76,13 @@ namespace Pelberia.Mobile.Views
             ActivitySpinner.IsVisible = true;
 
             string username = (txtUserName.Text ?? string.Empty).Trim().ToLower();
-            string errMsg = App.DranoLixApiClient.Login(new User()
+            string password = txtPassword.Text;
+            string errMsg = await System.Threading.Tasks.Task.Run(() => App.DranoLixApiClient.Login(new User()
             {
                 Username = username,
-                Password = txtPassword.Text
+                Password = password
             }
-            ).ErrorMessage;
+            ).ErrorMessage);
 
             ActivitySpinner.IsVisible = false;
             ActivitySpinner.IsRunning = false;
