@@ -63,7 +63,20 @@ namespace Pelberia.Mobile.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            if (!viewModel.NotFound && !string.IsNullOrEmpty(viewModel.Model.VideoUrl))
+            {
+                var service = DependencyService.Get<IDeviceOrientationServiceLocator>().Service;
+                service.OrientationChanged -= Service_OrientationChanged;
+                service.OrientationChanged += Service_OrientationChanged;
+            }
             if (commentId.HasValue) OpenMediaSocialPopup(1, true);
+        }
+
+        protected override void OnDisappearing()
+        {
+            DependencyService.Get<IDeviceOrientationServiceLocator>().Service
+                .OrientationChanged -= Service_OrientationChanged;
+            base.OnDisappearing();
         }
 
         private void BuildSocialMediaViewModel(NewsFeedInformationModel model, int indexTab)
@@ -109,6 +122,8 @@ namespace Pelberia.Mobile.Views
                 resultLike = App.DranoLixApiClient.LikeNewsFeed(viewModel.Model.Id, !viewModel.Liked).Data;
                 listNewPosition = newsFeedInformationModels.FindIndex(x => x.Id == viewModel.Model.Id);
             }
+
+            if (resultLike == null) return;
 
             if (listNewPosition > -1)
             {
@@ -196,6 +211,8 @@ namespace Pelberia.Mobile.Views
             VideoPlayerContainer.IsVisible = true;
             var videoSource = new UriVideoSource();
             videoSource.Uri = viewModel.Model.VideoUrl;
+            DependencyService.Get<IDeviceOrientationServiceLocator>().Service
+                .OrientationChanged -= Service_OrientationChanged;
             DependencyService.Get<IDeviceOrientationServiceLocator>().Service
                 .OrientationChanged += Service_OrientationChanged;
             VideoPlayer.Source = videoSource.Uri;
