@@ -76,23 +76,23 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         void RadioButtonList_OnTapped(object sender, EventArgs e)
         {
-            var horizontalStackLayout = ((Grid)sender).Parent as StackLayout;
-            var checkBoxNotCheckedBinding = ((StackLayout)horizontalStackLayout.Children[0]).Children[0].BindingContext;
-            var checkBoxCheckedBinding = ((StackLayout)horizontalStackLayout.Children[1]).Children[0].BindingContext;
+            var horizontalStackLayout = (Grid)sender;
+            var checkBoxNotCheckedBinding = horizontalStackLayout.Children[0].BindingContext;
+            var checkBoxCheckedBinding = horizontalStackLayout.Children[1].BindingContext;
 
             var notChecked = checkBoxNotCheckedBinding as SurveyQuestionOptionCreateViewModel;
             var Checked = checkBoxCheckedBinding as SurveyQuestionOptionCreateViewModel;
 
-            var stackLayout = (StackLayout)horizontalStackLayout.Parent;
+            var stackLayout = (Layout<View>)horizontalStackLayout.Parent;
 
             foreach (var opt in stackLayout.Children)
             {
-                var option = opt as StackLayout;
+                var option = opt as Grid;
 
                 var notChecked1 = ((SurveyQuestionOptionCreateViewModel)option.BindingContext).IsChecked = false;
 
-                var NotIsVisible = (option.Children[0] as StackLayout).Children[1] as Label;
-                var NotIsNotVisible = (option.Children[0] as StackLayout).Children[0] as Label;
+                var NotIsVisible = option.Children[1] as Label;
+                var NotIsNotVisible = option.Children[0] as Label;
 
                 NotIsVisible.IsVisible = false;
                 NotIsNotVisible.IsVisible = true;
@@ -100,8 +100,8 @@ namespace Pelberia.Mobile.Views.NewsFeed
             notChecked.IsChecked = false;
             Checked.IsChecked = true;
 
-            var deepNotChecked1 = ((StackLayout)horizontalStackLayout.Children[0]).Children[0] as Label;
-            var deepChecked1 = ((StackLayout)horizontalStackLayout.Children[1]).Children[0] as Label;
+            var deepNotChecked1 = horizontalStackLayout.Children[0] as Label;
+            var deepChecked1 = horizontalStackLayout.Children[1] as Label;
 
             deepNotChecked1.IsVisible = false;
             deepChecked1.IsVisible = true;
