@@ -76,10 +76,10 @@ namespace Pelberia.Mobile.Views.Profile
 
                 if (results != null)
                 {
-                    ExtractDueDate(results);
+                    Device.BeginInvokeOnMainThread(() => ExtractDueDate(results));
                 }
 
-                SetIsBusy(false);
+                Device.BeginInvokeOnMainThread(() => SetIsBusy(false));
                 return;
             });
 
