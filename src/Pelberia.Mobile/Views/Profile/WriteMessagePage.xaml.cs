@@ -100,7 +100,7 @@ namespace Pelberia.Mobile.Views.Profile
 
         private void SfChipGroup_OnChipClicked(object sender, EventArgs e)
         {
-            viewModel.SelectedWorkers.Remove(sender);
+            viewModel.SelectedWorkers.Remove(((BindableObject)sender).BindingContext);
         }
     }
 }
