@@ -280,6 +280,7 @@ namespace Pelberia.Mobile.Views.Formations
                 viewModel.CurrentCategory = (CategoryEnum) App.DranoLixApiClient.GetParentCategoryIdFromTrainingId(model.TrainingId).Data;
                 viewModel.CurrentSubCategoryId = model.SubCategoryId;
                 viewModel.CurrentTraining = App.DranoLixApiClient.GetTrainingById(model.TrainingId).Data;
+                viewModel.ContentSourcesRefresh();
                 viewModel.IsVisibleContentList = true;
 
                 DependencyService.Get<IKeyboardHelper>().HideKeyboard();
