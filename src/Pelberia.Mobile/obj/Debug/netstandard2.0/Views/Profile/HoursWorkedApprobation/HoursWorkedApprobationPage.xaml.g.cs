@@ -100,7 +100,6 @@ namespace Pelberia.Mobile.Views.Profile.HoursWorkedApprobation {
 
             var workerCountLabel = new Label();
             workerCountLabel.SetValue(Label.FontSizeProperty, 15.0);
-            workerCountLabel.SetBinding(Label.TextProperty, new Binding("WorkOrder"));
             workerCountLabel.SetValue(Label.HorizontalTextAlignmentProperty, TextAlignment.Center);
             workerCountLabel.FontFamily = (string)FindStaticResource("Montserrat-SemiBold");
             workerCountLabel.SetValue(Label.FontAttributesProperty, FontAttributes.Italic);
