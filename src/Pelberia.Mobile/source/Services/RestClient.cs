@@ -93,7 +93,7 @@ namespace Pelberia.Mobile
         }
         public ResultData<bool> DeleteRequest(string apiUrl, object deleteId)
         {
-            apiUrl = baseAddress + FormatApiUrl(apiUrl);
+            apiUrl = FormatApiUrl(apiUrl);
 
             if (string.IsNullOrEmpty(baseAddress)) return null;
             try
