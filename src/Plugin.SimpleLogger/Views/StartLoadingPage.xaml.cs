@@ -104,7 +104,7 @@ namespace Pelberia.Mobile.Views
                 VersionModel mobileVersion = appInfos.Data;
 
                 // Update
-                if (VersionUtils.IsValid(mobileVersion.Version))
+                if (mobileVersion != null && VersionUtils.IsValid(mobileVersion.Version))
                 {
                     // Je recupÃ¨re la version de l'app
                     var newVersion = new System.Version(mobileVersion.Version);
