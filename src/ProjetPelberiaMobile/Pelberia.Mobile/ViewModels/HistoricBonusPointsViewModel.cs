@@ -41,7 +41,7 @@ namespace Pelberia.Mobile.ViewModels
         public void ItemsSourceRefresh()
         {
             HistoricBonusPoints = App.DranoLixApiClient.GetHistoricBonusPoints().Data;
-            TotalPoints = HistoricBonusPoints.ToList().Sum(x => x.Points);
+            TotalPoints = HistoricBonusPoints?.ToList().Sum(x => x.Points) ?? 0;
         }
         #endregion
     }
