@@ -133,8 +133,8 @@ namespace Pelberia.Mobile.ViewModels
         public async Task<List<NewsFeedSearchResultModel>> LoadResultsAsync(string searchQuery)
         {
             var apiResult = await App.DranoLixApiClient.SearchNewsFeed(searchQuery);
-            ResultList = apiResult.Data.Length != 0 ? apiResult.Data.ToList() : null;
-            return apiResult.Data.ToList();
+            ResultList = apiResult.Data != null && apiResult.Data.Length != 0 ? apiResult.Data.ToList() : null;
+            return apiResult.Data?.ToList() ?? new List<NewsFeedSearchResultModel>();
         }
 
         public void ResetViewMore()
