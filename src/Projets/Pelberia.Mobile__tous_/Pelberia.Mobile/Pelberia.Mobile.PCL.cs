@@ -499,10 +499,11 @@ namespace Pelberia.Mobile
         {
             var stream = await CameraHelper.ResizeImageToSmall(photo);
 
-            InfoAfterPunchOut.ParkingImage = stream.ToByteArray();
+            var imageBytes = stream.ToByteArray();
+            InfoAfterPunchOut.ParkingImage = imageBytes;
             InfoAfterPunchOut.ParkingImageSource = ImageSource.FromStream(() =>
             {
-                return stream;
+                return new MemoryStream(imageBytes);
             });
 
             if (!UpdateInfoMode)
