@@ -69,7 +69,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 		    {
 			    if (e is TappedEventArgs eventArgs)
 			    {
-				    var viewModel = (SurveyDetailViewModel)eventArgs.Parameter;
+				    var viewModel = (SurveyDetailViewModel)BindingContext;
 
 				    if (viewModel.SelectedQuestionInt != 5)
 				    {
