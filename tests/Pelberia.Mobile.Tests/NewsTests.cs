@@ -327,6 +327,12 @@ namespace Pelberia.Mobile.Tests
             Assert.DoesNotContain(News.Notifications, n => n.Username == "00123" && n.Type == NotificationCenterEnum.Event);
             Assert.Equal(10, list.ItemViews.Count);
             Assert.Equal(4, App.DranoLixApiClient.GetNotificationNotViewCount().Data);
+
+            // Une publication retirée depuis : l'avis le dit et la page reste.
+            News.Posts.Single(p => p.Id == 1).IsActive = false;
+            list.SendItemTapped(notifications.Single(n => n.Type == NotificationCenterEnum.NewsFeed));
+            Assert.Equal(Properties.Resources.NewsFeedAssociatedNotFound, Page.Alerts.Last().Message);
+            Assert.Same(center, app.Shown());
         }
 
         [Fact]

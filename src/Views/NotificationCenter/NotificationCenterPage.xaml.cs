@@ -73,6 +73,12 @@ namespace Pelberia.Mobile.Views.NotificationCenter
 
                     App.DranoLixApiClient.AddNewsFeedViewCount(newsFeedId);
                     var newsFeed = App.DranoLixApiClient.GetNewsFeedById(newsFeedId).Data;
+                    if (newsFeed == null)
+                    {
+                        await DisplayAlert(Properties.Resources.Error, Properties.Resources.NewsFeedAssociatedNotFound, Properties.Resources.Ok);
+                        isTapped = false;
+                        return;
+                    }
 
                     var index = App.ViewModel.NewsFeedViewModel.NewsFeedInformationModels.ToList().FindIndex(x => x.Id == newsFeedId);
                     if (index > -1)
