@@ -68,6 +68,11 @@ namespace Pelberia.Mobile.Tests
             var card = Assert.IsType<CardPage>(Shown());
             WaitUntil(() => ((CardViewModel)card.BindingContext).Model != null);
 
+            // L'appareil photo annulé rend la page, sans son indicateur d'occupation.
+            CrossMedia.PhotoPath = null;
+            card.Tap("0");
+            RetapUntil(() => card.Tap("0"), () => !card.Named<View>("aiLayout").IsVisible);
+
             CrossMedia.PhotoPath = DrawCard("WHASA4", "No 4455-21");
             card.Tap("0");
             RetapUntil(() => card.Tap("0"), () => ((CardViewModel)card.BindingContext).HasFrontPicture);

@@ -190,6 +190,7 @@ namespace Pelberia.Mobile.Views.Profile.CardsCertificates
                     await DisplayAlert(Properties.Resources.Error, Properties.Resources.CameraAndroidHowTo, Properties.Resources.Ok);
                 }
 
+                SetIsBusy(false);
                 isTapped = false;
                 return;
             }
@@ -197,6 +198,7 @@ namespace Pelberia.Mobile.Views.Profile.CardsCertificates
             var photo = await CameraHelper.TakePhoto();
             if (photo == null)
             {
+                SetIsBusy(false);
                 isTapped = false;
                 return;
             }
