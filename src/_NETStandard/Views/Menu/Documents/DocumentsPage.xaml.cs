@@ -40,19 +40,28 @@ namespace Pelberia.Mobile.Views.Menu
                 busyHelper.SetIsBusy(true);
             });
 
-            await Task.Run(async () =>
+            try
             {
-                var document = (SharePointDocumentModel)e.ItemData;
-                var link = App.DranoLixApiClient
-                    .GetSharePointDocumentLink(document.UniqueId).Data;
+                await Task.Run(async () =>
+                {
+                    var document = (SharePointDocumentModel)e.ItemData;
+                    var link = App.DranoLixApiClient
+                        .GetSharePointDocumentLink(document.UniqueId).Data;
 
-                App.DranoLixApiClient
-                    .CreateSharePointDocumentLog(document.UniqueId, document.FileName);
+                    App.DranoLixApiClient
+                        .CreateSharePointDocumentLog(document.UniqueId, document.FileName);
 
-                var httpClient = new HttpClient();
-                pdfStream = await (await httpClient.GetAsync(link)).Content.ReadAsStreamAsync();
-                pdfStream.Seek(0, SeekOrigin.Begin);
-            });
+                    var httpClient = new HttpClient();
+                    pdfStream = await (await httpClient.GetAsync(link)).Content.ReadAsStreamAsync();
+                    pdfStream.Seek(0, SeekOrigin.Begin);
+                });
+            }
+            catch (Exception)
+            {
+                isTapped = false;
+                busyHelper.SetIsBusy(false);
+                return;
+            }
 
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -148,16 +157,17 @@ namespace Pelberia.Mobile.Views.Menu
                 busyHelper.SetIsBusy(true);
             });
 
+            viewModel.IsLocationVisible = false;
+            viewModel.SelectedLocation = location;
+            viewModel.FilterCategoriesList = viewModel.SelectedLocation.Categories;
+            viewModel.FilterSubCategoriesList = new System.Collections.Generic.List<SharePointSubCategoryModel>();
+            comboSubCategory.SelectedItem = null;
+
+            viewModel.SelectedCategory = null;
+            viewModel.SelectedSubCategory = null;
+
             await Task.Run(() =>
             {
-                viewModel.IsLocationVisible = false;
-                viewModel.SelectedLocation = location;
-                viewModel.FilterCategoriesList = viewModel.SelectedLocation.Categories;
-                viewModel.FilterSubCategoriesList = new System.Collections.Generic.List<SharePointSubCategoryModel>();
-                comboSubCategory.SelectedItem = null;
-
-                viewModel.SelectedCategory = null;
-                viewModel.SelectedSubCategory = null;
                 viewModel.LoadDocuments();
             });
                 
