@@ -40,7 +40,7 @@ namespace Pelberia.Mobile
             HasProfilePicture = App.CurrentUser.HasProfilePicture;
             if (App.CurrentUser.Username != "00007" && App.CurrentUser.JobCategoryIsAdmin)
             {
-                ImmediateSuperior = App.DranoLixApiClient.GetImmediateSuperior().Data.ImmediateSuperior;
+                ImmediateSuperior = App.DranoLixApiClient.GetImmediateSuperior()?.Data?.ImmediateSuperior;
                 if (string.IsNullOrEmpty(ImmediateSuperior))
                 {
                     ImmediateSuperior = Resources.SuperiorNotFound;
