@@ -256,7 +256,7 @@ namespace Pelberia.Mobile.Views
             if (Device.RuntimePlatform == Device.iOS)
             {
                 VersionModel latestRecentMobileVersion = App.DranoLixApiClient.GetLatestRecentMobileVersion().Data;
-                if (VersionUtils.IsValid(latestRecentMobileVersion.Version))
+                if (latestRecentMobileVersion != null && VersionUtils.IsValid(latestRecentMobileVersion.Version))
                 {
                     Version version = new Version(latestRecentMobileVersion.Version);
                     string[] appVersion = DependencyService.Get<IAppVersionProvider>().AppVersion.Split('.');

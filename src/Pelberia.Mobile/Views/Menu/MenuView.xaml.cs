@@ -65,7 +65,7 @@ namespace Pelberia.Mobile.Views.Menu
             }
 
             var version = App.DranoLixApiClient.GetLatestRecentMobileVersion().Data;
-            if (VersionUtils.IsValid(version.Version) && !appVersion.Equals(version.Version))
+            if (version != null && VersionUtils.IsValid(version.Version) && !appVersion.Equals(version.Version))
             {
                 var latestVersion = new Version(version.Version);
                 var currentParts = appVersion.Split('.');
