@@ -229,7 +229,7 @@ namespace Pelberia.Mobile
             ViewModel.AppIsLoaded = true;
         }
 
-        public static bool HasCurrentVersion()
+        public static bool HasNewerVersion()
         {
             try
             {

@@ -21,9 +21,9 @@ namespace Pelberia.Mobile
                 return string.Empty;
             }
 
-            var letter = Resources.ResourceManager.GetString($"CardTypeEnum{(int)cardType}", Resources.Culture);
+            var cardTypeName = Resources.ResourceManager.GetString($"CardTypeEnum{(int)cardType}", Resources.Culture);
 
-            return letter;
+            return cardTypeName;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -23,7 +23,7 @@ namespace Pelberia.Mobile.Tests
         {
             Assert.True(VersionUtils.IsValid("2.11.0.43194"));
             Assert.False(VersionUtils.IsValid("2.x"));
-            Assert.Equal("2.11.0", VersionUtils.ToLinuxVersion("2.11.0.43194"));
+            Assert.Equal("2.11.0", VersionUtils.ToThreePartVersion("2.11.0.43194"));
         }
     }
 }

@@ -112,7 +112,7 @@ namespace Pelberia.Mobile.Views
             commentId = null;
         }
 
-        partial class fv
+        partial class UserRowTemplate
         {
             internal object[] parentValues;
         }
@@ -133,7 +133,7 @@ namespace Pelberia.Mobile.Views
         {
             internal FormationDetail root;
 
-            internal object LoadDataTemplate() => new fv { parentValues = new object[] { root } }.LoadDataTemplate();
+            internal object LoadDataTemplate() => new UserRowTemplate { parentValues = new object[] { root } }.LoadDataTemplate();
         }
     }
 }

@@ -30,8 +30,8 @@ namespace Pelberia.Mobile.Views.Formations
         {
             InitializeComponent();
             TrainingListView.ItemTemplate = CreateTrainingItemTemplate();
-            ContentListView.ItemTemplate = CreateCategoryHeaderTemplate();
-            SearchListView.ItemTemplate = CreateTrainingTemplate();
+            ContentListView.ItemTemplate = CreateContentItemTemplate();
+            SearchListView.ItemTemplate = CreateSearchResultTemplate();
 
             viewModel.RankingCommand = new Command(RankingTapped);
             viewModel.PointsCommand = new Command(PointsTapped);

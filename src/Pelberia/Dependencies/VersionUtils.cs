@@ -48,8 +48,8 @@ namespace Pelberia.Mobile
 			return (value.Major > major || (value.Major == major && value.Minor >= minor));
 		}
 
-        public static string ToLinuxVersion(string version) => ToLinuxVersion(new Version(version));
+        public static string ToThreePartVersion(string version) => ToThreePartVersion(new Version(version));
 
-        public static string ToLinuxVersion(Version version) => version.Major + "." + version.Minor + "." + version.Build;
+        public static string ToThreePartVersion(Version version) => version.Major + "." + version.Minor + "." + version.Build;
     }
 }

@@ -113,8 +113,8 @@ namespace Pelberia.Mobile.Views.NotificationCenter
                         _ = System.Threading.Tasks.Task.Run(() => { ActivityLogHelper.Log(ActivityEnum.Notification, relatedId, ((int)model.Type).ToString()); });
 
                         var formation = App.DranoLixApiClient.GetContentById(relatedId).Data;
-                        var newsFeedCategory =(CategoryEnum)App.DranoLixApiClient.GetParentCategoryIdFromTrainingId(formation.TrainingId).Data;
-                        await Navigation.PushModalAsync(new FormationDetail(relatedId, newsFeedCategory, false, commentItemTapped.Id), true);
+                        var trainingCategory =(CategoryEnum)App.DranoLixApiClient.GetParentCategoryIdFromTrainingId(formation.TrainingId).Data;
+                        await Navigation.PushModalAsync(new FormationDetail(relatedId, trainingCategory, false, commentItemTapped.Id), true);
                     }
 
                     break;

@@ -31,7 +31,7 @@ namespace Pelberia.Mobile.Views.Punch
             projectPopup.PopupView.ContentTemplate = ProjectPopupContentTemplate;
             privacyPolicyPopup.PopupView.ContentTemplate = LocationPolicyTemplate;
             timeSlotsListView.HeaderTemplate = CreateStartEndHeaderTemplate();
-            timeSlotsListView.ItemTemplate = new DataTemplate(new hx { root = this }.LoadDataTemplate);
+            timeSlotsListView.ItemTemplate = new DataTemplate(new TimeSlotItemTemplate { root = this }.LoadDataTemplate);
             BindableLayout.SetItemTemplate(weekLayout, new DataTemplate(new DayTemplateLoader().LoadDataTemplate));
             BindingContext = viewModel;
 

@@ -109,7 +109,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<int>("mobile-elearning/transaction-points/" + App.CurrentUser.Username + "/remaining-points");
             }
             catch (Exception ex)
@@ -123,7 +123,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new ChangePasswordRequest
                 {
@@ -143,7 +143,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new UserSettingsRequest
                 {
@@ -190,7 +190,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<SweaterSizeModel>("mobile/sweater-sizes");
             }
             catch (Exception ex)
@@ -204,7 +204,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new ChangePersonalInformationsRequest
                 {
@@ -229,7 +229,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<PersonalDataModificationMessageModel, ResultData<bool>>("employees/personal-data-modification", message);
             }
             catch (Exception ex)
@@ -248,7 +248,7 @@ namespace Pelberia.Mobile
 
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new EmergencyContactMessageModel
                 {
@@ -272,7 +272,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<PostCardRequest, ResultData<bool>>("mobile-elearning/cards", request);
             }
             catch (Exception ex)
@@ -286,7 +286,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<PostCCQCardRequest, ResultData<bool>>("mobile-elearning/ccq-card", request);
             }
             catch (Exception ex)
@@ -300,7 +300,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<CardModel>($"mobile-elearning/cards/{cardType}/{ App.CurrentUser.Username}");
             }
             catch (Exception ex)
@@ -314,7 +314,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<CardWithAlertModel>($"mobile-elearning/cards/{ App.CurrentUser.Username}/with-alert");
             }
             catch (Exception ex)
@@ -328,7 +328,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new PutPictureProfileRequest
                 {
@@ -352,7 +352,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<MessagesUsersModel>("messages/notify/" + username);
             }
             catch (Exception ex)
@@ -366,7 +366,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var model = new MessagesUsersModel
                 {
@@ -427,7 +427,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<bool>($"mobile/employees/{App.CurrentUser.Username}/paystub/{payStubId}/email");
             }
             catch (Exception ex)
@@ -441,7 +441,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<QuestionCommentMessageModel, ResultData<bool>>("messages/question-comment", message);
             }
             catch (Exception ex)
@@ -455,7 +455,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new GetWorkerRequest
                 {
@@ -478,7 +478,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<PayStubModel>($"mobile/employees/{App.CurrentUser.Username}/paystub/{dateKey}");
             }
             catch (Exception ex)
@@ -492,7 +492,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<PayStubModel>($"mobile/employees/{App.CurrentUser.Username}/paystub/{year}/{weekInYear}");
             }
             catch (Exception ex)
@@ -510,7 +510,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<DispatchModel>("dispatches/" + dispatchNumber);
             }
             catch (Exception ex)
@@ -524,7 +524,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new GetWorkerRequest
                 {
@@ -544,7 +544,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new GetWorkerRequest
                 {
@@ -564,7 +564,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<CompareExpectedAndAssignedModel>($"mobile-dispatch/dispatches/compare/{projectDateKey}/{projectCode}");
             }
             catch (Exception ex)
@@ -578,7 +578,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new GetDispatchesDateRangeRequest
                 {
@@ -603,7 +603,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<WorkerActivityModel>($"mobile-elearning/dispatches/worker-activities");
             }
             catch (Exception ex)
@@ -621,9 +621,9 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<ReadMessageModel>($"messages/users/{messageUserId}");
             }
             catch (Exception ex)
@@ -638,7 +638,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<MobileEmployeeModel>("mobile-elearning/employees");
             }
             catch (Exception ex)
@@ -652,7 +652,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<MobileEmployeeModel>("mobile-elearning/dynamic-forms/employees");
             }
             catch (Exception ex)
@@ -666,7 +666,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<User>($"mobile-dispatch/dispatches/{dispatchId}/employee-list");
             }
             catch (Exception ex)
@@ -680,7 +680,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<ContactGroupModel>("mobile-elearning/contact-groups");
             }
             catch (Exception ex)
@@ -694,7 +694,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<ReadMessageModel>("messages/" + username);
             }
             catch (Exception ex)
@@ -708,7 +708,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<ReadMessageModel>($"messages/{messageId}/details");
             }
             catch (Exception ex)
@@ -722,7 +722,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<MessageModel, ResultData<bool>>("messages", message);
             }
             catch (Exception ex)
@@ -736,7 +736,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<MessageModel, ResultData<bool>>($"messages/{originalMessageId}/reply", message);
             }
             catch (Exception ex)
@@ -750,7 +750,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new UpdateMessageToReadRequest
                 {
@@ -770,7 +770,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return DeleteRequest<ResultData<bool>>("messages", id);
             }
             catch (Exception ex)
@@ -788,7 +788,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<PunchModel>("mobile/punches/" + App.CurrentUser.Username);
             }
             catch (Exception ex)
@@ -802,7 +802,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<PunchRequest, ResultData<PunchModel>>("mobile/punches", request);
             }
             catch (Exception ex)
@@ -816,7 +816,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<SolvafenProjectInfosModel>("mobile/punches/projects/" + App.CurrentUser.Username);
             }
             catch (Exception ex)
@@ -830,7 +830,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<InfoAfterPunchOutModel>($"mobile/punches/info-after-punch-out/{solvafenId}");
             }
             catch (Exception ex)
@@ -844,7 +844,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<InfoAfterPunchOutModel, ResultData<bool>>("mobile/punches/info-after-punch-out", model);
             }
             catch (Exception ex)
@@ -858,7 +858,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PutRequest<InfoAfterPunchOutModel, ResultData<bool>>("mobile/punches/info-after-punch-out", model);
             }
             catch (Exception ex)
@@ -876,7 +876,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<TotalPointsModel>("usercontent/totalpointactive");
             }
             catch (Exception ex)
@@ -890,7 +890,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<int>("employees/" + App.CurrentUser.Id + "/points");
             }
             catch (Exception ex)
@@ -904,7 +904,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<PercentTrainingCompletedViewModel>("mobilebi/completedview");
             }
             catch (Exception ex)
@@ -922,7 +922,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<AxeProgressModel>("training/axisprogession/" + App.CurrentUser.Id);
             }
             catch (Exception ex)
@@ -936,7 +936,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<SubAxeProgressModel>($"training/subaxisprogession/{categoryId}/{App.CurrentUser.Id}");
             }
             catch (Exception ex)
@@ -950,7 +950,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<SubAxeProgressModel>($"training/{trainingId}/progression/{App.CurrentUser.Id}");
             }
             catch (Exception ex)
@@ -964,7 +964,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<SubAxeProgressModel>($"training/subaxeprogession/{subCategoryId}/{App.CurrentUser.Id}");
             }
             catch (Exception ex)
@@ -978,7 +978,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<ContentProgressModel>($"training/contentsprogression/{trainingId}/{App.CurrentUser.Id}");
             }
             catch (Exception ex)
@@ -996,7 +996,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<RankingModel>("trainings/ranking/alltime");
             }
             catch (Exception ex)
@@ -1010,7 +1010,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<RankingModel>("trainings/ranking/current-month");
             }
             catch (Exception ex)
@@ -1028,7 +1028,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<CategoryModel>($"subcategory/{categoryId}");
             }
             catch (Exception ex)
@@ -1046,7 +1046,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<TrainingModel>($"trainings/{trainingId}");
             }
             catch (Exception ex)
@@ -1060,7 +1060,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<TrainingModel>($"trainings/categories/{categoryId}/list");
             }
             catch (Exception ex)
@@ -1074,7 +1074,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<int>($"trainings/{trainingId}/onlyonecontentid");
             }
             catch (Exception ex)
@@ -1088,7 +1088,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<int>($"usercontent/{App.CurrentUser.Id}/{contentId}/nextsequence");
             }
             catch (Exception ex)
@@ -1102,7 +1102,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<ContentModel>($"content/training/{id}");
             }
             catch (Exception ex)
@@ -1116,7 +1116,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<ContentModel>($"content/{id}");
             }
             catch (Exception ex)
@@ -1130,7 +1130,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<int>($"trainings/{trainingId}/parentcategoryid");
             }
             catch (Exception ex)
@@ -1144,7 +1144,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<ContentModel>($"training/{trainingId}/contents");
             }
             catch (Exception ex)
@@ -1158,7 +1158,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<double>($"content/{contentId}/rating/{username}");
             }
             catch (Exception ex)
@@ -1172,7 +1172,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new CreateContentRatingRequest
                 {
@@ -1194,7 +1194,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<int>($"mobile-elearning/contents/{contentId}/comments/count");
             }
             catch (Exception ex)
@@ -1208,7 +1208,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<ContentWithTrainingModel>($"mobile-elearning/contents/mandatory/{App.CurrentUser.Username}");
             }
             catch (Exception ex)
@@ -1222,7 +1222,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new ContentSearchRequest
                 {
@@ -1246,7 +1246,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<UserContentModel, ResultData<int>>("usercontent/upsert", userContent);
             }
             catch (Exception ex)
@@ -1259,7 +1259,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<UserContentModel>($"usercontent/{userId}/{contentId}");
             }
             catch (Exception ex)
@@ -1273,7 +1273,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new UpdateAnsweredQuestionResponseRequest
                 {
@@ -1297,7 +1297,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PutRequest<object, ResultData<bool>>($"usercontent/{userContentId}/left-continue-exam", null);
             }
             catch (Exception ex)
@@ -1311,7 +1311,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PutRequest<object, ResultData<bool>>($"usercontent/{App.CurrentUser.Id}/{contentId}/{contextId}/leave-before-finishing", null);
             }
             catch (Exception ex)
@@ -1325,7 +1325,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<UserContentModel>($"usercontent/{App.CurrentUser.Id}/{contentId}/exam-crashed");
             }
             catch (Exception ex)
@@ -1339,7 +1339,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<HistoricScoreModel>($"usercontent/{App.CurrentUser.Id}/historic-score");
             }
             catch (Exception ex)
@@ -1357,7 +1357,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PutRequest<TimesheetDetailModel, ResultData<bool>>($"mobile-payroll/timesheets/{App.CurrentUser.Username}", detail);
             }
             catch (Exception ex)
@@ -1371,7 +1371,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PutRequest<SavePayrollNotesRequest, ResultData<bool>>($"mobile-payroll/timesheets/{timesheetId}/payroll-notes", new SavePayrollNotesRequest { PayrollNotes = payrollNotes });
             }
             catch (Exception ex)
@@ -1385,7 +1385,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<TimesheetModel>($"mobile-payroll/timesheets/{App.CurrentUser.Username}/{selectedDateKey}");
             }
             catch (Exception ex)
@@ -1399,7 +1399,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<TimesheetWeekModel>($"mobile-payroll/timesheets/week/{selectedDateKey}/{App.CurrentUser.Username}");
             }
             catch (Exception ex)
@@ -1413,7 +1413,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<ProjectModel>("mobile-payroll/timesheets/all-projects");
             }
             catch (Exception ex)
@@ -1427,7 +1427,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PutRequest<object, ResultData<bool>>($"mobile-payroll/timesheets/{App.CurrentUser.Username}/{dateKey}/send", new PayrollTimesheetSendRequest { BankedTime = bankedTime, TotalPayable = totalPayable });
             }
             catch (Exception ex)
@@ -1441,7 +1441,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return DeleteRequest<ResultData<bool>>("mobile-payroll/timesheets/details", id);
             }
             catch (Exception ex)
@@ -1455,7 +1455,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<double>($"mobile-payroll/timesheets/banked-time/{App.CurrentUser.Username}");
             }
             catch (Exception ex)
@@ -1469,7 +1469,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PutRequest<List<int>, ResultData<bool>>($"mobile-dispatch/hours-worked-approbation/approve", approvedHoursWorkedApprobationIds);
             }
             catch (Exception ex)
@@ -1483,7 +1483,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<TimesheetDetailModel>($"mobile-payroll/timesheets/details/{App.CurrentUser.Username}/{selectedDateKey}");
             }
             catch (Exception ex)
@@ -1500,7 +1500,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<CurfewModel>("mobile-elearning/curfew/curfew-letter");
             }
             catch (Exception ex)
@@ -1518,7 +1518,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new GetNewsFeedRequest
                 {
@@ -1538,7 +1538,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<NewsFeedInformationModel>($"newsfeed/{id}");
             }
             catch (Exception ex)
@@ -1552,7 +1552,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<NewsFeedInformationModel>($"newsfeed/birthday/{dateKey}");
             }
             catch (Exception ex)
@@ -1565,7 +1565,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<bool>("mobile/employees/" + App.CurrentUser.Username + "/newsfeed-birthday-consent");
             }
             catch (Exception ex)
@@ -1579,7 +1579,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new UpdateNewsFeedBirthdayConsentRequest
                 {
@@ -1599,7 +1599,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<UserNewsFeedModel, ResultData<bool>>("usernewsfeed", model);
             }
             catch (Exception ex)
@@ -1613,7 +1613,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PutRequest<object, ResultData<int>>($"mobile-elearning/newsfeed/{newsFeedId}/views-count", null);
             }
             catch (Exception ex)
@@ -1627,7 +1627,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<NewsFeedGeneralLikeDto>($"newsfeed/{newsFeedId}/like");
             }
             catch (Exception ex)
@@ -1641,7 +1641,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<NewsFeedGeneralLikeDto>($"newsfeed/{birthdayDateKey}/birthday-like");
             }
             catch (Exception ex)
@@ -1655,7 +1655,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new NewsFeedSearchRequest
                 {
@@ -1680,7 +1680,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<HistoricBonusPointsModel>("mobile/bonus-points/" + App.CurrentUser.Username);
             }
             catch (Exception ex)
@@ -1698,7 +1698,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new TransactionPointTypesFilteredRequest
                 {
@@ -1718,7 +1718,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<TransactionPointsModel>($"mobile-elearning/transaction-points/historic/" + App.CurrentUser.Username);
             }
             catch (Exception ex)
@@ -1732,7 +1732,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<TransactionPointsModel, ResultData<bool>>("mobile-elearning/transaction-points/", transactionPoints);
             }
             catch (Exception ex)
@@ -1750,7 +1750,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new GetHoursWorkedApprobationRequest
                 {
@@ -1771,7 +1771,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new GetHoursWorkedApprobationProjectRequest
                 {
@@ -1791,7 +1791,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new GetHoursWorkedApprobationRequest
                 {
@@ -1812,7 +1812,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<HoursWorkedApprobationModel>($"mobile-dispatch/hours-worked-approbation/{id}");
             }
             catch (Exception ex)
@@ -1839,7 +1839,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<HoursWorkedConfirmationFactoryModel>($"mobile/timesheet-site/hours-worked/factory/employee/{App.CurrentUser.Username}/week/{sundayDateKey}");
             }
             catch (Exception ex)
@@ -1853,7 +1853,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PutRequest<HoursWorkedApprobationEntity, ResultData<bool>>($"mobile-dispatch/hours-worked-approbation/{entity.Id}", entity);
             }
             catch (Exception ex)
@@ -1867,7 +1867,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PutRequest<object, ResultData<bool>>($"mobile-dispatch/hours-worked-approbation/{hoursWorkedApprobationId}/absence-reason", reasonCode);
             }
             catch (Exception ex)
@@ -1881,7 +1881,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<FilterRequest, MultipleResultData<Pelberia.Mobile.Models.HoursWorkConfirmation.HoursWorkedModel>>("mobile-dispatch/hours-worked/" + App.CurrentUser.Username + "/filter", request);
             }
             catch (Exception ex)
@@ -1899,7 +1899,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<AbsenceModel>($"mobile-elearning/employees/{username}/absence/{dateKey}");
             }
             catch (Exception ex)
@@ -1913,7 +1913,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<ReasonAbsenceModel>("mobile-elearning/absence-reasons");
             }
             catch (Exception ex)
@@ -1931,7 +1931,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<StatusAvailabilitySaturdayModel>("employees/" + username + "/saturday");
             }
             catch (Exception ex)
@@ -1945,7 +1945,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 var model = new AvailabilitySaturdayModel
                 {
                     Available = isAvailable,
@@ -1964,7 +1964,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<bool>("employees/" + username + "/status-notification-saturday");
             }
             catch (Exception ex)
@@ -1978,7 +1978,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var model = new EventAttendanceConfirmationModel
                 {
@@ -2004,7 +2004,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<NotificationCenterModel>("mobile-elearning/notification-center/" + App.CurrentUser.Username);
             }
             catch (Exception ex)
@@ -2018,7 +2018,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<int>("mobile-elearning/notification-center/" + App.CurrentUser.Username + "/not-view-count");
             }
             catch (Exception ex)
@@ -2032,7 +2032,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return DeleteRequest<ResultData<bool>>("mobile-elearning/notification-center", id);
             }
             catch (Exception ex)
@@ -2050,7 +2050,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<ContactModel>("contacts");
             }
             catch (Exception ex)
@@ -2068,7 +2068,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<ImmediateSuperiorModel>("mobile/employees/" + App.CurrentUser.Username + "/immediate-superior");
             }
             catch (Exception ex)
@@ -2086,7 +2086,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<DayModel>($"mobile-dispatch/schedule/{App.CurrentUser.Username}/calendar/{DateTimeHelper.ConvertToDateKey(selectedDate)}");
             }
             catch (Exception ex)
@@ -2100,7 +2100,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<DayModel>($"employees/{App.CurrentUser.Username}/availability-saturday/calendar/{DateTimeHelper.ConvertToDateKey(selectedDate)}");
             }
             catch (Exception ex)
@@ -2114,7 +2114,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<DayModel>($"mobile-dispatch/hours-worked/{App.CurrentUser.Username}/calendar/{DateTimeHelper.ConvertToDateKey(selectedDate)}");
             }
             catch (Exception ex)
@@ -2128,7 +2128,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<DayModel>($"mobile/employees/{App.CurrentUser.Username}/paystub/calendar/{DateTimeHelper.ConvertToDateKey(selectedDate)}");
             }
             catch (Exception ex)
@@ -2142,7 +2142,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new DispatchScheduleFromEmployeeRoleRequest
                 {
@@ -2164,7 +2164,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<DispatchModel>($"mobile-dispatch/dispatches/{App.CurrentUser.Username}/{date:yyyyMMdd}");
             }
             catch (Exception ex)
@@ -2178,7 +2178,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new DispatchScheduleFromEmployeeRoleRequest
                 {
@@ -2203,7 +2203,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<BirthdayModel>($"mobile-elearning/newsfeed/week-birthday/{date:yyyyMMdd}/users");
             }
             catch (Exception ex)
@@ -2220,7 +2220,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<CreateCommentRequest, ResultData<int>>("mobile-elearning/comments/", comment);
             }
             catch (Exception ex)
@@ -2234,7 +2234,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<CommentModel>($"mobile-elearning/comments/{commentType}/{relatedId}");
             }
             catch (Exception ex)
@@ -2248,7 +2248,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<CommentModel>($"mobile-elearning/comments/{id}");
             }
             catch (Exception ex)
@@ -2262,7 +2262,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<int>($"mobile-elearning/comments/{id}/related-id");
             }
             catch (Exception ex)
@@ -2276,7 +2276,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<bool>($"mobile-elearning/comments/{id}/is-active");
             }
             catch (Exception ex)
@@ -2294,7 +2294,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var model = new BonusPointsModel
                 {
@@ -2318,7 +2318,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 return PostRequest<DispatchLogRequest, ResultData<int>>($"dispatches/log", request);
             }
@@ -2332,7 +2332,7 @@ namespace Pelberia.Mobile
         public ResultData<SurveyModel> GetSurveyById(int surveyId) {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 return GetDataRequest<SurveyModel>($"mobile-elearning/surveys/{surveyId}");
             }
@@ -2347,7 +2347,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<DynamicFormLocalizedModel>($"mobile-elearning/dynamic-forms/{dynamicFormId}");
             }
             catch (Exception ex)
@@ -2361,7 +2361,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new
                 {
@@ -2386,7 +2386,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<bool>($"mobile-elearning/satisfactions/exist/{projectDateKey}/{projectNumber}");
             }
             catch (Exception ex)
@@ -2400,7 +2400,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var model = new SatisfactionDayModel
                 {
@@ -2428,7 +2428,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<object, ResultData<bool>>("mobile/activity-logs", model);
             }
             catch (Exception ex)
@@ -2446,7 +2446,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<EmergencyContactModel>("employees/" + App.CurrentUser.Username + "/emergency-contacts");
             }
             catch (Exception ex)
@@ -2463,7 +2463,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<SharePointLocationModel>("mobile-elearning/sharepoint-documents/locations");
             }
             catch (Exception ex)
@@ -2477,7 +2477,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<SharePointDocumentModel>($"mobile-elearning/sharepoint-documents/by-location/{locationId}");
             }
             catch (Exception ex)
@@ -2491,7 +2491,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 var model = new SharePointDocumentLogModel
                 {
                     DocumentName = documentName,
@@ -2512,7 +2512,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<string>("mobile-elearning/sharepoint-documents/" + uniqueId);
             }
             catch (Exception ex)
@@ -2529,7 +2529,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new SiteOpenAnswertModel
                 {
@@ -2552,7 +2552,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new ProjectFromSurintendantRequest
                 {
@@ -2577,7 +2577,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new GetConcretePouringRequest
                 {
@@ -2599,7 +2599,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 return GetMultipleDataRequest<ConcretePouringUserModel>($"mobile-elearning/concrete-pouring/{concretePouringId}/users");
             }
@@ -2618,7 +2618,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<MobileSettingsModel>("mobile-support/mobile-settings");
             }
             catch (Exception ex)
@@ -2636,7 +2636,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<bool>("mobile-support/mobile-features/is-approbation-solvafen-active");
             }
             catch (Exception ex)
@@ -2650,7 +2650,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var currentIsBetaVersionRequest = new SupportIsBetaVersionRequest
                 {
@@ -2670,7 +2670,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var currentIncludeBetaRequest = new SupportVersionCurrentRequest
                 {
@@ -2707,7 +2707,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<Pelberia.Mobile.Models.HolidayPayableModel>($"mobile-elearning/holidays-payable/{dateKey}");
             }
             catch (Exception ex)
@@ -2721,7 +2721,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<Pelberia.Mobile.Models.HolidayPayableModel>($"mobile-elearning/holidays-payable/weekly/{sundayDateKey}");
             }
             catch (Exception ex)
@@ -2739,7 +2739,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<FaqCategoryModel>("faq");
             }
             catch (Exception ex)
@@ -2757,7 +2757,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<SkillModel>("mobile/skills/" + App.CurrentUser.Username);
             }
             catch (Exception ex)
@@ -2775,7 +2775,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<UserEventVideoLogModel, ResultData<bool>>("user-event-video-log/upsert", model);
             }
             catch (Exception ex)
@@ -2793,7 +2793,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<UserNewsFeedVideoLocalizedModel, ResultData<bool>>("usernewsfeedvideoSlocalized/upsert", model);
             }
             catch (Exception ex)
@@ -2811,7 +2811,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new StoreEmailPutRequest
                 {
@@ -2835,7 +2835,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<int>("employees/percentlinked");
             }
             catch (Exception ex)
@@ -2852,7 +2852,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PutRequest<object, ResultData<int>>($"mobile-elearning/newsfeed/birthday/{dateTimeKey}/views-count", null);
             }
             catch (Exception ex)
@@ -2866,7 +2866,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new NewsFeedLikeRequest
                 {
@@ -2887,7 +2887,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new NewsFeedLikeRequest
                 {
@@ -2911,7 +2911,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
 
                 var request = new GetEventsRequest
                 {
@@ -2930,7 +2930,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<EventModel>($"events/{id}");
             }
             catch (Exception ex)
@@ -2944,7 +2944,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<string>($"mobile-elearning/events/{eventId}/name");
             }
             catch (Exception ex)
@@ -2958,7 +2958,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetDataRequest<EventAttendanceConfirmationModel>($"mobile-elearning/events/{eventId}/confirmation/{username}");
             }
             catch (Exception ex)
@@ -2972,7 +2972,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return PostRequest<UserEventModel, ResultData<bool>>("userevents", model);
             }
             catch (Exception ex)
@@ -2990,7 +2990,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                IsTokenValid();
+                EnsureValidToken();
                 return GetMultipleDataRequest<ExperienceModel>("mobile-dispatch/experiences/" + username);
             }
             catch (Exception ex)
@@ -3004,7 +3004,7 @@ namespace Pelberia.Mobile
 
         #region Token and logs
 
-        private void IsTokenValid()
+        private void EnsureValidToken()
         {
             var securityKey = new SymmetricSecurityKey(Encoding.ASCII.GetBytes("YOUR_TOKEN_SIGNING_KEY"));
             var tokenHandler = new JwtSecurityTokenHandler();

@@ -9,7 +9,7 @@ namespace Pelberia.Mobile.Views
 {
     public partial class NewsFeedDetailPage : ContentPage
     {
-        private DataTemplate CreateAuthorTemplate()
+        private DataTemplate CreateLikeItemTemplate()
         {
             return new DataTemplate(() =>
             {

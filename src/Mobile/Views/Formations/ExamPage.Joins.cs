@@ -2,7 +2,7 @@ namespace Pelberia.Mobile.Views.Formations
 {
     public partial class ExamPage
     {
-        partial class qa
+        partial class ExamAnswerItemTemplate
         {
             internal ExamPage root;
             internal object[] parentValues;

@@ -32,7 +32,7 @@ namespace Pelberia.Mobile.Views.Formations
         public ExamPage(ContentViewModel viewModel, UserContentModel userContentModel = null)
         {
             InitializeComponent();
-            questionListView.ItemTemplate = new DataTemplate(new qa { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
+            questionListView.ItemTemplate = new DataTemplate(new ExamAnswerItemTemplate { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
             answerStatePopup.PopupView.ContentTemplate = CreateAnswerStateTemplate();
 
             this.viewModel = viewModel;

@@ -2,7 +2,7 @@ namespace Pelberia.Mobile.Views.Formations
 {
     public partial class ExamPage : global::Xamarin.Forms.ContentPage
     {
-        sealed partial class qa
+        sealed partial class ExamAnswerItemTemplate
         {
             internal object LoadDataTemplate()
             {

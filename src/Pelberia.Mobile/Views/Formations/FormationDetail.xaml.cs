@@ -7,7 +7,7 @@ namespace Pelberia.Mobile.Views
 {
 	public partial class FormationDetail : ContentPage
 	{
-        private sealed partial class fv
+        private sealed partial class UserRowTemplate
         {
             internal object LoadDataTemplate()
             {

@@ -41,7 +41,7 @@ namespace Pelberia.Mobile.Views.Menu
                 + (App.DranoLixApiClient.IsBetaVersion().Data ? " (BETA)" : string.Empty);
 
             testStackLayout.IsVisible = App.CurrentUser.MobileTestUi;
-            appVersion = VersionUtils.ToLinuxVersion(Version.Parse(appVersionProvider.AppVersion));
+            appVersion = VersionUtils.ToThreePartVersion(Version.Parse(appVersionProvider.AppVersion));
             statisticsFrame.IsVisible = App.CurrentUser.AccessStatsMobile;
         }
 
@@ -75,7 +75,7 @@ namespace Pelberia.Mobile.Views.Menu
                     viewModel.NewVersionAvailable = true;
                     viewModel.NewVersionIsBeta = version.Status == VersionStatusEnum.Beta;
                     lblNewVersion.Text = Properties.Resources.NewVersionAvailable + (viewModel.NewVersionIsBeta ? " ** BETA **" : string.Empty);
-                    StartFlashingLabels();
+                    StartBlinkingNewVersionIcon();
                 }
             }
         }
@@ -257,7 +257,7 @@ namespace Pelberia.Mobile.Views.Menu
             isTapped = false;
         }
 
-        private void StartFlashingLabels()
+        private void StartBlinkingNewVersionIcon()
         {
             timer = new Timer
             {

@@ -36,7 +36,7 @@ namespace Pelberia.Mobile.Views.Profile.ConcretePouring
             BindingContext = viewModel;
             viewModel.OpenMenuActionCommand = new Command(OpenMenuAction);
             Task.Run(() => { ActivityLogHelper.Log(ActivityEnum.ConcretePouring); });
-            CallData();
+            RefreshConcretePourings();
         }
 
         #endregion
@@ -87,7 +87,7 @@ namespace Pelberia.Mobile.Views.Profile.ConcretePouring
             isTapped = false;
         }
         
-        private async void CallData()
+        private async void RefreshConcretePourings()
         {
             Device.BeginInvokeOnMainThread(() => { busyHelper.SetIsBusy(true); });
             await Task.Run(() =>

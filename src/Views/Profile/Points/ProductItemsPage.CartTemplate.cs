@@ -30,7 +30,7 @@ namespace Pelberia.Mobile.Views.Profile.Points
                     ItemSpacing = new Thickness(5, 0, 5, 5),
                     AutoFitMode = AutoFitMode.DynamicHeight,
                     ItemSize = 60,
-                    ItemTemplate = CreateProductItemTemplate()
+                    ItemTemplate = CreateCartItemTemplate()
                 };
                 cartListView.SetBinding(SfListView.ItemsSourceProperty, "CartItems");
                 layout.Children.Add(cartListView);

@@ -27,7 +27,7 @@ namespace Pelberia.Mobile.Views.Profile.Schedule
             return null;
         }
 
-        private DataTemplate CreateSectorItemTemplate()
+        private DataTemplate CreateBuildingItemTemplate()
         {
             return new DataTemplate(() =>
             {

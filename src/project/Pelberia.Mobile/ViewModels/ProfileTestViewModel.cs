@@ -267,7 +267,7 @@ namespace Pelberia.Mobile
             }
         }
 
-        public void HasAnsweredNotificationAvailabilitySaturdayLabel()
+        public void RefreshAvailabilitySaturdayAlertCount()
         {
             int alertsCount = 0;
             if (App.CurrentUser.JobCategoryIsSite)

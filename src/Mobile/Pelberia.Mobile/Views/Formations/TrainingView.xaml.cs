@@ -16,7 +16,7 @@ namespace Pelberia.Mobile.Views.Formations
             base.OnApplyTemplate();          
         }
 
-        private DataTemplate CreateTrainingTemplate()
+        private DataTemplate CreateSearchResultTemplate()
         {
             return new DataTemplate(() =>
             {

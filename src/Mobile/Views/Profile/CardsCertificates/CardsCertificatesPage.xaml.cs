@@ -22,7 +22,7 @@ namespace Pelberia.Mobile.Views.Profile.CardsCertificates
             InitializeComponent();
             BindingContext = viewModel;
             cardPicker.ItemTemplate = CreateCardNameTemplate();
-            ProjectListView.ItemTemplate = new DataTemplate(() => new MenuItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate());
+            ProjectListView.ItemTemplate = new DataTemplate(() => new CardItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate());
             listView.ItemTemplate = new DataTemplate(() => new SkillTemplate { root = this }.LoadDataTemplate());
         }
 

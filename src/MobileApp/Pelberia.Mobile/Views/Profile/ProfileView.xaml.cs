@@ -58,7 +58,7 @@ namespace Pelberia.Mobile.Views.Profile
                 viewModel.NbMessageLabel();
                 viewModel.NbDispathNotViewLabel();
                 viewModel.SetCardAlertCount();
-                viewModel.HasAnsweredNotificationAvailabilitySaturdayLabel();
+                viewModel.RefreshAvailabilitySaturdayAlertCount();
                 viewModel.GetAbsence();
                
                 if (App.DranoLixApiClient.IsApprobationSolvafenActive().Data && App.CurrentUser.CanApproveHoursWorked)

@@ -11,7 +11,7 @@ namespace Pelberia.Mobile.Views.Formations
 {
 	public partial class TrainingView : ContentView
 	{
-		private DataTemplate CreateCategoryHeaderTemplate()
+		private DataTemplate CreateContentItemTemplate()
 		{
 			return new DataTemplate(() =>
 			{

@@ -7,7 +7,7 @@ namespace Pelberia.Mobile.Views.Profile.CardsCertificates
 {
     public partial class CardsCertificatesPage : ContentPage
     {
-        private sealed partial class MenuItemTemplate
+        private sealed partial class CardItemTemplate
         {
             internal object[] parentValues;
 

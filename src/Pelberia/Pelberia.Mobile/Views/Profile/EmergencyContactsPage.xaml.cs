@@ -115,7 +115,7 @@ namespace Pelberia.Mobile.Views.Profile
                 SelectionMode = Syncfusion.ListView.XForms.SelectionMode.Multiple,
                 AllowSwiping = true,
                 ItemTemplate = new DataTemplate(LoadContactItemTemplate),
-                RightSwipeTemplate = new DataTemplate(LoadDeleteSwipeTemplate)
+                RightSwipeTemplate = new DataTemplate(LoadSwipeActionsTemplate)
             };
             lstContacts.SetBinding(SfListView.ItemsSourceProperty, "ModifiedContacts");
             lstContacts.SwipeStarted += LstContacts_OnSwipeStarted;
@@ -173,7 +173,7 @@ namespace Pelberia.Mobile.Views.Profile
 
         private object LoadContactItemTemplate() => new ContactItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
 
-        private object LoadDeleteSwipeTemplate() => new lr { root = this }.LoadDataTemplate();
+        private object LoadSwipeActionsTemplate() => new SwipeActionsTemplate { root = this }.LoadDataTemplate();
 
         #endregion
     }

@@ -22,7 +22,7 @@ namespace Pelberia.Mobile.Views.Menu
         {
             InitializeComponent();
             BindingContext = viewModel;
-            lstLocations.ItemTemplate = CreateDateMenuItemTemplate();
+            lstLocations.ItemTemplate = CreateLocationItemTemplate();
             listView.ItemTemplate = new DataTemplate(() => new DocumentItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate());
 
             filterStackLayout.WidthRequest = Application.Current.MainPage.Width;

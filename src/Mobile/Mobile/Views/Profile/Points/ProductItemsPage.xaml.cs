@@ -7,7 +7,7 @@ namespace Pelberia.Mobile.Views.Profile.Points
     public partial class ProductItemsPage : ContentPage
     {
 
-        DataTemplate CreateProductItemTemplate()
+        DataTemplate CreateCartItemTemplate()
         {
             return new DataTemplate(() =>
             {

@@ -12,7 +12,7 @@ namespace Pelberia.Mobile.Views.Menu
 {
     public partial class DocumentsPage : ContentPage
     {
-        private DataTemplate CreateDateMenuItemTemplate()
+        private DataTemplate CreateLocationItemTemplate()
         {
             return new DataTemplate(() =>
             {

@@ -82,7 +82,7 @@ namespace Pelberia.Mobile.Views.Profile.Schedule
                 new Binding("BuildingMode", converter: (IValueConverter)FindStaticResource("NegateBooleanConverter")));
             tabView.Items.Add(sectorsTab);
 
-            buildingListView = CreateListView("buildingListView", "Buildings", CreateSectorItemTemplate().CreateContent);
+            buildingListView = CreateListView("buildingListView", "Buildings", CreateBuildingItemTemplate().CreateContent);
             var buildingsTab = CreateTabItem("Buildings", buildingListView);
             buildingsTab.SetBinding(SfTabItem.IsVisibleProperty, "BuildingMode");
             tabView.Items.Add(buildingsTab);

@@ -82,8 +82,8 @@ namespace Pelberia.Mobile.Views.Profile.PayStub
 
         private void SetPassword_OnClicked(object sender, EventArgs e)
         {
-            var playStub = pdfStream.ToByteArray();
-            var memoryStream = new MemoryStream(playStub)
+            var payStubBytes = pdfStream.ToByteArray();
+            var memoryStream = new MemoryStream(payStubBytes)
             {
                 Position = 0
             };

@@ -7,7 +7,7 @@ namespace Pelberia.Mobile.Views.Punch
 {
     public partial class PunchView
     {
-        private sealed partial class hx
+        private sealed partial class TimeSlotItemTemplate
         {
             internal object LoadDataTemplate()
             {

@@ -5,12 +5,12 @@ namespace Pelberia.Mobile.Views.Punch
 {
     public partial class PunchView : PancakeView
 	{
-        private sealed partial class hx
+        private sealed partial class TimeSlotItemTemplate
         {
             internal object[] parentValues;
             internal PunchView root;
 
-            public hx()
+            public TimeSlotItemTemplate()
             {
             }
         }

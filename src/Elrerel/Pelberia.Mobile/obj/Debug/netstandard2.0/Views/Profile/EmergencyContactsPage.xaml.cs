@@ -5,7 +5,7 @@ namespace Pelberia.Mobile.Views.Profile {
     
     public partial class EmergencyContactsPage : global::Xamarin.Forms.ContentPage {
 
-        private sealed partial class lr {
+        private sealed partial class SwipeActionsTemplate {
 
             internal EmergencyContactsPage root;
 
