@@ -108,7 +108,7 @@ namespace Pelberia.Mobile.Views
 
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
     }
 }

@@ -161,7 +161,7 @@ namespace Pelberia.Mobile.Views
 
             string Translate(string key)
             {
-                return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+                return (string)new TranslateExtension { Text = key }.ProvideValue(null);
             }
 
             object FindResource(string key)

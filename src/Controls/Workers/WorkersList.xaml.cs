@@ -191,7 +191,7 @@ namespace Pelberia.Mobile.Controls.Workers
 
 		private static string Translate(string key)
 		{
-			return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+			return (string)new TranslateExtension { Text = key }.ProvideValue(null);
 		}
 
 		private object FindStaticResource(string key)

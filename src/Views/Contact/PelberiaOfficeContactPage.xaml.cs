@@ -152,7 +152,7 @@ namespace Pelberia.Mobile.Views.Contact
 
         private static string Translate(string text)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = text }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = text }.ProvideValue(null);
         }
     }
 }

@@ -58,7 +58,7 @@ namespace Pelberia.Mobile.Views.Formations
 
 				var pointsPrefixSpan = new Span
 				{
-					Text = (string)((IMarkupExtension)new TranslateExtension { Text = "PossibilityPointsPrefix" }).ProvideValue(null),
+					Text = (string)new TranslateExtension { Text = "PossibilityPointsPrefix" }.ProvideValue(null),
 					FontFamily = (string)FindResource("Montserrat-Regular"),
 					FontSize = 14
 				};
@@ -70,7 +70,7 @@ namespace Pelberia.Mobile.Views.Formations
 				pointsSpan.SetBinding(Span.TextProperty, "PossibilityPoints");
 				var pointsSuffixSpan = new Span
 				{
-					Text = (string)((IMarkupExtension)new TranslateExtension { Text = "PossibilityPointsSuffix" }).ProvideValue(null),
+					Text = (string)new TranslateExtension { Text = "PossibilityPointsSuffix" }.ProvideValue(null),
 					FontFamily = (string)FindResource("Montserrat-SemiBold"),
 					FontSize = 14
 				};

@@ -46,7 +46,7 @@ namespace Pelberia.Mobile.Views.Formations
                 var formattedText = new FormattedString();
                 formattedText.Spans.Add(new Span
                 {
-                    Text = (string)((IMarkupExtension)new TranslateExtension { Text = "Training" }).ProvideValue(null),
+                    Text = (string)new TranslateExtension { Text = "Training" }.ProvideValue(null),
                     FontAttributes = FontAttributes.Italic
                 });
                 formattedText.Spans.Add(new Span

@@ -116,7 +116,7 @@ namespace Pelberia.Mobile.Views.NewsFeed {
                 };
                 commentsLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "BackgroundPageColor");
 
-                noCommentLabel.Text = (string)((IMarkupExtension)new TranslateExtension { Text = "NoComment" }).ProvideValue(null);
+                noCommentLabel.Text = (string)new TranslateExtension { Text = "NoComment" }.ProvideValue(null);
                 noCommentLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("SocialMediaViewModel.HasData", converter: (IValueConverter)FindResource("NegateBooleanConverter")));
                 noCommentLabel.FontSize = 20;
                 noCommentLabel.HorizontalTextAlignment = TextAlignment.Center;
@@ -144,7 +144,7 @@ namespace Pelberia.Mobile.Views.NewsFeed {
 
                 var commentEntry = new Entry();
                 commentEntry.SetBinding(Entry.TextProperty, "SocialMediaViewModel.CurrentComment");
-                commentEntry.Placeholder = (string)((IMarkupExtension)new TranslateExtension { Text = "TypeAMessage" }).ProvideValue(null);
+                commentEntry.Placeholder = (string)new TranslateExtension { Text = "TypeAMessage" }.ProvideValue(null);
                 commentEntry.VerticalOptions = LayoutOptions.CenterAndExpand;
                 commentEntry.MaxLength = 150;
                 commentEntry.TextChanged += root.MessageInput_OnTextChanged;

@@ -22,7 +22,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
                 Margin = new Thickness(0, 10, 0, 0)
             };
 
-            btnSave.Text = (string)((IMarkupExtension)new TranslateExtension { Text = "Save" }).ProvideValue(null);
+            btnSave.Text = (string)new TranslateExtension { Text = "Save" }.ProvideValue(null);
 
             if (Resources.TryGetValue("GeneralButtonStyle", out var style)
                 || (Application.Current != null && Application.Current.Resources.TryGetValue("GeneralButtonStyle", out style)))

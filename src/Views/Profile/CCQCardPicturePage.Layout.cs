@@ -267,7 +267,7 @@ namespace Pelberia.Mobile.Views.Profile
 
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Pelberia.Mobile.Views.Profile
                 relationLabel.HorizontalTextAlignment = TextAlignment.Center;
                 var relationText = new FormattedString();
                 var relationCaption = new Span();
-                relationCaption.Text = (string)((IMarkupExtension)new TranslateExtension { Text = "RelationShip" }).ProvideValue(null);
+                relationCaption.Text = (string)new TranslateExtension { Text = "RelationShip" }.ProvideValue(null);
                 relationCaption.FontAttributes = FontAttributes.Italic;
                 relationText.Spans.Add(relationCaption);
                 relationText.Spans.Add(new Span { Text = ": ", FontAttributes = FontAttributes.Italic });

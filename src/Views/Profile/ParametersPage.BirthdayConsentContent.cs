@@ -19,8 +19,7 @@ namespace Pelberia.Mobile.Views.Profile
                 Margin = new Thickness(10, 0, 10, 0)
             };
             label.SetDynamicResource(Label.TextColorProperty, "LabelItemColor");
-            var translate = new TranslateExtension { Text = "NewsFeedBirthdayConsentMessage" };
-            label.Text = (string)((IMarkupExtension)translate).ProvideValue(null);
+            label.Text = (string)new TranslateExtension { Text = "NewsFeedBirthdayConsentMessage" }.ProvideValue(null);
 
             scrollView.Content = label;
             return scrollView;

@@ -30,7 +30,7 @@ namespace Pelberia.Mobile.Views.Profile
 				Resources.TryGetValue(key, out var value) || Application.Current.Resources.TryGetValue(key, out value) ? value : null;
 
 			string Translate(string key) =>
-				(string)((Xamarin.Forms.Xaml.IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+				(string)new TranslateExtension { Text = key }.ProvideValue(null);
 
 			void BindDynamic(BindableObject target, BindableProperty property, string key) =>
 				((IDynamicResourceHandler)target).SetDynamicResource(property, key);

@@ -80,7 +80,7 @@ namespace Pelberia.Mobile.Views.Profile
             if (Resources.TryGetValue("GeneralButtonStyle", out buttonStyle) || Application.Current.Resources.TryGetValue("GeneralButtonStyle", out buttonStyle)) {
                 btnSendMessage.Style = (Style)buttonStyle;
             }
-            btnSendMessage.Text = (string)((IMarkupExtension)new TranslateExtension { Text = "Send" }).ProvideValue(null);
+            btnSendMessage.Text = (string)new TranslateExtension { Text = "Send" }.ProvideValue(null);
             btnSendMessage.CommandParameter = "txtEditorPopup";
             layout.Children.Add(btnSendMessage);
 

@@ -22,7 +22,7 @@ namespace Pelberia.Mobile.Views.Punch
 
             var title = new Label
             {
-                Text = (string)((IMarkupExtension)new TranslateExtension { Text = "ChooseProject" }).ProvideValue(null),
+                Text = (string)new TranslateExtension { Text = "ChooseProject" }.ProvideValue(null),
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center,

@@ -288,7 +288,7 @@ namespace Pelberia.Mobile.Views.Statistics
 
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         private string FindFontFamily(string key)

@@ -27,7 +27,7 @@ namespace Pelberia.Mobile.Controls.Profile.Schedule
                     }
                 };
 
-                var startTitle = new Label { FontFamily = (string)Application.Current.Resources["Montserrat-SemiBold"], FontSize = 16, Text = (string)((IMarkupExtension)new TranslateExtension { Text = "StartDate" }).ProvideValue(null) };
+                var startTitle = new Label { FontFamily = (string)Application.Current.Resources["Montserrat-SemiBold"], FontSize = 16, Text = (string)new TranslateExtension { Text = "StartDate" }.ProvideValue(null) };
                 startTitle.SetDynamicResource(Label.TextColorProperty, "PelberiaColor");
                 grid.Children.Add(startTitle, 0, 0);
 
@@ -36,7 +36,7 @@ namespace Pelberia.Mobile.Controls.Profile.Schedule
                 startValue.SetBinding(Label.TextProperty, "AbsenceDateStartFormatted");
                 grid.Children.Add(startValue, 1, 0);
 
-                var endTitle = new Label { FontFamily = (string)Application.Current.Resources["Montserrat-SemiBold"], FontSize = 16, Text = (string)((IMarkupExtension)new TranslateExtension { Text = "EndDate" }).ProvideValue(null) };
+                var endTitle = new Label { FontFamily = (string)Application.Current.Resources["Montserrat-SemiBold"], FontSize = 16, Text = (string)new TranslateExtension { Text = "EndDate" }.ProvideValue(null) };
                 endTitle.SetDynamicResource(Label.TextColorProperty, "PelberiaColor");
                 grid.Children.Add(endTitle, 0, 1);
 
@@ -47,7 +47,7 @@ namespace Pelberia.Mobile.Controls.Profile.Schedule
 
                 layout.Children.Add(grid);
 
-                var reasonTitle = new Label { FontFamily = (string)Application.Current.Resources["Montserrat-SemiBold"], FontSize = 16, Text = (string)((IMarkupExtension)new TranslateExtension { Text = "Reason" }).ProvideValue(null) };
+                var reasonTitle = new Label { FontFamily = (string)Application.Current.Resources["Montserrat-SemiBold"], FontSize = 16, Text = (string)new TranslateExtension { Text = "Reason" }.ProvideValue(null) };
                 reasonTitle.SetDynamicResource(Label.TextColorProperty, "PelberiaColor");
                 layout.Children.Add(reasonTitle);
 

@@ -65,7 +65,7 @@ namespace Pelberia.Mobile.Controls.Profile.Schedule
                 Style = FindStyle("SettingsLabelStyle"),
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.Center,
-                Text = (string)((IMarkupExtension)new TranslateExtension { Text = textKey }).ProvideValue(null)
+                Text = (string)new TranslateExtension { Text = textKey }.ProvideValue(null)
             };
 
             pancake.Content = label;

@@ -12,7 +12,7 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
 
         internal object LoadWeekSummaryTemplate()
         {
-            string Translate(string key) => (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            string Translate(string key) => (string)new TranslateExtension { Text = key }.ProvideValue(null);
 
             object GetStaticResource(string key) => Resources != null && Resources.TryGetValue(key, out var value) ? value : Application.Current.Resources[key];
 

@@ -15,7 +15,7 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
 
                 var captionLabel = new Label
                 {
-                    Text = (string)((IMarkupExtension)new TranslateExtension { Text = "DetailTasks" }).ProvideValue(null),
+                    Text = (string)new TranslateExtension { Text = "DetailTasks" }.ProvideValue(null),
                     FontFamily = (string)FindStaticResource("Montserrat-Regular"),
                     FontSize = 12,
                     TextColor = (Color)FindStaticResource("PelberiaColor")

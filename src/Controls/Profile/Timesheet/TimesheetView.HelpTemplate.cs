@@ -33,7 +33,7 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
 
             Label headerInformationTitle = new Label
             {
-                Text = (string) ((IMarkupExtension) new TranslateExtension {Text = "Information"}).ProvideValue(null),
+                Text = (string) new TranslateExtension {Text = "Information"}.ProvideValue(null),
                 VerticalOptions = LayoutOptions.Center,
                 TextColor = Color.White,
                 FontSize = 16,

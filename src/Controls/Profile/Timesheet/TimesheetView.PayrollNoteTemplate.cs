@@ -20,7 +20,7 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
 			var layout = new StackLayout();
 
 			var titleLabel = new Label();
-			titleLabel.Text = (string)((IMarkupExtension)new TranslateExtension { Text = "PayrollNotes" }).ProvideValue(null);
+			titleLabel.Text = (string)new TranslateExtension { Text = "PayrollNotes" }.ProvideValue(null);
 			titleLabel.FontFamily = (string)FindStaticResource("Montserrat-Regular");
 			titleLabel.FontSize = 12d;
 			titleLabel.TextColor = (Color)FindStaticResource("PelberiaColor");
@@ -45,7 +45,7 @@ namespace Pelberia.Mobile.Controls.Profile.Timesheet
 			saveButton.FontAttributes = FontAttributes.Bold;
 			saveButton.BorderColor = Color.Gray;
 			saveButton.SetDynamicResource(SfButton.BackgroundColorProperty, "PelberiaColor");
-			saveButton.Text = (string)((IMarkupExtension)new TranslateExtension { Text = "Save" }).ProvideValue(null);
+			saveButton.Text = (string)new TranslateExtension { Text = "Save" }.ProvideValue(null);
 			saveButton.Clicked += SavePayrollNote_Clicked;
 			layout.Children.Add(saveButton);
 

@@ -308,7 +308,7 @@ namespace Pelberia.Mobile.Views.Profile.ConcretePouring
 
         private static string Translate(string text)
         {
-            return ((IMarkupExtension)new TranslateExtension { Text = text }).ProvideValue(null) as string;
+            return new TranslateExtension { Text = text }.ProvideValue(null) as string;
         }
 
         private Style FindStyle(string key)

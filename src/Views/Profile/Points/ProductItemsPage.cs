@@ -81,7 +81,7 @@ namespace Pelberia.Mobile.Views.Profile.Points
             var remainingPointsTitle = new Label
             {
                 HorizontalOptions = LayoutOptions.Center,
-                Text = (string)((IMarkupExtension)new TranslateExtension { Text = "RemainingPoints" }).ProvideValue(null),
+                Text = (string)new TranslateExtension { Text = "RemainingPoints" }.ProvideValue(null),
                 FontFamily = GetStaticResource<string>("Montserrat-Medium"),
                 FontSize = 14,
                 TextColor = Color.White

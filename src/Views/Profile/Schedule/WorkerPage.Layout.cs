@@ -140,7 +140,7 @@ namespace Pelberia.Mobile.Views.Profile.Schedule
 
         private static string TranslateText(string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         private static void SetAccentColor(BindableObject target, BindableProperty property)

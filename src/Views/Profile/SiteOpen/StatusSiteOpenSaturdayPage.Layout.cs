@@ -232,7 +232,7 @@ namespace Pelberia.Mobile.Views.Profile.SiteOpen
 
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         private object GetStaticResource(string key)
