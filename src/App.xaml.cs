@@ -268,9 +268,7 @@ namespace Pelberia.Mobile
 
         public static bool HasMandatoryContents()
         {
-            var mandatoryContents = DranoLixApiClient.GetMandatoryContents().Data;
-
-            return mandatoryContents.Any();
+            return DranoLixApiClient.GetMandatoryContents().Data.Any();
         }
 
         public static void OnMessageReceive()

@@ -26,9 +26,7 @@ namespace Pelberia.Mobile
             }
 
             var dayOfWeek = ((int)date.DayOfWeek).ToString();
-            var letter = Resources.ResourceManager.GetString($"DayOfWeek{dayOfWeek}OneLetter", Resources.Culture);
-
-            return letter;
+            return Resources.ResourceManager.GetString($"DayOfWeek{dayOfWeek}OneLetter", Resources.Culture);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

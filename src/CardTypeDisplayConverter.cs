@@ -21,9 +21,7 @@ namespace Pelberia.Mobile
                 return string.Empty;
             }
 
-            var cardTypeName = Resources.ResourceManager.GetString($"CardTypeEnum{(int)cardType}", Resources.Culture);
-
-            return cardTypeName;
+            return Resources.ResourceManager.GetString($"CardTypeEnum{(int)cardType}", Resources.Culture);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

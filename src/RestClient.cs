@@ -98,8 +98,7 @@ namespace Pelberia.Mobile
             if (string.IsNullOrEmpty(baseAddress)) return null;
             try
             {
-                var httpWebRequest = CreateRequest($"{apiUrl}/{deleteId}", DELETE);
-                return GetResponse<ResultData<bool>>(httpWebRequest);
+                return GetResponse<ResultData<bool>>(CreateRequest($"{apiUrl}/{deleteId}", DELETE));
             }
             catch (Exception ex)
             {
@@ -112,8 +111,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                HttpWebRequest httpWebRequest = this.CreateRequest(apiUrl, GET);
-                return this.GetResponse<K>(httpWebRequest);
+                return this.GetResponse<K>(this.CreateRequest(apiUrl, GET));
             }
             catch (System.Exception ex)
             {
@@ -134,8 +132,7 @@ namespace Pelberia.Mobile
                 httpClient.DefaultRequestHeaders.Add(VERSION_HEADER, GetVersionHeader());
                 var postString = new StringContent(JsonConvert.SerializeObject(postObject), Encoding.UTF8, Content);
                 var result = httpClient.PostAsync(apiUrl, postString).Result;
-                var responseData = JsonConvert.DeserializeObject<ResultData<K>>(result.Content.ReadAsStringAsync().Result);
-                return responseData;
+                return JsonConvert.DeserializeObject<ResultData<K>>(result.Content.ReadAsStringAsync().Result);
             }
             catch (Exception ex)
             {
@@ -177,8 +174,7 @@ namespace Pelberia.Mobile
                 httpClient.DefaultRequestHeaders.Add(VERSION_HEADER, GetVersionHeader());
                 var putString = new StringContent(JsonConvert.SerializeObject(putObject), Encoding.UTF8, Content);
                 var result = await httpClient.PutAsync(apiUrl, putString);
-                var responseData = JsonConvert.DeserializeObject<ResultData<int>>(result.Content.ReadAsStringAsync().Result);
-                return responseData;
+                return JsonConvert.DeserializeObject<ResultData<int>>(result.Content.ReadAsStringAsync().Result);
             }
             catch (Exception ex)
             {
@@ -191,8 +187,7 @@ namespace Pelberia.Mobile
         {
             try
             {
-                var httpWebRequest = CreateRequest($"{apiUrl}/{id}", DELETE);
-                return GetResponse<U>(httpWebRequest);
+                return GetResponse<U>(CreateRequest($"{apiUrl}/{id}", DELETE));
             }
             catch (Exception ex)
             {
@@ -204,8 +199,7 @@ namespace Pelberia.Mobile
         protected ResultData<T> GetDataRequest<T>(string apiUrl)
         {
             Console.WriteLine(apiUrl);
-            var httpWebRequest = CreateRequest(apiUrl, GET);
-            return GetResponse<ResultData<T>>(httpWebRequest);
+            return GetResponse<ResultData<T>>(CreateRequest(apiUrl, GET));
         }
 
         protected ResultData<K> GetFromBodyDataRequest<T, K>(string apiUrl, T postObject) where T : class
@@ -231,8 +225,7 @@ namespace Pelberia.Mobile
 
         protected MultipleResultData<T> GetMultipleDataRequest<T>(string apiUrl)
         {
-            var httpWebRequest = CreateRequest(apiUrl, GET);
-            return GetResponse<MultipleResultData<T>>(httpWebRequest);
+            return GetResponse<MultipleResultData<T>>(CreateRequest(apiUrl, GET));
         }
 
         protected MultipleResultData<K> GetMultipleFromBodyDataRequest<T, K>(string apiUrl, T postObject) where T : class

@@ -19,9 +19,7 @@ namespace Pelberia.Mobile
             {
                 return 0;
             }
-            int height = 55 * nbrItem;
-
-            return height;
+            return 55 * nbrItem;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -102,8 +102,7 @@ namespace Pelberia.Mobile.Helpers
         public static DateTime ConvertUtcToEastern(DateTime utcDate)
         {
             var timeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById("America/New_York");
-            var easternTime = TimeZoneInfo.ConvertTimeFromUtc(utcDate, timeZoneInfo);
-            return easternTime;
+            return TimeZoneInfo.ConvertTimeFromUtc(utcDate, timeZoneInfo);
         }
 
         public static string DecimalToTimeString(decimal? value)
@@ -125,9 +124,7 @@ namespace Pelberia.Mobile.Helpers
 
         public static DateTime GetFirstDateOfWeekFromDate(this DateTime date)
         {
-            var firstDayOfWeek = date.AddDays(-(int)date.DayOfWeek);
-
-            return firstDayOfWeek;
+            return date.AddDays(-(int)date.DayOfWeek);
         }
 
         public static DateTime GetFirstDateOfWeekFromDateKey(int dateKey)

@@ -32,8 +32,7 @@ namespace Pelberia.Mobile.ViewModels
         {
             isMandatoryContent = mandatoryContent;
             CategoryEnum = categoryEnum;
-            var contentResult = App.DranoLixApiClient.GetContentById(contentId);
-            contentModel = contentResult.Data;
+            contentModel = App.DranoLixApiClient.GetContentById(contentId).Data;
 
             NotFound = ContentModel == null;
             if (NotFound)

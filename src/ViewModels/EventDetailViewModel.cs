@@ -225,8 +225,7 @@ namespace Pelberia.Mobile.ViewModels
         private void GetDynamicForm(int id)
         {
             dynamicFormId = id;
-            var result = App.DranoLixApiClient.GetDynamicForm(id);
-            var survey = result.Data;
+            var survey = App.DranoLixApiClient.GetDynamicForm(id).Data;
             var surveyJson = survey?.QuestionsRaw;
             var surveyAnswerJson = survey?.AnswerRaw;
 

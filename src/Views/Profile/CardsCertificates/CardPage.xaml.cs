@@ -134,8 +134,7 @@ namespace Pelberia.Mobile.Views.Profile.CardsCertificates
             }
             isTapped = true;
 
-            var entity = viewModel.Model.ToEntity();
-            request.CardEntity = entity;
+            request.CardEntity = viewModel.Model.ToEntity();
 
             var result = App.DranoLixApiClient.UpsertCardInfo(request);
             if (result.Result == Result.Success && result.Data)
