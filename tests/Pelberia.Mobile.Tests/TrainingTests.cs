@@ -277,6 +277,9 @@ namespace Pelberia.Mobile.Tests
             picker.SelectedItem = ranking.Regions.Single(r => r.Code == "MTL");
             picker.SendOkButtonClicked();
             Assert.Equal(new[] { "1 Marc 18 MTL", "2 Julie 10 MTL" }, ranking.CurrentRankingList.Select(r => $"{r.Rank} {r.FirstName} {r.Points} {r.Region}"));
+            // Rafraîchie dans une région, la page garde le rang de l'utilisateur dans tout le classement.
+            page.Named<Syncfusion.SfPullToRefresh.XForms.SfPullToRefresh>("pullToRefresh").SendRefreshing();
+            Assert.Equal((2, 18), (ranking.MyRank, ranking.MyPoints));
 
             // Une région où personne n'a de points : la liste est vide, aussi en changeant de période.
             picker.SelectedItem = ranking.Regions.Single(r => r.Code == "OTT");
