@@ -212,8 +212,6 @@ namespace Pelberia.Mobile.Views
             var videoSource = new UriVideoSource();
             videoSource.Uri = viewModel.Model.VideoUrl;
             DependencyService.Get<IDeviceOrientationServiceLocator>().Service
-                .OrientationChanged -= Service_OrientationChanged;
-            DependencyService.Get<IDeviceOrientationServiceLocator>().Service
                 .OrientationChanged += Service_OrientationChanged;
             VideoPlayer.Source = videoSource.Uri;
         }
