@@ -68,16 +68,7 @@ namespace Pelberia.Mobile.ViewModels.Profile.Timesheet
 		public bool ResetTime
 		{
 			get => (bool) GetValue(ResetTimeProperty);
-			set
-			{
-				SetValue(ResetTimeProperty, value);
-
-				if (value)
-				{
-					Time       = "00:00";
-					ResetTime = false;
-				}
-			}
+			set => SetValue(ResetTimeProperty, value);
 		}
 
 		public string Time
