@@ -123,6 +123,18 @@ namespace Pelberia.Mobile.Tests
                 Assert.Equal(20280630, stored.OcrExpirationDateKey);
                 Assert.Contains("123456789012", stored.OcrFrontText);
                 Assert.Equal(CardStatusEnum.NotApprove, stored.Status);
+
+                // La page ouverte avec une photo déjà prise la lit, montre sa date et la garde de même.
+                var photo = DrawCard("CARTE CCQ", "ÉCHÉANCE", "*2029-01-31*");
+                var withPhoto = new CCQCardPicturePage(new Plugin.Media.Abstractions.MediaFile(photo));
+                ccq.Navigation.PushModalAsync(withPhoto);
+                save = withPhoto.Descendants().OfType<SfButton>().Single();
+                WaitUntil(() => save.IsEnabled && withPhoto.Descendants().OfType<Image>().Single().Source != null, 120);
+                Assert.Contains(withPhoto.Descendants().OfType<Label>(), l => l.Text == "2029-01-31");
+                save.SendClicked();
+                stored = Data.Cards.Single(c => c.Username == "00123" && c.CardType == CardTypeEnum.CCQ);
+                Assert.Equal(20290131, stored.ExpirationDateKey);
+                Assert.Equal(File.ReadAllBytes(photo), stored.FrontCardImage);
             }
             finally
             {

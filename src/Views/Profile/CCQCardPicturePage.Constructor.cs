@@ -1,5 +1,6 @@
 using Plugin.Media.Abstractions;
 using Pelberia.Mobile.Helpers;
+using Pelberia.Mobile.Models.Request;
 using Pelberia.Mobile.Properties;
 using System;
 using System.IO;
@@ -13,6 +14,10 @@ namespace Pelberia.Mobile.Views.Profile
         public CCQCardPicturePage(MediaFile photo)
         {
             InitializeComponent();
+
+            BindingContext = viewModel;
+
+            request = new PostCCQCardRequest(App.CurrentUser.Username);
 
             Device.BeginInvokeOnMainThread(async () =>
             {
@@ -31,7 +36,10 @@ namespace Pelberia.Mobile.Views.Profile
                 else
                 {
                     var resultsReadText = await new VisionServiceHelper().AnaylyzePicture(photo.GetStream().ToByteArray());
-                    ExtractDueDate(resultsReadText);
+                    if (resultsReadText != null)
+                    {
+                        ExtractDueDate(resultsReadText);
+                    }
 
                     using (var memoryStream = new MemoryStream())
                     {
