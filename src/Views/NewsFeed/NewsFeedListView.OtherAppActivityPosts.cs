@@ -347,6 +347,9 @@ namespace Pelberia.Mobile.Views.NewsFeed
         public static readonly BindableProperty RejectParticipationCommandProperty =
             BindableProperty.Create(nameof(RejectParticipationCommand), typeof(ICommand), typeof(NewsFeedListView), propertyChanged: OnRejectParticipationCommand);
 
+        public static readonly BindableProperty CarouselChangedCommandProperty =
+            BindableProperty.Create(nameof(CarouselChangedCommand), typeof(ICommand), typeof(NewsFeedListView));
+
 
         // Binds to activity post click commands exposed as XAML object
         public ICommand PostClickedCommand
@@ -488,6 +491,11 @@ namespace Pelberia.Mobile.Views.NewsFeed
             get => (ICommand)GetValue(RejectParticipationCommandProperty);
             set => SetValue(RejectParticipationCommandProperty, value);
         }
+        public ICommand CarouselChangedCommand
+        {
+            get => (ICommand)GetValue(CarouselChangedCommandProperty);
+            set => SetValue(CarouselChangedCommandProperty, value);
+        }
 
         // Exposes activity post tapped event as XAML object
         public static readonly BindableProperty PostTappedProperty = BindableProperty
@@ -592,7 +600,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnPostDoubleClickedCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(bindable as NewsFeedListView)._isSyncingCommand)
             {
                 (bindable as NewsFeedListView).PostDoubleClickedHandler = new EventHandler((sender, e) =>
                 {
@@ -604,7 +612,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnShowRecordInfoCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(bindable as NewsFeedListView)._isSyncingCommand)
             {
                 (bindable as NewsFeedListView).ShowRecordHandler = new EventHandler((sender, e) =>
                 {
@@ -639,7 +647,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnViewReactionCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(bindable as NewsFeedListView)._isSyncingCommand)
             {
                 (bindable as NewsFeedListView).ViewReactionHandler = new EventHandler((sender, e) =>
                 {
@@ -651,7 +659,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnNavigateCommandCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(bindable as NewsFeedListView)._isSyncingCommand)
             {
                 (bindable as NewsFeedListView).NavigateHandler = new EventHandler((sender, e) =>
                 {
@@ -668,7 +676,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
         /// </summary>
         static void OnLoadCommentsCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(bindable as NewsFeedListView)._isSyncingCommand)
             {
                 (bindable as NewsFeedListView).LoadCommentsHandler = new EventHandler((sender, e) =>
                 {
@@ -693,7 +701,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnGetCommentReactionsCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(newValue is Command))
             {
                 (bindable as NewsFeedListView).GetCommentReactionsCommand = new Command((sender) =>
                 {
@@ -720,7 +728,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnCommentCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(newValue is Command))
             {
                 (bindable as NewsFeedListView).CommentCommand = new Command((sender) =>
                 {
@@ -756,7 +764,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnResendCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(newValue is Command))
             {
                 (bindable as NewsFeedListView).ResendCommand = new Command((sender) =>
                 {
@@ -768,7 +776,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnCancelCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(newValue is Command))
             {
                 (bindable as NewsFeedListView).CancelCommand = new Command((sender) =>
                 {
@@ -791,7 +799,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
         }
         static void OnEmbededVideoClickCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(newValue is Command))
             {
                 (bindable as NewsFeedListView).EmbeddedVideoClickCommand = new Command((sender) =>
                 {
@@ -814,7 +822,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
         }
         static void OnAcceptParticipationCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(newValue is Command))
             {
                 (bindable as NewsFeedListView).AcceptParticipationCommand = new Command((sender) =>
                 {
@@ -825,7 +833,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
         }
         static void OnRejectParticipationCommand(BindableObject bindable, object oldValue, object newValue)
         {
-            if (newValue is ICommand command)
+            if (newValue is ICommand command && !(newValue is Command))
             {
                 (bindable as NewsFeedListView).RejectParticipationCommand = new Command((sender) =>
                 {
@@ -854,6 +862,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnPostDoubleClicked(BindableObject bindable, object oldValue, object newValue)
         {
+            (bindable as NewsFeedListView)._isSyncingCommand = true;
             (bindable as NewsFeedListView).PostDoubleClickedCommand = new Command(async (post) =>
             {
                 NewsFeedHelper.StopVideo();
@@ -875,16 +884,19 @@ namespace Pelberia.Mobile.Views.NewsFeed
                 if ((post as PostViewModel).DisplayPlayButton)
                     NewsFeedHelper.SetPlayerIconOpacity((post as PostViewModel), 0.4);
             });
+            (bindable as NewsFeedListView)._isSyncingCommand = false;
         }
 
 
         static void OnShowRecordInfo(BindableObject bindable, object oldValue, object newValue)
         {
+            (bindable as NewsFeedListView)._isSyncingCommand = true;
             (bindable as NewsFeedListView).ShowRecordInfoCommand = new Command((post) =>
             {
                 var control = (bindable as NewsFeedListView);
                 control.ShowRecordHandler?.Invoke(post, EventArgs.Empty);
             });
+            (bindable as NewsFeedListView)._isSyncingCommand = false;
         }
 
         /// <summary>
@@ -917,20 +929,24 @@ namespace Pelberia.Mobile.Views.NewsFeed
 
         static void OnViewReaction(BindableObject bindable, object oldValue, object newValue)
         {
+            (bindable as NewsFeedListView)._isSyncingCommand = true;
             (bindable as NewsFeedListView).ViewReactionCommand = new Command((sender) =>
             {
                 var control = (bindable as NewsFeedListView);
                 control.ViewReactionHandler?.Invoke(sender, EventArgs.Empty);
             });
+            (bindable as NewsFeedListView)._isSyncingCommand = false;
         }
 
         static void OnNavigateCommand(BindableObject bindable, object oldValue, object newValue)
         {
+            (bindable as NewsFeedListView)._isSyncingCommand = true;
             (bindable as NewsFeedListView).NavigateCommand = new Command((sender) =>
             {
                 var control = (bindable as NewsFeedListView);
                 control.NavigateHandler?.Invoke(sender, EventArgs.Empty);
             });
+            (bindable as NewsFeedListView)._isSyncingCommand = false;
         }
 
 
@@ -943,11 +959,13 @@ namespace Pelberia.Mobile.Views.NewsFeed
         static void OnLoadComments(BindableObject bindable, object oldValue, object newValue)
         {
 
+            (bindable as NewsFeedListView)._isSyncingCommand = true;
             (bindable as NewsFeedListView).LoadCommentsCommand = new Command((sender) =>
             {
                 var control = (bindable as NewsFeedListView);
                 control.LoadCommentsHandler?.Invoke(sender, EventArgs.Empty);
             });
+            (bindable as NewsFeedListView)._isSyncingCommand = false;
         }
 
         /// <summary>
@@ -1162,7 +1180,7 @@ namespace Pelberia.Mobile.Views.NewsFeed
         /// <param name="newValue">The new event hanlder</param>
         static void OnCarouselChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            (bindable as NewsFeedListView).ViewReactionCommand = new Command((data) =>
+            (bindable as NewsFeedListView).CarouselChangedCommand = new Command((data) =>
             {
                 var control = (bindable as NewsFeedListView);
                 control.CarouselChangeChangedHandler?.Invoke(data, EventArgs.Empty);
