@@ -135,6 +135,8 @@ namespace Pelberia.Mobile.Tests
                 stored = Data.Cards.Single(c => c.Username == "00123" && c.CardType == CardTypeEnum.CCQ);
                 Assert.Equal(20290131, stored.ExpirationDateKey);
                 Assert.Equal(File.ReadAllBytes(photo), stored.FrontCardImage);
+                // La page de la carte relit en arrière-plan la carte gardée : le test attend de la voir, comme l'utilisateur.
+                WaitUntil(() => ((CCQCardViewModel)ccq.BindingContext).Model?.ExpirationDateKey == 20290131);
             }
             finally
             {
